@@ -1,0 +1,6 @@
+using System.Windows.Controls;
+using System.Windows;
+
+namespace Lync2013Addin
+{
+}

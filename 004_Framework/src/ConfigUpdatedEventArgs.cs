@@ -1,0 +1,10 @@
+namespace Framework
+{
+	public class ConfigUpdatedEventArgs 
+        : LyncNetworkEventArgs
+	{
+		public ConfigUpdatedEventArgs()
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Framework 
+{
+	public class ConnectionForciblyClosedNetworkEventArgs : LyncNetworkEventArgs
+	{
+        public ConnectionForciblyClosedNetworkEventArgs()
+		{
+			this.Reason = "String_ReconnectingToServiceProvider";
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Framework
+{
+	public class DeviceUnavailableEventArgs : LyncNetworkEventArgs
+	{
+        public DeviceUnavailableEventArgs(String args)
+		{
+			Reason = args;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Framework
+{
+    public interface ICallEventHandler : IManageable
+    {
+        void HandleCallEvent(AbstractEventArgs e);
+    }
+}

@@ -1,0 +1,10 @@
+using System.Windows;
+
+namespace Framework
+{
+    public interface IDelayControl
+    {
+        UIElement ShowControl();
+        void HideControl();
+    }
+}

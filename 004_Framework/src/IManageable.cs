@@ -1,0 +1,9 @@
+namespace Framework
+{
+    public interface IManageable
+    {
+        bool Enable();
+        bool Disable();
+        void Initialize();
+    }
+}

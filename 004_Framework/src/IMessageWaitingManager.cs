@@ -1,0 +1,11 @@
+using System;
+
+namespace Framework
+{
+    public interface IMessageWaitingManager : IManageable
+    {
+        bool MessageWaiting { get; set; }
+
+        event EventHandler<EventArgs> MessageWaitingChanged;
+    }
+}

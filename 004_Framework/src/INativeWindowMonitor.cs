@@ -1,0 +1,12 @@
+namespace Framework
+{
+    public interface INativeWindowMonitor 
+    {
+        bool IsAnyContactSelected { get; }
+
+        void StartMonitoring();
+        void StopMonitoring();
+
+        void Cleanup();
+    }
+}

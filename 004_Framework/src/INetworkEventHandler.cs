@@ -1,0 +1,10 @@
+namespace Framework
+{
+    public interface INetworkEventHandler :IManageable
+    {
+        bool IsNetworkOutage { get; set; }
+
+        bool HandleNetworkDownEvent();
+        bool HandleNetworkReconnectEvent();
+    }
+}

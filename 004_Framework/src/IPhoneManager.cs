@@ -1,0 +1,9 @@
+namespace Framework
+{
+    public interface IPhoneManager : IManageable
+    {
+        void EnablePhoneSettings();
+        void DisablePhoneSettings();
+        void UpdatePhoneSettings();
+    }
+}

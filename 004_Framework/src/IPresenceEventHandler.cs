@@ -1,0 +1,15 @@
+namespace Framework
+{
+    public interface IPresenceEventHandler
+    {
+        void PublishPresenceBusyOnThePhone();
+
+        void ResetPresenceState();
+
+        bool ResetPresenceRequired { get; set; }
+
+        string GetSelfAvailability();
+
+        void SetPresenceProperty();
+    }
+}

@@ -1,0 +1,9 @@
+using Galdevia.UCA.Delegates;
+namespace Framework
+{
+    public interface ITransfer
+    {
+        void callDisconnected(IConversation disconnectedConversation);
+        void CleanUp();
+    }
+}

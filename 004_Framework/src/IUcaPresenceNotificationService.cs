@@ -1,0 +1,7 @@
+namespace Framework
+{
+    public interface IUcaPresenceNotificationService : IManageable
+    {
+        void Suspend();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Framework
+{
+    public class LyncNotSignedInEventArgs : LyncNetworkEventArgs
+    {
+        public LyncNotSignedInEventArgs()
+		{
+			this.Reason = "String_ProviderOutofService";
+		}
+    }
+}

@@ -1,0 +1,8 @@
+namespace Framework
+{
+    public enum LyncShutDownMode
+    {
+        EXIT = 0,
+        RESTART = 1
+    }
+}

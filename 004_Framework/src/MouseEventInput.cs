@@ -1,0 +1,9 @@
+namespace Framework
+{
+    public enum MouseEventInput
+    {
+        Idle,
+        MouseOver,
+        MousePressed
+    }
+}

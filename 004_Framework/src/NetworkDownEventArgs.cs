@@ -1,0 +1,10 @@
+namespace Framework 
+{
+	public class NetworkDownEventArgs : LyncNetworkEventArgs
+	{
+        public NetworkDownEventArgs()
+		{
+			this.Reason = "String_ProviderOutofService";
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Framework 
+{
+	public class NetworkUpEventArgs : LyncNetworkEventArgs
+	{
+        public NetworkUpEventArgs()
+		{
+			this.Reason = "String_ReconnectingToServiceProvider";
+		}
+	}
+}

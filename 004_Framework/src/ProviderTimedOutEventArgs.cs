@@ -1,0 +1,10 @@
+namespace Framework 
+{
+	public class ProviderTimedOutEventArgs : LyncNetworkEventArgs
+	{
+        public ProviderTimedOutEventArgs()
+		{
+			this.Reason = "String_ProviderOutofService";
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Framework
+{
+    public enum RemoteClient
+    {
+        UNDEFINED,
+        VDI,
+        LYNC
+    };
+}

@@ -1,0 +1,10 @@
+namespace Framework
+{
+	public class RestartingEventArgs : LyncNetworkEventArgs
+	{
+		public RestartingEventArgs()
+		{
+			this.Reason = "String_AddinRecovering";
+		}
+	}
+}

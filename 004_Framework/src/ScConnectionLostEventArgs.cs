@@ -1,0 +1,11 @@
+namespace Framework 
+{
+    public class ScConnectionLostEventArgs : LyncNetworkEventArgs
+    {
+        public ScConnectionLostEventArgs()
+            : base()
+        {
+            this.Reason = "String_ScConnectionLost";
+        }
+    }
+}

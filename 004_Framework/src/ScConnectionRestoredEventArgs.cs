@@ -1,0 +1,9 @@
+namespace Framework 
+{
+    public class ScConnectionRestoredEventArgs : LyncNetworkEventArgs
+    {
+        public ScConnectionRestoredEventArgs():base()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Framework
+{
+    public enum ServiceState
+    {
+        initialized,
+        enabled,
+        disabled,
+        unavailable,
+        terminated,
+    }
+}

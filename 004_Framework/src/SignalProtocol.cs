@@ -1,0 +1,9 @@
+namespace Framework
+{
+    public enum SignalProtocol
+    {
+        SIP,
+	    H323,
+	    UNDEFINED		//indicates no protocol specified
+    };
+}

@@ -1,0 +1,11 @@
+namespace Framework 
+{
+    public class SuspendArgs : LyncNetworkEventArgs
+    {
+        public SuspendArgs()
+            : base()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Framework
+{
+    [Serializable]
+    public enum VideoWindowForm
+    {
+        Docked,
+        Undocked,
+        FullScreen
+    }
+}

@@ -1,0 +1,25 @@
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Automation;
+using Framework;
+using Framework.DependencyInjection;
+using Framework.SDK;
+using OneXSip;
+
+namespace LyncAddin
+{
+    public delegate IContact AsyncGetContact(object searchValue, string searchField);
+
+    public interface IContactButtonHandler
+    {
+        void Init(Window addinWin, System.Windows.Controls.Button contactButton);
+        void CleanUp();
+        void HideContactCallButton();
+        void ShowContactCallButton(Rect contactPos, Rect listPos, IContact contact);
+        void ResetContactCallButtonPos();
+        void ContactCardClosed();
+        bool IsActive { get;  }
+        bool IsShowing { get; }
+        Rect CurrentPosition { get; }
+    }
+}

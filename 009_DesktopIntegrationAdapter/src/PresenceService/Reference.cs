@@ -1,0 +1,2 @@
+namespace DesktopIntegration.Adapter.PresenceService {
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Diagnostics;
+using System.Xml.Serialization;
+using System.Xml.Schema;
+using System.ComponentModel;
+
+namespace DesktopIntegration.Adapter
+{
+    /// <remarks/>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.ecma-international.org/standards/ecma-323/csta/ed4")]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class SwAppearanceAddressability {
+        
+        private bool nonAddressableField;
+        
+        private bool nonAddressableFieldSpecified;
+        
+        private bool addressableField;
+        
+        private bool addressableFieldSpecified;
+        
+        /// <remarks/>
+        public bool nonAddressable {
+            get {
+                return this.nonAddressableField;
+            }
+            set {
+                this.nonAddressableField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool nonAddressableSpecified {
+            get {
+                return this.nonAddressableFieldSpecified;
+            }
+            set {
+                this.nonAddressableFieldSpecified = value;
+            }
+        }
+        
+        /// <remarks/>
+        public bool addressable {
+            get {
+                return this.addressableField;
+            }
+            set {
+                this.addressableField = value;
+            }
+        }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool addressableSpecified {
+            get {
+                return this.addressableFieldSpecified;
+            }
+            set {
+                this.addressableFieldSpecified = value;
+            }
+        }
+    }
+}

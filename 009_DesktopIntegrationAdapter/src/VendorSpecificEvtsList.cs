@@ -1,0 +1,25 @@
+namespace DesktopIntegration.Adapter {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.ecma-international.org/standards/ecma-323/csta/ed4")]
+    public partial class VendorSpecificEvtsList {
+        
+        private PrivateEventCaps privateEventField;
+        
+        /// <remarks/>
+        public PrivateEventCaps privateEvent {
+            get {
+                return this.privateEventField;
+            }
+            set {
+                this.privateEventField = value;
+            }
+        }
+    }
+}
