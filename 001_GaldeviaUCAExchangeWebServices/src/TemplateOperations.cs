@@ -83,14 +83,14 @@ namespace Galdevia.UCA.ExchangeWebServices
         private void SetBodyTemplate()
         {
             string basePath = AppDomain.CurrentDomain.BaseDirectory;
-            string str = ReadTemplateFile(basePath + BODYTEMPLATEFILE);
+            string str = ReadTemplateFile(Path.Combine(basePath, BODYTEMPLATEFILE));
 
             if (string.IsNullOrEmpty(str)) throw new TemplateErrorException("Template file not found");
 
             int iBodyPos = str.IndexOf(BODYTAG);
             if (iBodyPos <= 0) throw new TemplateErrorException("Error reading template");
 
-            string path = basePath + BRANDFILE;
+            string path = Path.Combine(basePath, BRANDFILE);
             
             BrandImage = ReadBinaryFile(path);
 
@@ -117,7 +117,7 @@ namespace Galdevia.UCA.ExchangeWebServices
         {
             string basePath = AppDomain.CurrentDomain.BaseDirectory;
 
-            bodyUserTemplate = ReadTemplateFile(basePath + USERTEMPLATEFILE);
+            bodyUserTemplate = ReadTemplateFile(Path.Combine(basePath, USERTEMPLATEFILE));
             if (string.IsNullOrEmpty(bodyUserTemplate)) throw new TemplateErrorException("Template file not found");
 
             if (lText != null)

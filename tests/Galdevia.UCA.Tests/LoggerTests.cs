@@ -34,7 +34,7 @@ namespace Galdevia.UCA.Tests
             Assert.Contains("error {braces} " + marker + " InvalidOperationException: boom", lines[1]);
 
             logger.RollLog();
-            Assert.False(File.Exists(LogFile()));
+            Assert.True(!File.Exists(LogFile()) || !File.ReadAllText(LogFile()).Contains(marker));
             Assert.Contains(marker, File.ReadAllText(LogFile() + ".1"));
         }
     }

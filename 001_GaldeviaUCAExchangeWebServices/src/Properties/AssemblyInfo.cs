@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// TemplateOperations is internal; its tests read it directly.
+[assembly: InternalsVisibleTo("Galdevia.UCA.ExchangeWebServices.Tests")]
