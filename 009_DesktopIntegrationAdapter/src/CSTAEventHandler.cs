@@ -74,8 +74,8 @@ namespace DesktopIntegration.Adapter
                     AssociatedCalledDeviceID associatedCalledDeviceId = null;
                     if (evtData.calledDevice != null && evtData.callingDevice != null && evtData.alertingDevice != null && evtData.connection != null)
                     {
-                        alertingDeviceId = (DeviceID)evtData.callingDevice.Item;
-                        callingDeviceId = (DeviceID)evtData.calledDevice.Item;
+                        alertingDeviceId = (DeviceID)evtData.alertingDevice.Item;
+                        callingDeviceId = (DeviceID)evtData.callingDevice.Item;
                         calledDeviceId = (DeviceID)evtData.calledDevice.Item;
                         associatedCalledDeviceId = evtData.associatedCalledDevice;
                         if(associatedCalledDeviceId!=null)

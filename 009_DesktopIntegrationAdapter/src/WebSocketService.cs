@@ -246,7 +246,7 @@ namespace DesktopIntegration.Adapter
             {
                 foreach (XmlNode node in doc.ChildNodes[1].ChildNodes)
                 {
-                    int firstIndex = 0;
+                    int firstIndex = -1;
 
                     if (node.Name.Contains(':'))
                         firstIndex = node.Name.IndexOf(':');
