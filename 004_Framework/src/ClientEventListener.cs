@@ -142,7 +142,7 @@ namespace Framework
                         internalDelegate,
                         processId,
                         0,
-                        (uint)WINEVENT.WINEVENT_OUTOFCONTEXT | (uint)WINEVENT.WINEVENT_SKIPOWNPROCESS);
+                        (uint)WinEventFlag.WINEVENT_OUTOFCONTEXT | (uint)WinEventFlag.WINEVENT_SKIPOWNPROCESS);
 
                 }
             }

@@ -17,7 +17,6 @@ using System.Windows.Controls;
 using System.Media;
 
 using System.Timers;
-using SettingsNameMap=Galdevia.UCA.CommonUtilities.UCASettings.SettingsNameMap;
 
 
 namespace Framework

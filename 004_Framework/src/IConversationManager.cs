@@ -78,7 +78,7 @@ namespace Framework
         void SetIMSessionOnAllSessions();
         void StartIMConversation(ContactDictionary contacts, string contextData);
         bool DisableForNetworkOutage();
-        void AddtoDroppedIMsessionsList(Galdevia.UCA.URIHandler.AddinURI uri);
+        void AddtoDroppedIMsessionsList(AddinURI uri);
         List<IConversation> DroppedIMsessions { get; }
         void UnMarkConversationWaitingForMakeCallOnHeldEvent(string sessionID);
         #endregion

@@ -16,7 +16,11 @@ namespace Framework
         /// Medium     Indicates that the message has normal importance.
         Medium = 1,
         /// Low     Indicates that the message has below normal importance.
-        Low = 2
+        Low = 2,
+        /// Normal     Same as Medium.
+        Normal = Medium,
+        /// None     No particular importance: run after everything else.
+        None = 3
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace Framework
         private List<Line> lineArray = new List<Line>();        //full set of calls (in use, void, hold.)
         private List<Line> inUseLineArray = new List<Line>();   //is a subset of the above
         private IConversationManager myConversationManager;
-        private ILogger logger = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>();
+        private ILogger logger = CommonServiceLocator.ServiceLocator.Current.GetInstance<ILogger>();
 
         public LineManager(IBootstrapper bootstrapper)
         {

@@ -54,7 +54,7 @@ namespace Framework
         {
             set
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Setting OneXConfigured registry key to " + value.ToString());
+                CommonServiceLocator.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Setting OneXConfigured registry key to " + value.ToString());
 
                 this.oneXConfigured = value;
             }
@@ -76,7 +76,7 @@ namespace Framework
                             {        
 								try
 								{
-									Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Reading configuration from configurator.xml");
+									CommonServiceLocator.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Reading configuration from configurator.xml");
 
 									using (XmlTextReader myXmlReader = new XmlTextReader(oneXEngineDirectory + "\\configurator.xml"))
 									{
@@ -211,7 +211,7 @@ namespace Framework
 									throw;
 								} catch (Exception e)
 								{
-									Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Failed to read configurator.xml: " + e.Message);
+									CommonServiceLocator.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Failed to read configurator.xml: " + e.Message);
 								}
 
 								// copy dialingRules.xml
@@ -236,7 +236,7 @@ namespace Framework
 									throw;
 								} catch (Exception e)
 								{
-									Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Failed to setup dialingRules.xml: " + e.Message);
+									CommonServiceLocator.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Failed to setup dialingRules.xml: " + e.Message);
 								}
                             }
 					}
@@ -244,7 +244,7 @@ namespace Framework
 						throw;
 					} catch (Exception e)
 					{
-						Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Failed to read OneXConfigured from registry: " + e.Message);
+						CommonServiceLocator.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Failed to read OneXConfigured from registry: " + e.Message);
 					}						
             }
 

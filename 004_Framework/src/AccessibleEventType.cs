@@ -1,0 +1,29 @@
+namespace Framework
+{
+    /// <summary>
+    /// The WinEvent constants (winuser.h) hooked with SetWinEventHook
+    /// </summary>
+    public enum AccessibleEventType : uint
+    {
+        EVENT_MIN = 0x00000001,
+        EVENT_SYSTEM_SOUND = 0x0001,
+        EVENT_SYSTEM_ALERT = 0x0002,
+        EVENT_SYSTEM_FOREGROUND = 0x0003,
+        EVENT_SYSTEM_MENUSTART = 0x0004,
+        EVENT_SYSTEM_MENUEND = 0x0005,
+        EVENT_SYSTEM_MENUPOPUPSTART = 0x0006,
+        EVENT_SYSTEM_MENUPOPUPEND = 0x0007,
+        EVENT_SYSTEM_CAPTURESTART = 0x0008,
+        EVENT_SYSTEM_CAPTUREEND = 0x0009,
+        EVENT_SYSTEM_MOVESIZESTART = 0x000A,
+        EVENT_SYSTEM_MOVESIZEEND = 0x000B,
+        EVENT_SYSTEM_MINIMIZESTART = 0x0016,
+        EVENT_SYSTEM_MINIMIZEEND = 0x0017,
+        EVENT_OBJECT_CREATE = 0x8000,
+        EVENT_OBJECT_DESTROY = 0x8001,
+        EVENT_OBJECT_SHOW = 0x8002,
+        EVENT_OBJECT_HIDE = 0x8003,
+        EVENT_OBJECT_LOCATIONCHANGE = 0x800B,
+        EVENT_MAX = 0x7FFFFFFF
+    }
+}
