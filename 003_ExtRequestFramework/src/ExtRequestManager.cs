@@ -294,7 +294,7 @@ namespace ExtRequestFramework
             }
         }
 
-        public bool IsSupportedURL(string url)
+        public static bool IsSupportedURL(string url)
         {
             return Galdevia.UCA.URIHandler.URIHandler.IsHandledURI(url);
         }
@@ -302,6 +302,18 @@ namespace ExtRequestFramework
         public void HandleURL(string[] url)
         {
             uriHandler.ProcessURIArgs(new List<string>(url));
+        }
+
+        /// <summary>
+        /// This function handles a call request for a participant URI from within the addin
+        /// (a conversation that had to be ended is placed again as an audio call).
+        /// The URI is processed the same way as the called party of a voice call LaunchURI.
+        /// </summary>
+        /// <param name="callData">tel: or sip: URI of the party to call; a tel: URI may carry ",digits" sent once connected</param>
+        public void HandleTelURIRequest(string callData)
+        {
+            ServiceLocator.Current.GetInstance<ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, LOGTAG + "HandleTelURIRequest: " + callData);
+            uriHandler_CallRequestFromURI(this, new Galdevia.UCA.URIHandler.URIHandlerCallEventArgs(callData, Galdevia.UCA.URIHandler.URIHandlerCallingModeType.CALLING_MODE_AUDIO_CALL, string.Empty));
         }
 
         public void Shutdown()
@@ -322,7 +334,7 @@ namespace ExtRequestFramework
         /// <returns>returns value indicating whether to disable or enable extrequest</returns>
         private bool IPOREST_DisableExtRequest()
         {
-        if (myPreferredDeviceManager.GetPreferredProvider().GetProviderType().Equals(ProviderType.GetProviderType("iporest")))
+        if (myPreferredDeviceManager.ActiveProvider.GetProviderType().Equals(ProviderType.GetProviderType("iporest")))
         {
           return true;
         }
