@@ -14,7 +14,7 @@ using System.Windows;
 namespace OneXSparkXMLProvider
 {
     // handle incoming SPARK event messages 
-    public class SparkXMLEventHandler
+    public partial class SparkXMLEventHandler
     {
         public delegate void OnexEndpointUnRegisteredHandler(object sender, EventArgs args);
         public delegate void OnexEndpointRegisteredHandler(object sender, EventArgs args);

@@ -1,0 +1,365 @@
+using System;
+using System.Diagnostics;
+using Framework;
+using Galdevia.UCA.Logger;
+using Galdevia.UCA.SparkManager;
+using Microsoft.Practices.ServiceLocation;
+
+namespace OneXSparkXMLProvider
+{
+    // handle incoming SPARK event messages: the dispatcher
+    public partial class SparkXMLEventHandler
+    {
+        internal bool IsLogoffStarted
+        {
+            get { return isLogoffStarted; }
+            set { isLogoffStarted = value; }
+        }
+
+        /// <summary>
+        /// Entry point of every message the engine sends (and of the events the DelayedEvents hand back):
+        /// each goes to its handler.
+        /// </summary>
+        public void HandleSparkXMLEvent(BaseMessage sparkEvent)
+        {
+            logger.Write(TraceEventType.Verbose, LOGTAG + "HandleSparkXMLEvent: " + messageFactory.ToXml(sparkEvent));
+
+            if (sparkEvent is SessionCreatedEvent)
+            {
+                HandleSessionCreatedEvent((SessionCreatedEvent)sparkEvent);
+            }
+            else if (sparkEvent is IncomingSessionEvent)
+            {
+                HandleIncomingSessionEvent((IncomingSessionEvent)sparkEvent);
+            }
+            else if (sparkEvent is SessionUpdatedEvent)
+            {
+                HandleSessionUpdatedEvent((SessionUpdatedEvent)sparkEvent);
+            }
+            else if (sparkEvent is EstablishedEvent)
+            {
+                HandleEstablishedEvent((EstablishedEvent)sparkEvent);
+            }
+            else if (sparkEvent is SessionEndedEvent || sparkEvent is FailedEvent)
+            {
+                HandleTerminatingEvent(sparkEvent);
+            }
+            else if (sparkEvent is HoldSessionResponse)
+            {
+                HandleHoldSessionResponse((HoldSessionResponse)sparkEvent);
+            }
+            else if (sparkEvent is UnholdSessionResponse)
+            {
+                HandleUnholdSessionResponse((UnholdSessionResponse)sparkEvent);
+            }
+            else if (sparkEvent is CallSessionInformationResponse)
+            {
+                CallSessionInformationResponse response = (CallSessionInformationResponse)sparkEvent;
+                callSessionInformationListManger.HandleEvent(response.connectionId.ToString(), response.connectionState);
+            }
+            else if (sparkEvent is ASTFeature)
+            {
+                HandleASTFeature((ASTFeature)sparkEvent);
+            }
+            else if (sparkEvent is GetAudioDevicesResponse)
+            {
+                BuildGetAudioDevicesResponse((GetAudioDevicesResponse)sparkEvent);
+            }
+            else if (sparkEvent is SetAudioDevicesResponse)
+            {
+                BuildSetAudioDevicesResponse((SetAudioDevicesResponse)sparkEvent);
+            }
+            else if (sparkEvent is SetVolumeResponse)
+            {
+                BuildSetVolumeResponse((SetVolumeResponse)sparkEvent);
+            }
+            else if (sparkEvent is GetVolumeResponse)
+            {
+                BuildGetVolumeResponse((GetVolumeResponse)sparkEvent);
+            }
+            else if (sparkEvent is AudioDeviceSelectionEvent)
+            {
+                HandleAudioDeviceSelectionChangedEvent((AudioDeviceSelectionEvent)sparkEvent);
+            }
+            else if (sparkEvent is MuteAdaptorResponse || sparkEvent is UnmuteAdaptorResponse)
+            {
+                ResponseMessage response = (ResponseMessage)sparkEvent;
+                audioEventHandler.HandleAudioEvent(new AudioSettingEventArgs(sparkEvent.GetType().Name, response.statusCode, response.reason));
+            }
+            else if (sparkEvent is MuteStateEvent)
+            {
+                if (remoteClientType == RemoteClient.VDI)
+                {
+                    UpdateRemoteClientMuteState(((MuteStateEvent)sparkEvent).muted);
+                }
+                else
+                {
+                    audioEventHandler.AudioMuted = ((MuteStateEvent)sparkEvent).muted;
+                }
+            }
+            else if (sparkEvent is MessageWaitingEvent)
+            {
+                if (messageWaitingManager != null)
+                    messageWaitingManager.MessageWaiting = ((MessageWaitingEvent)sparkEvent).messageWaiting;
+            }
+            else if (sparkEvent is LoginResponse)
+            {
+                LoginResponse response = (LoginResponse)sparkEvent;
+                LastLoginStatusCode = response.statusCode;
+                LastLoginFailureReasonCode = response.statusCode;
+                IsSparkEngineLoginSuccess = response.statusCode == 0;
+                IsInvalidLoginCredentials = response.statusCode == 1;
+                IsLoginResponseReceived = true;
+            }
+            else if (sparkEvent is EndpointRegisteredEvent)
+            {
+                IsEndpointUnRegisteredUnexpected = false;
+                IsOutOfService = false;
+                isLogoffStarted = false;
+                IsEndpointRegistered = true;
+                if (LoginStatusUpdate != null)
+                {
+                    LoginStatusUpdate(this, EventArgs.Empty);
+                }
+            }
+            else if (sparkEvent is LogoffResponse)
+            {
+                IsLogoffSucceeded = ((LogoffResponse)sparkEvent).statusCode == 0;
+            }
+            else if (sparkEvent is EndpointUnregisteredEvent)
+            {
+                IsEndpointUnRegisteredUnexpected = !isLogoffStarted;
+                IsOutOfService = !isLogoffStarted;
+                IsEndpointRegistered = false;
+                if (LogoffStatusUpdate != null)
+                {
+                    LogoffStatusUpdate(this, EventArgs.Empty);
+                }
+            }
+            else if (sparkEvent is ResponseMessage && ((ResponseMessage)sparkEvent).statusCode != 0)
+            {
+                logger.Write(TraceEventType.Information, LOGTAG + sparkEvent + " failed: " + ((ResponseMessage)sparkEvent).statusCode + " " + ((ResponseMessage)sparkEvent).reason);
+            }
+        }
+
+        #region Session events
+
+        private void HandleSessionCreatedEvent(SessionCreatedEvent sessionCreatedEvent)
+        {
+            string connectionId = sessionCreatedEvent.connectionId.ToString();
+            string requestKey = ActiveCallRequestId(sessionCreatedEvent.requestId);
+
+            if (myResults.ContainsKey(requestKey))
+            {
+                // the session of our own MakeCall request
+                StringStringDictionary result = myResults[requestKey];
+                StringTelDictionary telResult = myTelResults[requestKey];
+                RemoveActiveMakeCallRequest(sessionCreatedEvent.requestId);
+
+                result["sessionid"] = connectionId;
+                result["calledName"] = sessionCreatedEvent.remoteUserName ?? string.Empty;
+                result["RemoteCall"] = "false";
+                result["State"] = "connecting";
+                myResults[connectionId] = result;
+                myTelResults[connectionId] = telResult;
+
+                CallEventArgs callEvt = CreateCallEventArgs(telResult["calling"], result["callingName"], telResult["called"],
+                                                            result["calledName"], connectionId, result["State"]);
+                callEvt.IsOutgoing = true;
+                callEventHandler.HandleCallEvent(callEvt);
+            }
+            else if (!myResults.ContainsKey(connectionId))
+            {
+                // a call started outside the add-in (e.g. from the desk phone): the remote party comes with the session update
+                StringStringDictionary result = new StringStringDictionary();
+                StringTelDictionary telResult = new StringTelDictionary();
+                result["sessionid"] = connectionId;
+                result["RemoteCall"] = "false";
+                telResult["calling"] = Tel.MyNumber;
+                result["callingName"] = myConfigurationDataManager.MyClientName;
+                telResult["called"] = Tel.EMPTY;
+                result["calledName"] = string.Empty;
+                result["State"] = "makingcall";
+                myResults[connectionId] = result;
+                myTelResults[connectionId] = telResult;
+            }
+        }
+
+        private void HandleIncomingSessionEvent(IncomingSessionEvent incomingSessionEvent)
+        {
+            string connectionId = incomingSessionEvent.connectionId.ToString();
+            if (myResults.ContainsKey(connectionId))
+            {
+                return;
+            }
+
+            StringStringDictionary result = new StringStringDictionary();
+            StringTelDictionary telResult = new StringTelDictionary();
+            result["sessionid"] = connectionId;
+            result["RemoteCall"] = "false";
+            telResult["calling"] = Tel.EMPTY;
+            result["callingName"] = string.Empty;
+            telResult["called"] = Tel.MyNumber;
+            result["calledName"] = myConfigurationDataManager.MyClientName;
+            result["State"] = "idle";
+            if (string.IsNullOrEmpty(incomingSessionEvent.remoteAddress))
+            {
+                SetRemotePartyUnknown(ref result, ref telResult, "calling");
+            }
+            myResults[connectionId] = result;
+            myTelResults[connectionId] = telResult;
+        }
+
+        private void HandleSessionUpdatedEvent(SessionUpdatedEvent sessionUpdatedEvent)
+        {
+            string connectionId = sessionUpdatedEvent.connectionId.ToString();
+            if (!myResults.ContainsKey(connectionId))
+            {
+                logger.Write(TraceEventType.Verbose, LOGTAG + "SessionUpdatedEvent for unknown session " + connectionId);
+                return;
+            }
+
+            UpdateRemoteProperty(sessionUpdatedEvent.remoteSession, connectionId);
+            ProcessSessionUpdateEvent(sessionUpdatedEvent.remoteAddress ?? string.Empty, myResults[connectionId], myTelResults[connectionId], sessionUpdatedEvent);
+
+            if (!string.IsNullOrEmpty(sessionUpdatedEvent.conferenceId))
+            {
+                HandleConferenceIdInSessionUpdatedEvent(connectionId, sessionUpdatedEvent.conferenceId);
+            }
+        }
+
+        private void HandleEstablishedEvent(EstablishedEvent establishedEvent)
+        {
+            string connectionId = establishedEvent.connectionId.ToString();
+            if (delayedEventManager.IsDelayingEventsForThisConnectionId(connectionId))
+            {
+                delayedEventManager.HandleEvent(connectionId, establishedEvent);
+                return;
+            }
+            if (!myResults.ContainsKey(connectionId))
+            {
+                return;
+            }
+
+            StringStringDictionary result = myResults[connectionId];
+            StringTelDictionary telResult = myTelResults[connectionId];
+            result["State"] = "connected";
+
+            CallEventArgs callEvt = CreateCallEventArgs(telResult["calling"], result["callingName"], telResult["called"],
+                                                        result["calledName"], connectionId, result["State"]);
+            callEvt.IsRemoteSessionEstablished = string.Equals(result["RemoteCall"], "true");
+            callEvt.IsOutgoing = !IamCalledParty(connectionId);
+            callEventHandler.HandleCallEvent(callEvt);
+
+            startMediaMetricMonitor();
+        }
+
+        private void HandleTerminatingEvent(BaseMessage terminatingEvent)
+        {
+            FailedEvent failedEvent = terminatingEvent as FailedEvent;
+            string connectionId = failedEvent != null ? failedEvent.connectionId.ToString() : ((SessionEndedEvent)terminatingEvent).connectionId.ToString();
+
+            if (failedEvent != null && myResults.ContainsKey(ActiveCallRequestId(failedEvent.requestId)))
+            {
+                // our MakeCall request failed before a session was created
+                string requestKey = ActiveCallRequestId(failedEvent.requestId);
+                StringTelDictionary telResult = myTelResults[requestKey];
+                RemoveActiveMakeCallRequest(failedEvent.requestId);
+                HandleCleanUpCallEvent(telResult["calling"], telResult["called"], requestKey, "failed", ConversationStateReasonText.GetReasonText("String_InvalidCalledParty"));
+                return;
+            }
+
+            if (delayedEventManager.IsDelayingEventsForThisConnectionId(connectionId))
+            {
+                delayedEventManager.HandleEvent(connectionId, terminatingEvent);
+                return;
+            }
+            if (!myResults.ContainsKey(connectionId))
+            {
+                return;
+            }
+
+            HandleCleanUpCallEvent(myTelResults[connectionId]["calling"], myTelResults[connectionId]["called"], connectionId,
+                                   failedEvent != null ? "failed" : "disconnected", null);
+            CleanupCachedCurrentCallData(connectionId);
+
+            if (!IsCallExist())
+            {
+                endMediaMetricMonitor();
+            }
+        }
+
+        private void HandleHoldSessionResponse(HoldSessionResponse response)
+        {
+            string connectionId = response.connectionId.ToString();
+            if (response.statusCode != 0 || !myResults.ContainsKey(connectionId))
+            {
+                logger.Write(TraceEventType.Information, LOGTAG + "Hold of session " + connectionId + " failed: " + response.reason);
+                return;
+            }
+
+            SetMyConversationToThisState(connectionId, "held");
+            callEventHandler.HandleCallEvent(CreateCallEventArgs(myTelResults[connectionId]["calling"], myResults[connectionId]["callingName"],
+                                                                 myTelResults[connectionId]["called"], myResults[connectionId]["calledName"],
+                                                                 connectionId, "held"));
+        }
+
+        private void HandleUnholdSessionResponse(UnholdSessionResponse response)
+        {
+            string connectionId = response.connectionId.ToString();
+            lock (unholdSessionResponseLock)
+            {
+                if (waitingForUnholdSessionResponse && waitingForUnholdSessionId == response.connectionId)
+                {
+                    waitingForUnholdSessionResponse = false;
+                    waitingForUnholdSessionId = -999;
+                }
+            }
+            if (response.statusCode != 0 || !myResults.ContainsKey(connectionId))
+            {
+                logger.Write(TraceEventType.Information, LOGTAG + "Unhold of session " + connectionId + " failed: " + response.reason);
+                return;
+            }
+
+            SetMyConversationToThisState(connectionId, "connected");
+            callEventHandler.HandleCallEvent(CreateCallEventArgs(myTelResults[connectionId]["calling"], myResults[connectionId]["callingName"],
+                                                                 myTelResults[connectionId]["called"], myResults[connectionId]["calledName"],
+                                                                 connectionId, "connected"));
+        }
+
+        #endregion
+
+        #region Feature events
+
+        private void HandleASTFeature(ASTFeature feature)
+        {
+            switch (feature.fnu)
+            {
+                case "call-fwd":
+                    AstCallFwdFeature = feature;
+                    ForwardingOn = feature.state;
+                    StopSetCallForwardingWaitingTimer();
+                    HandleCallForwardingEvent(false);
+                    break;
+                case "ec500":
+                    AstEC500Feature = feature;
+                    EC500On = feature.state;
+                    HandleEC500Event();
+                    break;
+                case "send-all-calls":
+                    AstSACFeature = feature;
+                    SACOn = feature.state;
+                    HandleSACEvent();
+                    break;
+                case "extend-call":
+                    HandleExtendCallASTFeature(feature);
+                    break;
+                default:
+                    logger.Write(TraceEventType.Verbose, LOGTAG + "Ignoring AST feature " + feature.fnu);
+                    break;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,468 @@
+// Stand-in for the one-X / Flare engine (GaldeviaFlareEngine.exe behind Galdevia.UCA.SparkManager.APIInterface):
+// an in-process engine. Each request is sent as SparkXML, read back on the engine side, applied to the engine's own
+// state (registration, sessions, features, audio devices) and answered with the responses and events the engine
+// sends, in order, on one delivery thread that ends when nothing is left to deliver. The few public members below
+// IEngine stand for the far ends of the calls (a call arriving, the far end's identity resolving, a hang-up).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace Galdevia.UCA.SparkManager
+{
+    public class APIInterface : IEngine
+    {
+        private enum SessionState { Idle = 0, Alerting = 1, Connecting = 2, Connected = 3, Held = 4 }
+
+        private class Session
+        {
+            public string remoteAddress;
+            public string remoteUserName;
+            public SessionState state;
+            public string dtmf = string.Empty;
+        }
+
+        private static readonly Regex dialable = new Regex(@"^(\+?[0-9*#]+|sips?:.+|tel:.+)$");
+        private static readonly Regex dtmfDigits = new Regex("^[0-9*#A-D]+$");
+
+        private readonly XMLMessageFactory factory = new XMLMessageFactory();
+        private readonly object engineLock = new object();
+        private readonly Queue<string> outbound = new Queue<string>();
+        private readonly Dictionary<int, Session> sessions = new Dictionary<int, Session>();
+        private readonly Dictionary<string, string> features = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> settings = new Dictionary<string, string>();
+        private readonly HashSet<string> metricMonitors = new HashSet<string>();
+        private readonly List<DeviceStatus> devices = new List<DeviceStatus>
+        {
+            new DeviceStatus { type = "playback", guid = "{playback-1}", name = "Speakers", state = "active", preferred = true, volume = 75, volumeSpecified = true, available = true },
+            new DeviceStatus { type = "microphone", guid = "{microphone-1}", name = "Microphone", state = "active", preferred = true, volume = 75, volumeSpecified = true, available = true },
+            new DeviceStatus { type = "ringer", guid = "{playback-1}", name = "Speakers", state = "active", preferred = true, volume = 75, volumeSpecified = true, available = true },
+        };
+        private bool enableRingerDevice = true;
+        private bool enableRingViaSecondDevice;
+        private bool delivering;
+        private bool registered;
+        private bool muted;
+        private int messageCount;
+        private int nextConnectionId = 1;
+        private int nextRequestId = 100000;
+
+        public event EventHandler<EngineMessageEventArgs> MessageReceived;
+
+        /// <summary>The address the engine is registered with (the user's extension), empty before login.</summary>
+        public string LocalAddress { get; private set; } = string.Empty;
+
+        /// <summary>Whether the engine can open the audio path; without it an answer is refused.</summary>
+        public bool AudioPathAvailable { get; set; } = true;
+
+        #region IEngine
+
+        public void SendMessage(BaseMessage message)
+        {
+            // the request crosses to the engine as XML, as it does to the engine process
+            BaseMessage request = factory.FromXml(factory.ToXml(message));
+            lock (engineLock)
+            {
+                Process(request);
+            }
+        }
+
+        public void RequestEndSession(int connectionId)
+        {
+            SendMessage(new EndSessionRequest { requestId = Interlocked.Increment(ref nextRequestId), connectionId = connectionId });
+        }
+
+        public void RequestStartMetricMonitor(MetricSubFrequency.TYPE frequency, string metric)
+        {
+            SendMessage(new StartMetricMonitorRequest { requestId = Interlocked.Increment(ref nextRequestId), frequency = frequency, metric = metric });
+        }
+
+        public void RequestEndMetricMonitor(MetricSubFrequency.TYPE frequency, string metric)
+        {
+            SendMessage(new EndMetricMonitorRequest { requestId = Interlocked.Increment(ref nextRequestId), frequency = frequency, metric = metric });
+        }
+
+        #endregion
+
+        #region Far ends
+
+        /// <summary>A call from remoteAddress reaches the registered endpoint; returns its connection id (0 when not registered).</summary>
+        public int ReceiveCall(string remoteAddress, string remoteUserName)
+        {
+            lock (engineLock)
+            {
+                if (!registered)
+                {
+                    return 0;
+                }
+                int id = nextConnectionId++;
+                sessions[id] = new Session { remoteAddress = remoteAddress, remoteUserName = remoteUserName, state = SessionState.Alerting };
+                Post(new IncomingSessionEvent { connectionId = id, remoteAddress = remoteAddress, remoteUserName = remoteUserName });
+                Post(Updated(id));
+                return id;
+            }
+        }
+
+        /// <summary>The far end's address or name of a session becomes known (or changes).</summary>
+        public void UpdateRemoteParty(int connectionId, string remoteAddress, string remoteUserName)
+        {
+            lock (engineLock)
+            {
+                Session session;
+                if (sessions.TryGetValue(connectionId, out session))
+                {
+                    session.remoteAddress = remoteAddress;
+                    session.remoteUserName = remoteUserName;
+                    Post(Updated(connectionId));
+                }
+            }
+        }
+
+        /// <summary>The far end hangs up.</summary>
+        public void RemoteHangUp(int connectionId)
+        {
+            lock (engineLock)
+            {
+                if (sessions.Remove(connectionId))
+                {
+                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "remote" });
+                }
+            }
+        }
+
+        /// <summary>The voice mail box of the registered user gets a message (count &gt; 0) or is emptied (0).</summary>
+        public void SetVoiceMessages(int count)
+        {
+            lock (engineLock)
+            {
+                messageCount = count;
+                if (registered)
+                {
+                    Post(new MessageWaitingEvent { messageWaiting = count > 0, messageCount = count });
+                }
+            }
+        }
+
+        /// <summary>The digits sent as DTMF on a session so far.</summary>
+        public string DigitsSent(int connectionId)
+        {
+            lock (engineLock)
+            {
+                Session session;
+                return sessions.TryGetValue(connectionId, out session) ? session.dtmf : string.Empty;
+            }
+        }
+
+        #endregion
+
+        #region Engine
+
+        private void Process(BaseMessage message)
+        {
+            RequestMessage request = message as RequestMessage;
+            int requestId = request == null ? 0 : request.requestId;
+
+            if (message is LoginRequest)
+            {
+                LoginRequest login = (LoginRequest)message;
+                if (string.IsNullOrEmpty(login.userName) || string.IsNullOrEmpty(login.password))
+                {
+                    Post(new LoginResponse { requestId = requestId, statusCode = 1, reason = "invalid credentials" });
+                    return;
+                }
+                registered = true;
+                LocalAddress = login.userName;
+                Post(new LoginResponse { requestId = requestId });
+                Post(new EndpointRegisteredEvent { address = login.userName });
+                Post(new MessageWaitingEvent { messageWaiting = messageCount > 0, messageCount = messageCount });
+                return;
+            }
+            if (!registered && !(message is GetAudioDevicesRequest) && !(message is SetSettingsRequest))
+            {
+                Post(Fail(message, requestId, 2, "endpoint not registered"));
+                return;
+            }
+
+            Session session = null;
+            int connectionId = ConnectionIdOf(message);
+            if (connectionId != 0)
+            {
+                sessions.TryGetValue(connectionId, out session);
+            }
+
+            if (message is LogoffRequest)
+            {
+                foreach (int id in sessions.Keys.ToList())
+                {
+                    Post(new SessionEndedEvent { connectionId = id, reason = "logoff" });
+                }
+                sessions.Clear();
+                registered = false;
+                LocalAddress = string.Empty;
+                Post(new LogoffResponse { requestId = requestId });
+                Post(new EndpointUnregisteredEvent());
+            }
+            else if (message is CreateSessionRequest)
+            {
+                string remote = ((CreateSessionRequest)message).remoteAddress;
+                if (string.IsNullOrEmpty(remote) || !dialable.IsMatch(remote))
+                {
+                    Post(new FailedEvent { requestId = requestId, statusCode = 3, reason = "invalid called party" });
+                    return;
+                }
+                int id = nextConnectionId++;
+                sessions[id] = new Session { remoteAddress = remote, remoteUserName = string.Empty, state = SessionState.Connecting };
+                Post(new CreateSessionResponse { requestId = requestId, connectionId = id });
+                Post(new SessionCreatedEvent { connectionId = id, requestId = requestId, remoteAddress = remote, remoteUserName = string.Empty });
+                Post(Updated(id));
+                // the far end answers
+                sessions[id].state = SessionState.Connected;
+                Post(new EstablishedEvent { connectionId = id });
+            }
+            else if (message is AcceptSessionRequest)
+            {
+                if (session == null || session.state != SessionState.Alerting)
+                {
+                    Post(new AcceptSessionResponse { requestId = requestId, connectionId = connectionId, statusCode = 5, reason = "no alerting session" });
+                }
+                else if (!AudioPathAvailable)
+                {
+                    Post(new AcceptSessionResponse { requestId = requestId, connectionId = connectionId, statusCode = 4, reason = "audio path not available" });
+                }
+                else
+                {
+                    session.state = SessionState.Connected;
+                    Post(new AcceptSessionResponse { requestId = requestId, connectionId = connectionId });
+                    Post(new EstablishedEvent { connectionId = connectionId });
+                }
+            }
+            else if (message is EndSessionRequest)
+            {
+                if (sessions.Remove(connectionId))
+                {
+                    Post(new EndSessionResponse { requestId = requestId, connectionId = connectionId });
+                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "local" });
+                }
+                else
+                {
+                    Post(new EndSessionResponse { requestId = requestId, connectionId = connectionId, statusCode = 5, reason = "no such session" });
+                }
+            }
+            else if (message is HoldSessionRequest)
+            {
+                bool ok = session != null && session.state == SessionState.Connected;
+                if (ok) session.state = SessionState.Held;
+                Post(new HoldSessionResponse { requestId = requestId, connectionId = connectionId, statusCode = ok ? 0 : 5, reason = ok ? null : "session not connected" });
+            }
+            else if (message is UnholdSessionRequest)
+            {
+                bool ok = session != null && session.state == SessionState.Held;
+                if (ok) session.state = SessionState.Connected;
+                Post(new UnholdSessionResponse { requestId = requestId, connectionId = connectionId, statusCode = ok ? 0 : 5, reason = ok ? null : "session not held" });
+            }
+            else if (message is TransferSessionRequest)
+            {
+                int target = ((TransferSessionRequest)message).targetConnectionId;
+                bool ok = session != null && sessions.ContainsKey(target);
+                Post(new TransferSessionResponse { requestId = requestId, connectionId = connectionId, statusCode = ok ? 0 : 5, reason = ok ? null : "no such session" });
+                if (ok)
+                {
+                    sessions.Remove(connectionId);
+                    sessions.Remove(target);
+                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "transferred" });
+                    Post(new SessionEndedEvent { connectionId = target, reason = "transferred" });
+                }
+            }
+            else if (message is SendDTMFRequest)
+            {
+                string digits = ((SendDTMFRequest)message).digits;
+                bool ok = session != null && session.state == SessionState.Connected && digits != null && dtmfDigits.IsMatch(digits);
+                if (ok) session.dtmf += digits;
+                Post(new SendDTMFResponse { requestId = requestId, connectionId = connectionId, digits = digits, statusCode = ok ? 0 : 5, reason = ok ? null : "cannot send DTMF" });
+            }
+            else if (message is SetASTFeatureRequest)
+            {
+                SetASTFeatureRequest feature = (SetASTFeatureRequest)message;
+                bool ok = (feature.state == "on" || feature.state == "off") &&
+                          !(feature.fnu == "call-fwd" && feature.state == "on" && string.IsNullOrEmpty(feature.destination));
+                Post(new SetASTFeatureResponse { requestId = requestId, fnu = feature.fnu, statusCode = ok ? 0 : 6, reason = ok ? null : "invalid feature request" });
+                if (ok)
+                {
+                    features[feature.fnu] = feature.state;
+                    Post(new ASTFeature { fnu = feature.fnu, state = feature.state, type = "feature", destination = feature.destination });
+                }
+            }
+            else if (message is GetAudioDevicesRequest)
+            {
+                Post(new GetAudioDevicesResponse
+                {
+                    requestId = requestId,
+                    playbackList = DevicesOf("playback"),
+                    microphoneList = DevicesOf("microphone"),
+                    ringerList = DevicesOf("ringer"),
+                    enableRingerDevice = enableRingerDevice,
+                    enableRingViaSecondDevice = enableRingViaSecondDevice
+                });
+            }
+            else if (message is SetAudioDevicesRequest)
+            {
+                SetAudioDevicesRequest set = (SetAudioDevicesRequest)message;
+                bool ok = Prefer("playback", set.playbackGuid) & Prefer("microphone", set.microphoneGuid) & Prefer("ringer", set.ringerGuid);
+                enableRingerDevice = set.enableRingerDevice;
+                enableRingViaSecondDevice = set.enableRingViaSecondDevice;
+                Post(new SetAudioDevicesResponse { requestId = requestId, statusCode = ok ? 0 : 7, reason = ok ? null : "unknown device" });
+            }
+            else if (message is SetVolumeRequest)
+            {
+                SetVolumeRequest set = (SetVolumeRequest)message;
+                DeviceStatus device = FindDevice(set.deviceType, set.guid);
+                bool ok = device != null && set.volume >= 0 && set.volume <= 100;
+                if (ok) device.volume = set.volume;
+                Post(new SetVolumeResponse { requestId = requestId, statusCode = ok ? 0 : 7, reason = ok ? null : "invalid device or volume" });
+            }
+            else if (message is GetVolumeRequest)
+            {
+                GetVolumeRequest get = (GetVolumeRequest)message;
+                DeviceStatus device = FindDevice(get.deviceType, get.guid);
+                Post(new GetVolumeResponse { requestId = requestId, deviceType = get.deviceType, volume = device == null ? 0 : device.volume, statusCode = device == null ? 7 : 0 });
+            }
+            else if (message is MuteAdaptorRequest || message is UnmuteAdaptorRequest)
+            {
+                muted = message is MuteAdaptorRequest;
+                Post(muted ? (BaseMessage)new MuteAdaptorResponse { requestId = requestId } : new UnmuteAdaptorResponse { requestId = requestId });
+                Post(new MuteStateEvent { muted = muted });
+            }
+            else if (message is GetCallSessionInformationRequest)
+            {
+                // a session whose media is not on this endpoint (e.g. extended to a cell phone) has no local state
+                Post(new CallSessionInformationResponse { requestId = requestId, connectionId = connectionId, connectionState = session == null ? -1 : (int)session.state });
+            }
+            else if (message is StartMetricMonitorRequest || message is EndMetricMonitorRequest)
+            {
+                string metric = message is StartMetricMonitorRequest ? ((StartMetricMonitorRequest)message).metric : ((EndMetricMonitorRequest)message).metric;
+                if (message is StartMetricMonitorRequest) metricMonitors.Add(metric); else metricMonitors.Remove(metric);
+                Post(new MetricMonitorResponse { requestId = requestId, metric = metric });
+            }
+            else if (message is ChangeSearchDirectoryRequest)
+            {
+                SearchDirectory dir = ((ChangeSearchDirectoryRequest)message).searchDir;
+                bool ok = dir != null && !string.IsNullOrEmpty(dir.server);
+                if (ok) settings["SearchDirectory"] = dir.server + ":" + dir.port + "/" + dir.searchBase;
+                Post(new ChangeSearchDirectoryResponse { requestId = requestId, statusCode = ok ? 0 : 8 });
+            }
+            else if (message is SetSettingsRequest)
+            {
+                foreach (Setting setting in ((SetSettingsRequest)message).settings ?? new Setting[0])
+                {
+                    settings[setting.name] = setting.value;
+                }
+                Post(new SetSettingsResponse { requestId = requestId });
+            }
+        }
+
+        private static int ConnectionIdOf(BaseMessage message)
+        {
+            var field = message.GetType().GetField("connectionId");
+            return field == null ? 0 : (int)field.GetValue(message);
+        }
+
+        private static BaseMessage Fail(BaseMessage message, int requestId, int statusCode, string reason)
+        {
+            if (message is CreateSessionRequest)
+            {
+                return new FailedEvent { requestId = requestId, statusCode = statusCode, reason = reason };
+            }
+            Type responseType = typeof(BaseMessage).Assembly.GetType(message.GetType().FullName.Replace("Request", "Response"));
+            ResponseMessage response = responseType == null ? new SetSettingsResponse() : (ResponseMessage)Activator.CreateInstance(responseType);
+            response.requestId = requestId;
+            response.statusCode = statusCode;
+            response.reason = reason;
+            return response;
+        }
+
+        private SessionUpdatedEvent Updated(int id)
+        {
+            Session session = sessions[id];
+            return new SessionUpdatedEvent { connectionId = id, remoteAddress = session.remoteAddress, remoteUserName = session.remoteUserName };
+        }
+
+        private DeviceStatus[] DevicesOf(string type)
+        {
+            return devices.Where(d => d.type == type).Select(d => new DeviceStatus
+            {
+                type = d.type, guid = d.guid, name = d.name, state = d.state, preferred = d.preferred,
+                volume = d.volume, volumeSpecified = d.volumeSpecified, available = d.available
+            }).ToArray();
+        }
+
+        private DeviceStatus FindDevice(AudioDeviceType.TYPE type, string guid)
+        {
+            return devices.FirstOrDefault(d => d.type == AudioDeviceType.GetNameFromType(type) && (string.IsNullOrEmpty(guid) || d.guid == guid));
+        }
+
+        private bool Prefer(string type, string guid)
+        {
+            if (string.IsNullOrEmpty(guid))
+            {
+                return true;
+            }
+            if (!devices.Any(d => d.type == type && d.guid == guid))
+            {
+                return false;
+            }
+            foreach (DeviceStatus device in devices.Where(d => d.type == type))
+            {
+                device.preferred = device.guid == guid;
+            }
+            return true;
+        }
+
+        /// <summary>Queues an answer for delivery; answers reach MessageReceived in the order they were posted.</summary>
+        private void Post(BaseMessage answer)
+        {
+            lock (outbound)
+            {
+                outbound.Enqueue(factory.ToXml(answer));
+                if (delivering)
+                {
+                    return;
+                }
+                delivering = true;
+            }
+            ThreadPool.QueueUserWorkItem(_ => Deliver());
+        }
+
+        private void Deliver()
+        {
+            while (true)
+            {
+                string xml;
+                lock (outbound)
+                {
+                    if (outbound.Count == 0)
+                    {
+                        delivering = false;
+                        return;
+                    }
+                    xml = outbound.Dequeue();
+                }
+                EventHandler<EngineMessageEventArgs> handler = MessageReceived;
+                if (handler != null)
+                {
+                    try
+                    {
+                        handler(this, new EngineMessageEventArgs(factory.FromXml(xml)));
+                    }
+                    catch (Exception e)
+                    {
+                        // a failing listener must not stop the delivery; it is reported as the engine would log it
+                        Console.Error.WriteLine("SparkManager stand-in: listener failed: " + e);
+                    }
+                }
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,184 @@
+// Test host for the one-X provider: the service locator (logger + the engine stand-in), and the few parts of the
+// add-in that the provider reports to. LyncBootstrapper, AuraService, CallEventHandler and the client/conversation
+// managers live in 007 with the Lync client and cannot be built for a library test, so the host below holds the real
+// Framework classes where they can run here (ConfigurationDataManager) and records what reaches the rest.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using CommonServiceLocator;
+using Framework;
+using Galdevia.UCA.Logger;
+using Galdevia.UCA.SparkManager;
+using OneXSparkXMLProvider;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace OneXSparkXMLProvider.Tests
+{
+    internal class TestLocator : ServiceLocatorImplBase
+    {
+        private readonly ILogger logger = new Logger();
+        public readonly APIInterface Engine = new APIInterface();
+
+        protected override object DoGetInstance(Type serviceType, string key)
+        {
+            if (serviceType == typeof(ILogger)) return logger;
+            if (serviceType == typeof(IEngine)) return Engine;
+            throw new ActivationException("not registered: " + serviceType);
+        }
+
+        protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
+        {
+            return new[] { DoGetInstance(serviceType, null) };
+        }
+    }
+
+    internal class CallEventRecorder : ICallEventHandler
+    {
+        private readonly List<CallEventArgs> events = new List<CallEventArgs>();
+
+        public void HandleCallEvent(AbstractEventArgs e)
+        {
+            lock (events) { events.Add((CallEventArgs)e); Monitor.PulseAll(events); }
+        }
+
+        public List<CallEventArgs> Events { get { lock (events) return events.ToList(); } }
+
+        /// <summary>Waits (bounded) for an event of the session (any session when null) in that state.</summary>
+        public CallEventArgs WaitFor(string sessionId, string state, int timeoutMs = 5000)
+        {
+            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            lock (events)
+            {
+                while (true)
+                {
+                    CallEventArgs found = events.FirstOrDefault(e => e.State == state && (sessionId == null || e.SessionID == sessionId));
+                    TimeSpan left = end - DateTime.UtcNow;
+                    if (found != null || left <= TimeSpan.Zero) return found;
+                    Monitor.Wait(events, left);
+                }
+            }
+        }
+
+        public bool Enable() { return true; }
+        public bool Disable() { return true; }
+        public void Initialize() { }
+    }
+
+    internal class EC500Recorder : IEC500Manager
+    {
+        public readonly List<string> EC500Calls = new List<string>();
+        public void ThisIsAnEC500Call(string connectionId) { lock (EC500Calls) EC500Calls.Add(connectionId); }
+        public void HandleEC500Event(EC500EventArgs args) { }
+        public void CancelEC500(string ec500sHref) { }
+        public string SetEC500(string ec500sHref) { return null; }
+        public string SparkEC500Status() { return null; }
+        public StringStringDictionary GetEC500(string ec500sHref) { return null; }
+        public bool EC500FeatureIsEnabled() { return false; }
+        public bool EC500Enabled { get; set; }
+        public bool Enable() { return true; }
+        public bool Disable() { return true; }
+        public void Initialize() { }
+    }
+
+    internal class SignedInClient : IClientManager
+    {
+        public Tel ObtainMyPhoneNumber(PhoneNumberType type) { return Tel.MyNumber; }
+        public string ObtainMyAvailability() { return "Available"; }
+        public void CreateConversationWindow(AddinURI contactUri, IConversation con) { }
+        public void SubscribeToLifeCycleEvents() { }
+        public void HandleClientSignedOut() { }
+        public int ClientWindowTop { get; set; }
+        public int ClientWindowLeft { get; set; }
+        public int ClientWindowHeight { get; set; }
+        public int ClientWindowWidth { get; set; }
+        public int ClientWindowHWND { get { return 0; } }
+        public bool ClientWindowIsClosed { get { return false; } }
+        public bool IsClientSignedOut { get { return false; } }
+        public bool IsClientSignBack() { return true; }
+        public bool IsCommunicatorSignedOut { get; set; }
+        public void MinimizeAddin() { }
+        public bool IsClientForeground(IntPtr mainBarHandle) { return false; }
+        public bool IsPointOverClient(System.Windows.Point p) { return false; }
+    }
+
+    /// <summary>The Aura platform as AuraService sets it up: the provider from OneXProviderFactory is the active one.</summary>
+    internal class SparkPlatform : IPlatformService
+    {
+        private readonly IProviderFactory provFactory;
+        public SparkPlatform(IBootstrapper bootstrapper, OneXProcessManager oneXProcessManager)
+        {
+            provFactory = new OneXProviderFactory(bootstrapper, oneXProcessManager);
+        }
+        public void Initialize() { provFactory.Initialize(); ActiveProvider = provFactory.CreateProvider(); }
+        public IProvider ActiveProvider { get; set; }
+        public bool IsActiveConfig { get { return true; } }
+        public string Type { get { return "aura"; } }
+        public ProviderType GetProviderType(string newDeviceType) { return ProviderType.GetProviderType("cm323"); }
+        public bool SwitchMode(string newDeviceType, Tel telecommuterNumber) { return false; }
+        public bool ChangeProviderTypeOnEnable() { return false; }
+        public bool SupportsMultipleModes { get { return false; } }
+        public IFeaturePolicy FeaturePolicy { get { return null; } }
+        public bool SupportsDeviceType(string deviceType) { return true; }
+        public IProvider GetProvider(ProviderType providerType) { return ActiveProvider; }
+    }
+
+    internal class TestBootstrapper : IBootstrapper
+    {
+        public TestBootstrapper()
+        {
+            ConfigurationDataManager = new ConfigurationDataManager(this, new RegistryHelper());
+        }
+
+        public IConfigurationDataManager ConfigurationDataManager { get; private set; }
+        // PreferredDeviceManager holds WPF windows, which Mono cannot load
+        public PreferredDeviceManager PreferredDeviceManager { get { return null; } }
+        public ICallEventHandler CallEventHandler { get; set; }
+        public IEC500Manager EC500Manager { get; set; }
+        public IClientManager ClientManager { get; set; } = new SignedInClient();
+        public IConversationManager ConversationManager { get { return null; } }
+        public ILineManager LineManager { get { return null; } }
+        public IContactManager ContactManager { get { return null; } }
+        public INetworkEventHandler NetworkEventHandler { get { return null; } }
+        public ICallForwardingManager CallForwardingManager { get { return null; } }
+        public IMessageWaitingManager MessageWaitingManager { get { return null; } }  // the tests hand the provider their own
+        public ISACManager SACManager { get { return null; } }
+        public ILanguageManager LanguageManager { get { return null; } }
+        public IPresenceEventHandler PresenceEventHandler { get { return null; } }
+        public IUserOptionsPaneManager UserOptionsPaneManager { get { return null; } }
+        public SettingsManager SettingsManager { get { return null; } }
+        public IAudioManager AudioManager { get { return null; } }
+        public IPhoneManager PhoneManager { get { return null; } }
+        public IPopupManager PopupManager { get { return null; } }
+        public IExtRequestManager ExtRequestManager { get { return null; } }
+        public IUriConfigurationDiscovery UriConfigurationDiscovery { get { return null; } }
+        public IImageStore ImageStore { get { return null; } }
+        public IContactButtonHandler ContactButtonHandler { get; set; }
+        public ICallHistoryManager CallHistoryManager { get { return null; } }
+        public ICertificateManager CertificateManager { get { return null; } }
+        public ClientEventListener ClientEventListener { get { return null; } }
+        public LyncNetworkStateManager NetworkStateManager { get { return null; } }
+        public bool IsReStart { get; set; }
+        public bool ApplicationNeedStop { get; set; }
+        public string ClientSigninName { get; set; }
+        public bool IsProviderEnablementRunning { get { return false; } }
+        public IVideoManager VideoManager { get { return null; } }
+        public ITaskManager TaskManager { get { return null; } }
+        public bool IsNetworkOutage { get; set; }
+        public IConversationTabSettingsHandler ConversationTabSettingHandler { get { return null; } }
+        public IFeaturePolicy FeaturePolicy { get { return null; } }
+        public void HandleFatalMSClientError(Exception e) { }
+        public void ShutDownServices() { }
+        public void ShutdownAddinAndExit() { }
+        public void HandleAppAlreadyRunning() { }
+        public void HandleLyncClientMustBeSignedIn() { }
+        public void SetupLogger() { }
+        public void ShutDownAddinAndRestart(bool bRestart) { }
+        public IUcaPresenceNotificationService PresenceNotificationService() { return null; }
+        public bool Enable() { return true; }
+        public bool Disable() { return true; }
+        public void Initialize() { }
+    }
+}
