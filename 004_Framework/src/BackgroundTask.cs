@@ -100,12 +100,7 @@ namespace Framework
             }
             try
             {
-                Application application = NotifyInUIThread ? Application.Current : null;
-                if (application != null && application.Dispatcher != null && !application.Dispatcher.CheckAccess())
-                {
-                    application.Dispatcher.BeginInvoke(notifyCaller, result);
-                }
-                else
+                if (!NotifyInUIThread || !NotifyOnUIThread())
                 {
                     notifyCaller(result);
                 }
@@ -118,6 +113,20 @@ namespace Framework
             {
                 ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Error, e, LOGTAG + "Notification of task " + Name + " (" + ID + ") failed");
             }
+        }
+
+        /// <summary>
+        /// Hands the notification to the UI thread when there is one and this is not it; false when the caller is to be notified here
+        /// </summary>
+        private bool NotifyOnUIThread()
+        {
+            Application application = Application.Current;
+            if (application == null || application.Dispatcher == null || application.Dispatcher.CheckAccess())
+            {
+                return false;
+            }
+            application.Dispatcher.BeginInvoke(notifyCaller, result);
+            return true;
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace Framework
         private const string LOGTAG = "ConferenceBridge: ";
 
         private const string AccessNumberKeyPrefix = "AccessNumber";
-        private static readonly string AccessNumberKeyMatch = string.Format(@"{0}\d+", AccessNumberKeyPrefix);
+        private static readonly Regex AccessNumberKeyMatch = new Regex(string.Format(@"^{0}\d+$", AccessNumberKeyPrefix), RegexOptions.IgnoreCase);
 
         public string Name { get; set; }
 
@@ -51,7 +51,7 @@ namespace Framework
             List<AccessNumber> numbers = new List<AccessNumber>();
             foreach (string subKeyName in bridgeKey.GetSubKeyNames())
             {
-                if (Regex.IsMatch(subKeyName, AccessNumberKeyMatch))
+                if (AccessNumberKeyMatch.IsMatch(subKeyName))
                 {
                     using (RegistryKey numberKey = bridgeKey.OpenSubKey(subKeyName))
                     {

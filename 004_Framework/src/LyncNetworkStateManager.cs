@@ -146,10 +146,24 @@ namespace Framework
         private void Act(NetworkState previous, NetworkState next, LyncNetworkEventArgs e)
         {
             IBootstrapper bootstrapper = myBootstrapper;
-            if (bootstrapper == null)
+            if (bootstrapper != null)
             {
-                return;
+                Start(bootstrapper, previous, next, e);
             }
+
+            // the network is back: connect again to the last provider
+            if ((e is NetworkUpEventArgs || e is ScConnectionRestoredEventArgs || e is NetworkChangedEventArgs)
+                && (previous == NetworkState.NetworkOutage || previous == NetworkState.Suspended))
+            {
+                Fire(new ConnectRequestEventArgs(e.Reason));
+            }
+        }
+
+        /// <summary>
+        /// What the new state needs from the add-in's services
+        /// </summary>
+        private void Start(IBootstrapper bootstrapper, NetworkState previous, NetworkState next, LyncNetworkEventArgs e)
+        {
 
             ShutDownEventArgs shutDown = e as ShutDownEventArgs;
             if (shutDown != null)
@@ -215,13 +229,6 @@ namespace Framework
                     }
                     break;
             }
-
-            // the network is back: connect again to the last provider
-            if ((e is NetworkUpEventArgs || e is ScConnectionRestoredEventArgs || e is NetworkChangedEventArgs)
-                && (previous == NetworkState.NetworkOutage || previous == NetworkState.Suspended))
-            {
-                Fire(new ConnectRequestEventArgs(e.Reason));
-            }
         }
 
         private void UpdatePane(Action<IUserOptionsPaneManager> update)
@@ -231,15 +238,24 @@ namespace Framework
             {
                 return;
             }
-            Application application = Application.Current;
-            if (application != null && application.Dispatcher != null)
-            {
-                application.Dispatcher.BeginInvoke(update, pane);
-            }
-            else
+            if (!UpdateOnUIThread(update, pane))
             {
                 update(pane);
             }
+        }
+
+        /// <summary>
+        /// The pane is a window: it is updated on the UI thread when there is one
+        /// </summary>
+        private static bool UpdateOnUIThread(Action<IUserOptionsPaneManager> update, IUserOptionsPaneManager pane)
+        {
+            Application application = Application.Current;
+            if (application == null || application.Dispatcher == null)
+            {
+                return false;
+            }
+            application.Dispatcher.BeginInvoke(update, pane);
+            return true;
         }
     }
 }

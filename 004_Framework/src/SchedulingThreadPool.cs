@@ -8,8 +8,8 @@ using Microsoft.Practices.ServiceLocation;
 namespace Framework
 {
     /// <summary>
-    /// A fixed set of worker threads serving three queues: a waiting High task runs before any Medium one, a Medium before any Low one
-    /// (Normal counts as Medium, None as Low). Keeps per-priority counters of submitted and executed tasks and of their time in the queue,
+    /// A fixed set of worker threads serving the priority queues: a waiting High task runs before any Medium one, a Medium before any Low one,
+    /// a Low before any None one (Normal counts as Medium; None is counted with Low). Keeps per-priority counters of submitted and executed tasks and of their time in the queue,
     /// which the TaskManager logs and resets.
     /// </summary>
     public class SchedulingThreadPool
@@ -18,7 +18,7 @@ namespace Framework
         private const int DefaultThreadCount = 2;
 
         private readonly object syncRoot = new object();
-        private readonly Queue<ITask>[] queues = { new Queue<ITask>(), new Queue<ITask>(), new Queue<ITask>() };
+        private readonly Queue<ITask>[] queues = { new Queue<ITask>(), new Queue<ITask>(), new Queue<ITask>(), new Queue<ITask>() };
         private readonly long[] totalTaskCount = new long[3];
         private readonly long[] totalTaskExecCount = new long[3];
         private readonly long[] maxQueueTime = new long[3];
@@ -50,7 +50,7 @@ namespace Framework
             {
                 task.Timestamp = DateTime.Now;
                 queues[q].Enqueue(task);
-                totalTaskCount[q]++;
+                totalTaskCount[Counter(q)]++;
                 Monitor.Pulse(syncRoot);
             }
         }
@@ -134,7 +134,7 @@ namespace Framework
         #region Counters
         public int NumberOfWaitingItemsInHigh { get { return Waiting(0); } }
         public int NumberOfWaitingItemsInMedium { get { return Waiting(1); } }
-        public int NumberOfWaitingItemsInLow { get { return Waiting(2); } }
+        public int NumberOfWaitingItemsInLow { get { return Waiting(2) + Waiting(3); } }
 
         public long TotalTaskCountHigh { get { return totalTaskCount[0]; } set { totalTaskCount[0] = value; } }
         public long TotalTaskCountMedium { get { return totalTaskCount[1]; } set { totalTaskCount[1] = value; } }
@@ -172,9 +172,19 @@ namespace Framework
                     return 0;
                 case Priority.Medium:
                     return 1;
-                default:
+                case Priority.Low:
                     return 2;
+                default:
+                    return 3;
             }
+        }
+
+        /// <summary>
+        /// The counters of the None queue are those of Low
+        /// </summary>
+        private static int Counter(int queue)
+        {
+            return queue > 2 ? 2 : queue;
         }
 
         private void StartThreads()
@@ -223,11 +233,12 @@ namespace Framework
                     }
                     activeThreads++;
                     long queued = (long)(DateTime.Now - task.Timestamp).TotalMilliseconds;
-                    totalTaskExecCount[q]++;
-                    totalQueueTime[q] += queued;
-                    if (queued > maxQueueTime[q])
+                    int c = Counter(q);
+                    totalTaskExecCount[c]++;
+                    totalQueueTime[c] += queued;
+                    if (queued > maxQueueTime[c])
                     {
-                        maxQueueTime[q] = queued;
+                        maxQueueTime[c] = queued;
                     }
                 }
 
