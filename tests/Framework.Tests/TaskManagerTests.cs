@@ -38,7 +38,7 @@ namespace Framework.Tests
             ITaskResult notified = null;
             ManualResetEvent done = new ManualResetEvent(false);
             manager.SubmitTaskToBackground(new BackgroundTask(r => { throw new System.InvalidOperationException("fails"); },
-                r => { notified = r; done.Set(); }, "failing", Priority.Low, "param", false));
+                r => { notified = r; done.Set(); }, "failing", Priority.None, "param", false));
 
             release1.Set();
             Assert.True(done.WaitOne(5000));

@@ -171,8 +171,7 @@ namespace Framework
 
             if (ActiveProvider.DeviceType.Equals(UDC.AGENT_DEVICE_TYPE_COMPUTER) && phoneProvider != null)
             {
-                if (ActiveProvider.GetProviderEnableError() == ProviderEnableError.COMPUTER_MODE_NOT_SUPPORTED
-                    || ActiveProvider.GetProviderEnableError() == ProviderEnableError.ALL_MODES_NOT_SUPPORTED)
+                if (ActiveProvider.GetProviderEnableError() == ProviderEnableError.ModeNotAvailable)
                 {
                     // Assume the error above comes only when we try to enable Computer mode (user cannot change mode), no
                     // other provider type would run into this error.

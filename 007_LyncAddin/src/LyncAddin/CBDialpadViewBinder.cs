@@ -82,7 +82,7 @@ namespace LyncAddin
         {
             if (!ViewModel.DpActive)
             {
-                ViewModel.MouseInputChanged(MouseEventInput.MOUSE_OUT);
+                ViewModel.MouseInputChanged(MouseEventInput.Idle);
             }
         }
 
@@ -91,7 +91,7 @@ namespace LyncAddin
         {
             if (!ViewModel.DpActive)
             {
-                ViewModel.MouseInputChanged(MouseEventInput.MOUSE_IN);
+                ViewModel.MouseInputChanged(MouseEventInput.MouseOver);
             }
         }
 
@@ -100,7 +100,7 @@ namespace LyncAddin
 			
             if (!ViewModel.DpActive)
             {
-                ViewModel.MouseInputChanged(MouseEventInput.MOUSE_DOWN);
+                ViewModel.MouseInputChanged(MouseEventInput.MousePressed);
             }						
 						
         }
@@ -109,7 +109,7 @@ namespace LyncAddin
         {
             if (!ViewModel.DpActive)
             {
-                ViewModel.MouseInputChanged(MouseEventInput.MOUSE_IN);
+                ViewModel.MouseInputChanged(MouseEventInput.MouseOver);
             }
         }
 

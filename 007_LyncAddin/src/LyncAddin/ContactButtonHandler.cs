@@ -10,6 +10,7 @@ namespace LyncAddin
 {
     public delegate IContact AsyncGetContact(object searchValue, string searchField);
 
+#if DUPLICATE_OF_FRAMEWORK // Framework.IContactButtonHandler (004) is the one built
     public interface IContactButtonHandler
     {
         void Init(Window addinWin, System.Windows.Controls.Button contactButton);
@@ -22,4 +23,5 @@ namespace LyncAddin
         bool IsShowing { get; }
         Rect CurrentPosition { get; }
     }
+#endif
 }

@@ -262,7 +262,7 @@ namespace LyncAddin
             
             if (contactDict.Count > 0)
             {
-                string phoneNumber = contactDict.Values.First().GetPhoneNumberByType(PhoneNumberType.GetType(phoneType));
+                Tel phoneNumber = contactDict.Values.First().GetPhoneNumberByType(PhoneNumberType.GetType(phoneType));
                 if (phoneNumber == null)
                 {
                     phoneType = "Other";
@@ -430,7 +430,7 @@ namespace LyncAddin
 
             if (myBootstrapper != null)
             {
-                myBootstrapper.NetworkStateManager.Fire(new ShutDownEventArgs(LyncShutDownMode.ShutDown));
+                myBootstrapper.NetworkStateManager.Fire(new ShutDownEventArgs(LyncShutDownMode.EXIT));
             }
         }
 

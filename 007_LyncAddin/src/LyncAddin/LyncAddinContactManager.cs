@@ -5,7 +5,7 @@ using System.Windows.Threading;
 using System.Diagnostics;
 using Microsoft.Practices.ServiceLocation;
 
-using NativeAPI;
+using static LyncAddin.NativeAPI;
 using Galdevia.UCA.Logger;
 using Framework;
 using LyncAddin.LyncNativeInterfaces;

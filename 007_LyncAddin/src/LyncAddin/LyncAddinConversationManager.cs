@@ -9,7 +9,7 @@ using Galdevia.UCA.Logger;
 using Framework;
 using LyncAddin.LyncNativeInterfaces;
 using Microsoft.Practices.ServiceLocation;
-using NativeAPI;
+using static LyncAddin.NativeAPI;
 
 
 /**************************************
@@ -388,7 +388,7 @@ namespace LyncAddin
 
                     IContact contactUser = myContactManager.GetContact(AddinURI.Create(ConversationUtils.GetContactURI(participant)));
 
-                    lock (altCon.Participants.SyncRoot)
+                    lock (((System.Collections.ICollection)altCon.Participants).SyncRoot)
                     {
                         if (altCon.IsClientConversationWindowStillExist())
                         {

@@ -932,7 +932,7 @@ namespace LyncAddin
         public void ShutDownServices()
         {
             ServiceLocator.Current.GetInstance<ILogger>().Write(System.Diagnostics.TraceEventType.Information, "LyncBootstrapper: ShutDownServices");
-            networkStateManager.Fire(new ShuttingDownEventArgs(LyncShutDownMode.AllService));    
+            networkStateManager.Fire(new ShuttingDownEventArgs(LyncShutDownMode.EXIT));    
         }
 
         #endregion IShutDowns

@@ -724,7 +724,7 @@ namespace LyncAddin
         /// When EC500 is on and applies to this call, offer to take control of the call.
         /// Otherwise handle the click as a regular call button click.
         /// </summary>
-        private void MultiCallButton_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        public void MultiCallButton_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             if (myPreferredDeviceManager.ActiveProvider.SparkEC500State().Equals("on"))
             {
@@ -830,7 +830,7 @@ namespace LyncAddin
             ConferenceButtonType conferenceButton = myConversationManager.DisplayConferenceButton(myConversation);
             switch (conferenceButton)
             {
-                case ConferenceButtonType.ENABLED:
+                case ConferenceButtonType.MultiChoice:
                     BuildConferenceMenu();
                     break;
                 default:
@@ -883,7 +883,7 @@ namespace LyncAddin
             return myPreferredDeviceManager.ActiveProvider.GetProviderType().Equals(ProviderType.GetProviderType("rest")) && myConfigurationDataManager.EnableDTMF.ToLower().Equals("false");
         }
         
-        private bool enableDTMF()
+        public bool enableDTMF()
         {
             return !REST_DisableDTMF() && myConversation.HasConnectionURI("generate_dtmf") && SupportedFunctionsManager.isThisFuctionEnabled("generate_dtmf");
         }

@@ -44,7 +44,7 @@ namespace LyncAddin
             }
             else
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar:  MultiTransferButton ApplyTemplate() failed. ");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar:  MultiTransferButton ApplyTemplate() failed. ");
             }           
         }
 
@@ -70,7 +70,7 @@ namespace LyncAddin
             }
             else
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar:  MultiCallButton ApplyTemplate() failed. ");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar:  MultiCallButton ApplyTemplate() failed. ");
             }            
         }
 
@@ -158,7 +158,7 @@ namespace LyncAddin
             }
             catch (NullReferenceException exception)
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: UpdatePopup Exception: ");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: UpdatePopup Exception: ");
             }
         }
 
@@ -208,7 +208,7 @@ namespace LyncAddin
                     incomingPop.ResetFields();
                     incomingPop.Close();
                     incomingPop = null;
-                    Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar: HidePopup toast closed");
+                    ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar: HidePopup toast closed");
                 }
                 catch (OutOfMemoryException)
                 {
@@ -216,7 +216,7 @@ namespace LyncAddin
                 }
                 catch (Exception exception)
                 {
-                    Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: HidePopUp Exception: ");
+                    ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: HidePopUp Exception: ");
                 }
             }
         }
@@ -230,11 +230,11 @@ namespace LyncAddin
             if (incomingPop != null)
             {
                 incomingPop.Topmost = false;
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar: IncomingToast popUp was not closed due to Ignore state");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar: IncomingToast popUp was not closed due to Ignore state");
             }
             else
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar: IncomingToast popUp is null");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar: IncomingToast popUp is null");
             }
         }
 
@@ -254,7 +254,7 @@ namespace LyncAddin
 
         #region mute
         
-        private void mute_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        public void mute_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (isProcessingState())
                 return;
@@ -344,7 +344,7 @@ namespace LyncAddin
             }
             catch (Exception exception)
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: CallControlBar-UpdateMuteIcon Exception: ");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: CallControlBar-UpdateMuteIcon Exception: ");
             }
         }
 
@@ -356,7 +356,7 @@ namespace LyncAddin
             Boolean result = speakerMuteButton.ApplyTemplate();
             if (!result)
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar:  speakerMuteButton ApplyTemplate() failed. ");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar:  speakerMuteButton ApplyTemplate() failed. ");
             }
         }
 
@@ -365,7 +365,7 @@ namespace LyncAddin
             Boolean result = VolumeControlButton.ApplyTemplate();
             if (!result)
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar:  volumeControlButton ApplyTemplate() failed. ");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "LyncCallControlBar:  volumeControlButton ApplyTemplate() failed. ");
             }
         }
         #endregion speaker and volume Initialized
@@ -414,7 +414,7 @@ namespace LyncAddin
             }
             catch (Exception exception)
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: .volumeControlPopup_Opened Exception : ");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: .volumeControlPopup_Opened Exception : ");
             }
         }
 
@@ -448,7 +448,6 @@ namespace LyncAddin
 
         #region private variables
 
-        private MultiTransferInfoControl _multiTransferInfoControl = null;
         private volatile bool isConnectionProcessing = false;
 
         private bool videoWindowHideActivated = false;
@@ -468,7 +467,7 @@ namespace LyncAddin
 
         #region Create Video Button
 
-        private bool VideoEnabled()
+        public bool VideoEnabled()
         {
             bool isEnabled = myVideoManager.VideoEnabled;
             if (isEnabled == true)
@@ -742,7 +741,7 @@ namespace LyncAddin
             }
             catch (Exception exception)
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: VideoInfoMessage_Loaded Exception :");
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exception, "LyncCallControlBar: VideoInfoMessage_Loaded Exception :");
             }
         }
 

@@ -475,7 +475,7 @@ namespace LyncAddin
             }
         }
 
-        private void CCBarVideoButton_Click(object sender, RoutedEventArgs e)
+        public void CCBarVideoButton_Click(object sender, RoutedEventArgs e)
         {
             if (null != myVideoWindow)
             {
@@ -491,7 +491,7 @@ namespace LyncAddin
             }
         }
 
-        private void VideoMakeCallButton_Click(object sender, RoutedEventArgs e)
+        public void VideoMakeCallButton_Click(object sender, RoutedEventArgs e)
         {
             if (myPreferredDeviceManager.SwitchModeInProgress == true)
             {
@@ -595,13 +595,13 @@ namespace LyncAddin
         private void window_initiateResizeWE(object sender, MouseButtonEventArgs e)
         {
             isResizing = true;
-            resizeType = ResizeType.WE;
+            resizeType = ResizeType.Width;
         }
 
         private void Window_initiateResizeWELeft(object sender, MouseButtonEventArgs e)
         {
             isResizing = true;
-            resizeType = ResizeType.WELeft;
+            resizeType = ResizeType.WidthLeft;
         }
 
         private void window_endResize(object sender, MouseButtonEventArgs e)
@@ -637,7 +637,7 @@ namespace LyncAddin
                 if (myVideoWindow.IsVisible)
                 {
                     isResizing = true;
-                    resizeType = ResizeType.NS;
+                    resizeType = ResizeType.Height;
                 }
                 else
                 {
@@ -659,19 +659,19 @@ namespace LyncAddin
             {
                 isProcessingResizing = true;
 
-                if (resizeType == ResizeType.WE)
+                if (resizeType == ResizeType.Width)
                 {
                     HandleAddinWindowResizingHorizontally(point);
                 }
-                else if (resizeType == ResizeType.WELeft)
+                else if (resizeType == ResizeType.WidthLeft)
                 {
                     HandleAddinWindowResizingHorizontallyLeft(point);
                 }
-                else if (resizeType == ResizeType.NS)
+                else if (resizeType == ResizeType.Height)
                 {
                     HandleAddinWindowResizingVertically(point);
                 }
-                else if (resizeType == ResizeType.ResizeGrip)
+                else if (resizeType == ResizeType.Grip)
                 {
                     HandleAddinWindowResizingGrip();
                 }

@@ -266,7 +266,7 @@ namespace LyncAddin
             {
                 foreach (IConversation conv in dropped)
                 {
-                    ConversationUtils.SendIMMessage(((LyncAddinConversation)conv).NativeConversation, myLanguageManager.GetDisplayText("String_RestoreIM"));
+                    NativeAPI.ConversationUtils.SendIMMessage(((LyncAddinConversation)conv).NativeConversation, myLanguageManager.GetDisplayText("String_RestoreIM"));
                 }
                 myConversationManager.DroppedIMsessions.Clear();
             }

@@ -7,8 +7,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Microsoft.Lync.Model;
-using Microsoft.Lync.Model.Conversation;
 using interop.UIAutomationCore;
 using Microsoft.Win32;
 using Framework;
@@ -134,7 +132,7 @@ namespace LyncAddin
             ConferenceButtonType confType = myConversationManager.DisplayConferenceButton((IConversation)myConversation);
             switch (confType)
             {
-                case ConferenceButtonType.CallToParticipants:
+                case ConferenceButtonType.SingleAction:
                     {
                         if (isSpacingAdjustmentRequired)
                         {
@@ -146,7 +144,7 @@ namespace LyncAddin
                         positionIndex += 5;
                         break;
                     }
-                case ConferenceButtonType.CallNotToParticipants:
+                case ConferenceButtonType.None:
                     {
                         // Do nothing
                         break;
@@ -303,7 +301,7 @@ namespace LyncAddin
         {
             switch (confButton)
             {
-                case ConferenceButtonType.PopupListOfParticipants:
+                case ConferenceButtonType.MultiChoice:
                     {
                         CallControlPane.Children.Add(MultiConferenceButton);
                         Canvas.SetLeft(MultiConferenceButton, leftPosition);
@@ -317,7 +315,7 @@ namespace LyncAddin
 
                         return MultiConferenceButton.Width;
                     }
-                case ConferenceButtonType.CallToParticipants:
+                case ConferenceButtonType.SingleAction:
                     {
                         return CreateConferenceCallIcon(leftPosition);
                     }
@@ -730,7 +728,7 @@ namespace LyncAddin
             myDialPadManager.PresentDialPad();
         }
 
-        private void endCall_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        public void endCall_PreviewMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (this.isProcessingState())
             {
@@ -760,7 +758,7 @@ namespace LyncAddin
         /// Find contact for usage by the call button
         /// </summary>
         /// <returns></returns>
-        private IContact findConversationContactForCallButton() 
+        public IContact findConversationContactForCallButton() 
         {
             IContact contactFound = null;
             try

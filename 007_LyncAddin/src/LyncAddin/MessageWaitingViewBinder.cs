@@ -64,22 +64,22 @@ namespace LyncAddin
 
         private void MwiButton_MouseLeave(object sender, MouseEventArgs e)
         {
-            vm.MouseInputChanged(MouseEventInput.Out);
+            vm.MouseInputChanged(MouseEventInput.Idle);
         }
 
         private void MwiButton_MouseEnter(object sender, MouseEventArgs e)
         {
-            vm.MouseInputChanged(MouseEventInput.Over);
+            vm.MouseInputChanged(MouseEventInput.MouseOver);
         }
 
         private void MwiButton_MousePressed(object sender, MouseButtonEventArgs e)
         {
-            vm.MouseInputChanged(MouseEventInput.Pressed);
+            vm.MouseInputChanged(MouseEventInput.MousePressed);
         }
 
         private void MwiButton_MouseReleased(object sender, MouseButtonEventArgs e)
         { 
-            vm.MouseInputChanged(MouseEventInput.Over);
+            vm.MouseInputChanged(MouseEventInput.MouseOver);
         }
     }
 }

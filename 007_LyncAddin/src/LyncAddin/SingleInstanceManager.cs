@@ -12,7 +12,6 @@ namespace LyncAddin
     using Galdevia.UCA.SparkManager;
     using Microsoft.Practices.ServiceLocation;
     using Microsoft.Practices.Unity;
-    using LyncBootstrapper = Galdevia.Phoenix.LyncImplementations.LyncBootstrapper;
 
     public abstract class SingleInstanceManager : WindowsFormsApplicationBase
     {
@@ -36,6 +35,7 @@ namespace LyncAddin
                 var container = new UnityContainer();
                 container.RegisterType<ILogger,Logger>(new ContainerControlledLifetimeManager());
                 container.RegisterType<IEngine, APIInterface>(new ContainerControlledLifetimeManager());                
+                RegisterBootstrapper(container);
                 IServiceLocator locator = new UnityServiceLocator(container);
 
                 ServiceLocator.SetLocatorProvider(() => locator);

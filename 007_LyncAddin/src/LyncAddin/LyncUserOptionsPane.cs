@@ -1,0 +1,467 @@
+using System;
+using System.Diagnostics;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using System.Windows.Interop;
+using System.Windows.Media;
+using Galdevia.UCA.Logger;
+using Framework;
+using Microsoft.Practices.ServiceLocation;
+
+namespace LyncAddin
+{
+    /// <summary>
+    /// The add-in's option pane ("communicator bar") over the Lync main window: the telephony mode (computer, desk phone,
+    /// telecommuter, VDI) with its switch menu, the connection state, call forwarding, settings, and the button that lists the
+    /// numbers of the contact selected in Lync. The communicator bar decorator of the Lync version paints it.
+    /// </summary>
+    public class LyncUserOptionsPane : Window, IUserOptionsPane
+    {
+        private const string LOGTAG = "LyncUserOptionsPane: ";
+
+        private IBootstrapper myBootstrapper;
+        private ICommunicatorBarDecorator myDecorator;
+        private INativeWindowMonitor myNativeWindowMonitor;
+        private IntPtr myHandle = IntPtr.Zero;
+        private bool isClosed = false;
+        private string currentMode;
+
+        private Grid mainGrid;
+        private RowDefinition draggingRow;
+        private Grid draggingArea;
+        private RowDefinition optionSettingsGrid;
+        private Canvas optionSettingsPane;
+        private TextBlock switchStatusText;
+        private Button switchModeButton;
+        private ContextMenu switchModeMenu;
+        private Button callForwardButton;
+        private Button settingsButton;
+        private Button phoneNumberListButton;
+        private ContextMenu phoneNumberListMenu;
+
+        /// <summary>
+        /// Creates the option pane
+        /// </summary>
+        public LyncUserOptionsPane(IBootstrapper bootstrapper)
+        {
+            myBootstrapper = bootstrapper;
+            if (bootstrapper is LyncBootstrapper)
+            {
+                myDecorator = ((LyncBootstrapper)bootstrapper).CommunicatorBarDecorator;
+            }
+
+            WindowStyle = WindowStyle.None;
+            ResizeMode = ResizeMode.NoResize;
+            ShowInTaskbar = false;
+            Height = 60;
+            Width = 300;
+            NameScope.SetNameScope(this, new NameScope());
+
+            mainGrid = new Grid();
+            draggingRow = new RowDefinition() { Height = new GridLength(0) };
+            optionSettingsGrid = new RowDefinition() { Height = new GridLength(40) };
+            mainGrid.RowDefinitions.Add(draggingRow);
+            mainGrid.RowDefinitions.Add(optionSettingsGrid);
+            draggingArea = new Grid();
+            mainGrid.Children.Add(draggingArea);
+
+            Border outterBorder = new Border();
+            Border border = new Border();
+            optionSettingsPane = new Canvas();
+            border.Child = optionSettingsPane;
+            outterBorder.Child = border;
+            Grid.SetRow(outterBorder, 1);
+            mainGrid.Children.Add(outterBorder);
+
+            switchModeButton = new Button() { MinWidth = 24, Height = 24 };
+            switchModeButton.Click += SwitchModeButton_Click;
+            switchModeMenu = new ContextMenu();
+            switchModeButton.ContextMenu = switchModeMenu;
+            Canvas.SetLeft(switchModeButton, 6);
+            Canvas.SetTop(switchModeButton, 8);
+            optionSettingsPane.Children.Add(switchModeButton);
+
+            switchStatusText = new TextBlock();
+            Canvas.SetLeft(switchStatusText, 40);
+            Canvas.SetTop(switchStatusText, 4);
+            optionSettingsPane.Children.Add(switchStatusText);
+
+            callForwardButton = new Button() { MinWidth = 24, Height = 24 };
+            callForwardButton.Click += CallForwardButton_Click;
+            Canvas.SetRight(callForwardButton, 36);
+            Canvas.SetTop(callForwardButton, 8);
+            optionSettingsPane.Children.Add(callForwardButton);
+
+            settingsButton = new Button() { MinWidth = 24, Height = 24 };
+            settingsButton.Click += SettingsButton_Click;
+            Canvas.SetRight(settingsButton, 6);
+            Canvas.SetTop(settingsButton, 8);
+            optionSettingsPane.Children.Add(settingsButton);
+
+            phoneNumberListButton = new Button() { MinWidth = 16, Height = 16, Visibility = Visibility.Collapsed };
+            phoneNumberListButton.Click += PhoneNumberListButton_Click;
+            phoneNumberListMenu = new ContextMenu();
+            phoneNumberListButton.ContextMenu = phoneNumberListMenu;
+
+            RegisterName("OptionSettingsPane", optionSettingsPane);
+            RegisterName("OptionSettingsGrid", optionSettingsGrid);
+            RegisterName("OptionPaneBorder", border);
+            RegisterName("OptionPaneOutterBorder", outterBorder);
+            RegisterName("switchStatusText", switchStatusText);
+            Content = mainGrid;
+
+            SourceInitialized += LyncUserOptionsPane_SourceInitialized;
+            LocationChanged += LyncUserOptionsPane_LocationChanged;
+            Closed += (sender, e) => isClosed = true;
+        }
+
+        /// <summary>
+        /// The height of the area by which the pane is dragged
+        /// </summary>
+        public double DraggingAreaHeight
+        {
+            get { return draggingRow.Height.Value; }
+        }
+
+        #region IUserOptionsPane
+
+        public IntPtr OptionPaneHandle
+        {
+            get { return myHandle; }
+        }
+
+        public bool IsUserOptionsPaneClosed
+        {
+            get { return isClosed; }
+        }
+
+        /// <summary>
+        /// Shows the pane in the mode given
+        /// </summary>
+        public void enable(string desiredMode)
+        {
+            ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "enable in mode " + desiredMode);
+            if (myDecorator != null)
+            {
+                myDecorator.InitBar(this);
+                myDecorator.PaintDraggingAreaUserOptions(draggingArea, draggingRow, DraggingArea_MouseLeftButtonDown);
+                myDecorator.StartBar();
+            }
+            UpdateOptionPane(desiredMode);
+            MakeVisible();
+            StartAutomationMonitoring();
+        }
+
+        public void disable()
+        {
+            if (myNativeWindowMonitor != null)
+            {
+                myNativeWindowMonitor.StopMonitoring();
+            }
+            hide();
+        }
+
+        /// <summary>
+        /// Whether the user works in Lync or in the pane
+        /// </summary>
+        public bool IsMocOrAddinAtTop()
+        {
+            IntPtr foreground = NativeMethods.NativeGetForegroundWindow();
+            return foreground == myHandle || myBootstrapper.ClientManager.IsClientForeground(foreground);
+        }
+
+        /// <summary>
+        /// Switches the telephony mode: the network state manager connects the provider of the mode
+        /// </summary>
+        public void SwitchMode(string desiredMode, bool allowSameProvider = false)
+        {
+            ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "SwitchMode to " + desiredMode);
+            ProviderType providerType = ProviderType.GetProviderType(desiredMode);
+            Tel telecommuterNumber = myBootstrapper.ConfigurationDataManager.TelecommuterNumber;
+            myBootstrapper.NetworkStateManager.Fire(new ConnectRequestEventArgs(providerType, telecommuterNumber, allowSameProvider));
+        }
+
+        public void UpdateOptionPane(string desiredMode)
+        {
+            currentMode = desiredMode;
+            if (myDecorator != null)
+            {
+                myDecorator.UpdateOptionPane(desiredMode);
+            }
+            switchStatusText.Text = myBootstrapper.LanguageManager.GetDisplayText("String_Mode_" + desiredMode);
+            switchModeButton.Content = ModeImage(desiredMode);
+            callForwardButton.Content = myDecorator != null ? new Image() { Source = myDecorator.ForwardingImage, MaxWidth = 22 } : null;
+            settingsButton.Content = myDecorator != null ? new Image() { Source = myDecorator.SettingImage, MaxWidth = 22 } : null;
+            BuildSwitchModeMenu();
+        }
+
+        public void UpdateOptionPaneForSetCallFwd(string desiredMode)
+        {
+            if (myDecorator != null)
+            {
+                myDecorator.UpdateOptionPaneForSetCallFwd(desiredMode);
+                callForwardButton.Content = new Image() { Source = myDecorator.ForwardingImageSelectedImage, MaxWidth = 22 };
+            }
+        }
+
+        public void hide()
+        {
+            Hide();
+        }
+
+        public void UpdateOptionPaneToInProgress(string info, bool bNeedRebuild = true)
+        {
+            switchStatusText.Text = info;
+            if (myDecorator != null)
+            {
+                myDecorator.UpdateOptionPaneToInProgress(info, bNeedRebuild);
+            }
+        }
+
+        public void EnableCallForwardButton(string mode, bool enable)
+        {
+            callForwardButton.IsEnabled = enable;
+        }
+
+        public void HidePhoneNumberListButton()
+        {
+            phoneNumberListButton.Visibility = Visibility.Collapsed;
+            if (optionSettingsPane.Children.Contains(phoneNumberListButton))
+            {
+                optionSettingsPane.Children.Remove(phoneNumberListButton);
+            }
+        }
+
+        public void ChangePaneToDisconnected(string reason)
+        {
+            ChangePaneState(reason, myDecorator != null ? myDecorator.DisconnectedImage : null, false);
+        }
+
+        public void ChangePaneToConnecting(string reason)
+        {
+            ChangePaneState(reason, myDecorator != null ? myDecorator.ConnectingImage : null, false);
+        }
+
+        public void ChangePaneToConnected(string reason)
+        {
+            switchModeButton.IsEnabled = true;
+            UpdateOptionPane(myBootstrapper.ConfigurationDataManager.ActiveProviderType.ToString().ToLower());
+        }
+
+        public void ChangePaneToNetworkOutage(string reason)
+        {
+            ChangePaneState(reason, myDecorator != null ? myDecorator.DisconnectedImage : null, true);
+        }
+
+        public void ChangePaneToVDI()
+        {
+            ChangePaneState("String_Mode_vdi", myDecorator != null ? myDecorator.VDIImage : null, true);
+        }
+
+        /// <summary>
+        /// Shows the button listing the numbers of the contact selected in Lync, next to the contact
+        /// </summary>
+        public void ShowPhoneNumberListButton(Rect contactPos, Rect listPos, IContact contact)
+        {
+            phoneNumberListMenu.Items.Clear();
+            AddNumberMenuItem(contact, contact.WorkTelUri, "String_Work");
+            AddNumberMenuItem(contact, contact.MobileTelUri, "String_Mobile");
+            AddNumberMenuItem(contact, contact.HomeTelUri, "String_Home");
+            AddNumberMenuItem(contact, contact.OtherTelUri, "String_Other");
+            if (phoneNumberListMenu.Items.Count == 0)
+            {
+                HidePhoneNumberListButton();
+                return;
+            }
+            if (!optionSettingsPane.Children.Contains(phoneNumberListButton))
+            {
+                optionSettingsPane.Children.Add(phoneNumberListButton);
+            }
+            Canvas.SetLeft(phoneNumberListButton, listPos.Right - contactPos.Left);
+            Canvas.SetTop(phoneNumberListButton, contactPos.Top - Top);
+            phoneNumberListButton.Visibility = Visibility.Visible;
+        }
+
+        public void ContactCardClosed()
+        {
+            HidePhoneNumberListButton();
+        }
+
+        public void SetNativeWindowMonitor(INativeWindowMonitor mon)
+        {
+            myNativeWindowMonitor = mon;
+        }
+
+        public void StartAutomationMonitoring()
+        {
+            if (myNativeWindowMonitor != null)
+            {
+                myNativeWindowMonitor.StartMonitoring();
+            }
+        }
+
+        public void MakeVisible()
+        {
+            if (!isClosed)
+            {
+                Show();
+            }
+        }
+
+        public void CloseWindow()
+        {
+            if (myNativeWindowMonitor != null)
+            {
+                myNativeWindowMonitor.Cleanup();
+            }
+            Close();
+        }
+
+        public void CloseExistingPopUps(SettingsPanePopUps popUp)
+        {
+            if ((popUp & SettingsPanePopUps.SwitchModePopUp) != 0)
+            {
+                switchModeMenu.IsOpen = false;
+            }
+            if ((popUp & SettingsPanePopUps.ClfwdPopUp) != 0 && callForwardButton.ContextMenu != null)
+            {
+                callForwardButton.ContextMenu.IsOpen = false;
+            }
+        }
+
+        #endregion
+
+        #region Private Methods
+
+        private void ChangePaneState(string reason, ImageSource image, bool switchEnabled)
+        {
+            switchStatusText.Text = myBootstrapper.LanguageManager.GetDisplayText(reason);
+            switchModeButton.Content = image != null ? new Image() { Source = image, MaxWidth = 22 } : null;
+            switchModeButton.IsEnabled = switchEnabled;
+        }
+
+        private object ModeImage(string mode)
+        {
+            if (myDecorator == null)
+            {
+                return mode;
+            }
+            ImageSource image;
+            if (ProviderType.GetProviderType("telecommuter").Equals(ProviderType.GetProviderType(mode)))
+            {
+                image = myDecorator.TelecommuterImage;
+            }
+            else if ("vdi".Equals(mode))
+            {
+                image = myDecorator.VDIImage;
+            }
+            else if ("deskphone".Equals(mode) || "sharedcontrol".Equals(mode))
+            {
+                image = myDecorator.DeskPhoneImage;
+            }
+            else
+            {
+                image = myDecorator.ComputerImage;
+            }
+            return new Image() { Source = image, MaxWidth = 22 };
+        }
+
+        /// <summary>
+        /// The modes the user can switch to: those the platform of the configuration supports
+        /// </summary>
+        private void BuildSwitchModeMenu()
+        {
+            switchModeMenu.Items.Clear();
+            foreach (string mode in new string[] { "computer", "deskphone", "telecommuter" })
+            {
+                if (myBootstrapper.PreferredDeviceManager.ActivePlatformConfig != null && !myBootstrapper.PreferredDeviceManager.ActivePlatformConfig.SupportsDeviceType(mode))
+                {
+                    continue;
+                }
+                MenuItem item = new MenuItem() { Header = myBootstrapper.LanguageManager.GetDisplayText("String_Mode_" + mode), Tag = mode };
+                item.IsChecked = mode.Equals(currentMode);
+                item.Click += (sender, e) => SwitchMode((string)((MenuItem)sender).Tag);
+                if (myDecorator != null)
+                {
+                    myDecorator.DecorateMenuItem(item);
+                }
+                switchModeMenu.Items.Add(item);
+            }
+        }
+
+        private void AddNumberMenuItem(IContact contact, Tel number, string label)
+        {
+            if (AddinURI.IsNullOrEmpty(number))
+            {
+                return;
+            }
+            MenuItem item = new MenuItem() { Header = myBootstrapper.LanguageManager.GetDisplayText(label) + ": " + number.FriendlyName, Tag = number };
+            item.Click += (sender, e) => myBootstrapper.ConversationManager.MakeCallWithContext(((Tel)((MenuItem)sender).Tag).Uri, false, true);
+            phoneNumberListMenu.Items.Add(item);
+        }
+
+        #endregion
+
+        #region Events
+
+        private void LyncUserOptionsPane_SourceInitialized(object sender, EventArgs e)
+        {
+            myHandle = new WindowInteropHelper(this).Handle;
+        }
+
+        private void LyncUserOptionsPane_LocationChanged(object sender, EventArgs e)
+        {
+            if (myDecorator != null && IsLoaded)
+            {
+                myDecorator.LocationChanged();
+            }
+        }
+
+        private void DraggingArea_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            DragMove();
+        }
+
+        private void SwitchModeButton_Click(object sender, RoutedEventArgs e)
+        {
+            switchModeMenu.PlacementTarget = switchModeButton;
+            switchModeMenu.Placement = PlacementMode.Bottom;
+            switchModeMenu.IsOpen = true;
+        }
+
+        private void CallForwardButton_Click(object sender, RoutedEventArgs e)
+        {
+            // forwards the calls to voicemail, or cancels the forwarding that is on
+            ICallForwardingManager callForwardingManager = myBootstrapper.CallForwardingManager;
+            string forwardsHref = callForwardingManager.GetCallForwarding();
+            if (callForwardingManager.CallForwardingEnabled)
+            {
+                callForwardingManager.CancelCallForward(forwardsHref);
+            }
+            else if (!AddinURI.IsNullOrEmpty(myBootstrapper.ConfigurationDataManager.VoicemailDN))
+            {
+                callForwardingManager.SetCallForward(forwardsHref, myBootstrapper.ConfigurationDataManager.VoicemailDN);
+            }
+        }
+
+        private void SettingsButton_Click(object sender, RoutedEventArgs e)
+        {
+            SettingsWindow settingsWindow = new SettingsWindow(myBootstrapper.SettingsManager, myBootstrapper.LanguageManager, myBootstrapper.PopupManager,
+                myBootstrapper.UserOptionsPaneManager, myBootstrapper.AudioManager, myBootstrapper.PreferredDeviceManager, myBootstrapper.NetworkStateManager,
+                myBootstrapper.ConfigurationDataManager);
+            settingsWindow.Owner = this;
+            settingsWindow.ShowDialog();
+        }
+
+        private void PhoneNumberListButton_Click(object sender, RoutedEventArgs e)
+        {
+            phoneNumberListMenu.PlacementTarget = phoneNumberListButton;
+            phoneNumberListMenu.Placement = PlacementMode.Bottom;
+            phoneNumberListMenu.IsOpen = true;
+        }
+
+        #endregion
+    }
+}
