@@ -1,7 +1,7 @@
 using Galdevia.UCA.Logger;
 using Framework;
 using LyncAddin;
-using LyncAddin.NativeAPI;
+using static LyncAddin.NativeAPI;
 using LyncAddin.UserControls;
 using Microsoft.Practices.ServiceLocation;
 using System.Diagnostics;
@@ -103,7 +103,7 @@ namespace Lync2013Addin
             DialpadWindow.Activate();
 
             dpButtonViewModel.DpActive = true;
-            dpButtonViewModel.MouseInputChanged(MouseEventInput.Up);
+            dpButtonViewModel.MouseInputChanged(MouseEventInput.MouseOver);
 
             return DialpadWindow;
         }
@@ -112,7 +112,7 @@ namespace Lync2013Addin
         {
             DialpadWindow.Hide();
             dpButtonViewModel.DpActive = false;
-            dpButtonViewModel.MouseInputChanged(MouseEventInput.LostFocus);
+            dpButtonViewModel.MouseInputChanged(MouseEventInput.Idle);
         }
 
         public void ActivateDialpad()

@@ -9,7 +9,7 @@ using Framework;
 using Framework.Contracts;
 using LyncAddin;
 using LyncAddin.LyncContactCard;
-using LyncAddin.NativeAPI;
+using static LyncAddin.NativeAPI;
 
 namespace Lync2013Addin
 {

@@ -9,7 +9,7 @@ using System.Windows.Input;
 using Microsoft.Practices.ServiceLocation;
 using Framework;
 using LyncAddin;
-using LyncAddin.NativeAPI;
+using static LyncAddin.NativeAPI;
 
 namespace Lync2013Addin
 {
@@ -93,7 +93,7 @@ namespace Lync2013Addin
 
             List<UIElement> uiItems = new List<UIElement>();
 
-            if (ccHandler.myCCBarHandler.MyState == CBCCInternalState.CCB_STATE_IDLE)
+            if (ccHandler.myCCBarHandler.MyState == CCBarHandler.State.IDLE)
             {
                 MenuItem mi1 = BuildDialLaunchAndSendMenu();
                 uiItems.Add(mi1);

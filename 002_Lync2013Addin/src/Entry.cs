@@ -58,7 +58,7 @@ namespace Lync2013Addin
         /// Returns a new bootstrapper instance since this is disposable unmanaged code.  This instance gets destroyed at the end of application.
         /// </summary>
         /// <returns></returns>
-        public override LyncBootstrapper getBootstrapperInstance()
+        public override LyncAddin.LyncBootstrapper getBootstrapperInstance()
         {
             return new LyncBootstrapper();
         }
@@ -68,7 +68,7 @@ namespace Lync2013Addin
         /// we are not pumping messages.
         /// </summary>
         /// <param name="bootstrapper">The bootstrapper being used by this process</param>
-        protected override void CreateSingleApplication(LyncBootstrapper bootstrapper)
+        protected override void CreateSingleApplication(LyncAddin.LyncBootstrapper bootstrapper)
         {
             app = new SingleInstanceApplication(bootstrapper);
         }
@@ -83,7 +83,7 @@ namespace Lync2013Addin
     {
         private const string LOGTAG = "2013 SingleInstanceApplication: ";
 
-        public SingleInstanceApplication(LyncBootstrapper bootstrapper)
+        public SingleInstanceApplication(LyncAddin.LyncBootstrapper bootstrapper)
             : base(bootstrapper)
         {
         }

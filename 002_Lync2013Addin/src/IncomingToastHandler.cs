@@ -8,10 +8,10 @@ namespace Lync2013Addin
     using System.Linq;
     using System.Text.RegularExpressions;
     using Galdevia.UCA.PresenceNotificationService.Server.SubscribeNotify;
-    using Conversation = Galdevia.UCA.PresenceNotificationService.Contract.NotificationModel.Conversation;
+    // using Conversation = Galdevia.UCA.PresenceNotificationService.Contract.NotificationModel.Conversation; (unused; no such type was shipped)
     using Framework;
     using LyncAddin;
-    using LyncAddin.NativeAPI;
+    using static LyncAddin.NativeAPI;
 
     /// <summary>
     /// Derived from IncomingToastHandler for Lync 2013 toast creation.

@@ -17,11 +17,11 @@ namespace Lync2013Addin
         private LyncBootstrapper myBootstrapper;
         private Framework.ContactDictionary tempParticipantList;
 
-        LyncAddin.LyncAddinConversation myLyncConversation;
+        LyncAddinConversation myLyncConversation;
         public LNConversationHelper(LyncBootstrapper bootstrapper, LyncAddin.LyncAddinConversation lyncConversation)
         {
             myBootstrapper = bootstrapper;
-            myLyncConversation = lyncConversation;
+            myLyncConversation = (LyncAddinConversation)lyncConversation;
         }
 
         public void CreateNativeConversation(string[] ptcpts, string contextData)

@@ -4,7 +4,7 @@ using Galdevia.UCA.Logger;
 using Framework;
 using LyncAddin;
 using LyncAddin.LyncNativeInterfaces;
-using LyncAddin.NativeAPI;
+// using LyncAddin.NativeAPI; (NativeAPI is a static class; it is named in full where used)
 using Microsoft.Lync.Model;
 using Microsoft.Lync.Model.Extensibility;
 using Microsoft.Lync.Model.Group;
@@ -79,7 +79,7 @@ namespace Lync2013Addin
                 {
                     foreach (Contact contact in group)
                     {
-                        ContactUtils.UnSubscribeToContactChangeEvents(new LNContact(contact));
+                        NativeAPI.ContactUtils.UnSubscribeToContactChangeEvents(new LNContact(contact));
                     }
                 }
             }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using LyncAddin;
 using Microsoft.Lync.Model;
-using LyncAddin.NativeAPI;
+// using LyncAddin.NativeAPI; (NativeAPI is a static class; it is named in full where used)
 using LyncAddin.LyncNativeInterfaces;
 using PhoneBook;
 using System.Windows;

@@ -11,7 +11,7 @@ using ServiceLocation = Microsoft.Practices.ServiceLocation;
 
 namespace Lync2013Addin
 {
-    public class LyncAddinConversation : LyncAddin.LyncAddinConversation
+    public partial class LyncAddinConversation : LyncAddin.LyncAddinConversation
     {
         private const string LOGTAG = "Lync2013AddinConversation: ";
 

@@ -19,6 +19,8 @@ namespace Lync2013Addin
         {
         }
 
+        public new LyncAddin.LyncAddinConversationManager ConversationManager { get { return conversationManager; } }
+
         public override IUcaPresenceNotificationService PresenceNotificationService()
         {
             return presenceNotificationService;

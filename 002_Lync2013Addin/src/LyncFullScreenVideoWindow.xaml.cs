@@ -316,6 +316,7 @@ namespace Lync2013Addin
     }
 }
 
+#if UIAUTOMATIONCORE_COPY // repeats 007 COMInterop.cs, the one copy of the interop that is built
 namespace interop.UIAutomationCore
 {
     using System.Runtime.InteropServices;
@@ -402,3 +403,4 @@ namespace interop.UIAutomationCore
         TreeScope_Subtree = 7,
     }
 }
+#endif

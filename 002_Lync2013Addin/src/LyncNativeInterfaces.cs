@@ -192,7 +192,7 @@ namespace Lync2013Addin
     public static class CCBarTabStateExtensions
     {
         //helper function to return string version of CCBarTabState
-        public static string ToUserString(CCBarTabState state)
+        public static string ToUserString(this CCBarTabState state)
         {
             switch (state)
             {

@@ -13,7 +13,7 @@ using Microsoft.Practices.Unity;
 
 using Framework;
 using LyncAddin;
-using LyncAddin.NativeAPI;
+using static LyncAddin.NativeAPI;
 
 namespace Lync2013Addin
 {
@@ -114,7 +114,7 @@ namespace Lync2013Addin
                 {
                     case ConferenceButtonType.None:
                         break;
-                    case ConferenceButtonType.AddToConference:
+                    case ConferenceButtonType.SingleAction:
                         if (buildMenus)
                         {
                             MenuItem cm = BuildMenuItem(MyBootStrapper.LanguageManager.GetDisplayText("String_ConferenceToolTip"), BuildMenuImage(myImageStore.ConferenceImage));

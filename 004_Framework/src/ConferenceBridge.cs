@@ -9,7 +9,8 @@ namespace Framework
 {
     /// <summary>
     /// A conference bridge read from HKCU\SOFTWARE\Contoso\Collaboration\ConferenceDetails\BridgeN:
-    /// values Description, HostCode, ParticipantCode, DefaultAccessNumber and one sub key AccessNumberN per dial-in number.
+    /// values Description, HostCode, ParticipantCode, HostWebCollaborationUrl, WebCollaborationUrl, DefaultAccessNumber
+    /// and one sub key AccessNumberN per dial-in number.
     /// </summary>
     public class ConferenceBridge
     {
@@ -25,6 +26,12 @@ namespace Framework
         public string HostCode { get; set; }
 
         public string ParticipantCode { get; set; }
+
+        /// <summary>The link by which the host opens the web collaboration</summary>
+        public string HostWebCollaborationUrl { get; set; }
+
+        /// <summary>The link by which a participant joins the web collaboration</summary>
+        public string WebCollaborationUrl { get; set; }
 
         public List<AccessNumber> AccessNumbers { get; private set; }
 
@@ -47,6 +54,8 @@ namespace Framework
             Description = bridgeKey.GetValue("Description") as string;
             HostCode = bridgeKey.GetValue("HostCode") as string;
             ParticipantCode = bridgeKey.GetValue("ParticipantCode") as string;
+            HostWebCollaborationUrl = bridgeKey.GetValue("HostWebCollaborationUrl") as string ?? string.Empty;
+            WebCollaborationUrl = bridgeKey.GetValue("WebCollaborationUrl") as string ?? string.Empty;
 
             List<AccessNumber> numbers = new List<AccessNumber>();
             foreach (string subKeyName in bridgeKey.GetSubKeyNames())

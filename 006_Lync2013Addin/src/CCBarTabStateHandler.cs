@@ -157,6 +157,10 @@ namespace Lync2013Addin
                 conversationBar.TabState = CCBarTabState.NonTabbed;
                 conversationBar.AutoHandler.UnsubscribeForTabListEvents();
                 conversationBar.MyCCBarHandler.UpdateBarForNumberOfParticpants();
+                if (!conversationBar.IsVisible)
+                {
+                    conversationBar.ShowCallControlBarWindow();
+                }
             }
             else if (conversationBar.TabState == CCBarTabState.Tabbed || conversationBar.TabState == CCBarTabState.Unknown)
             {

@@ -122,7 +122,7 @@ namespace Lync2013Addin
                         SelectedBridgeNumber = selectedBridge.AccessNumbers[0].Number;
                         SelectedHostURL = cb.HostWebCollaborationUrl;
                         SelectedParticipantURL = cb.WebCollaborationUrl;
-                        SelectedParticipantPasscode = cb.PassCode;
+                        SelectedParticipantPasscode = cb.ParticipantCode;
                         SelectedHostPassCode = cb.HostCode;
 
                     }
@@ -148,7 +148,7 @@ namespace Lync2013Addin
                         SelectedBridge = cb.Description;
                         SelectedHostURL = cb.HostWebCollaborationUrl;
                         SelectedParticipantURL = cb.WebCollaborationUrl;
-                        SelectedParticipantPasscode = cb.PassCode;
+                        SelectedParticipantPasscode = cb.ParticipantCode;
                         SelectedHostPassCode = cb.HostCode;
                         this.collabPanel.AccessNumberBox.Items.Clear();
 

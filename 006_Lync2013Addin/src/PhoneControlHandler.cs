@@ -152,7 +152,7 @@ namespace Lync2013Addin{
             }
 
             MyPhoneButtonHandler.UpdateMuteState();
-            if(MyPhoneButtonHandler.MuteStatus != TriState.Off){
+            if(MyPhoneButtonHandler.IsMuteSupported){
                 muteButHandler.MyButton.Visibility = Visibility.Visible;
             } 
             else{
@@ -162,7 +162,7 @@ namespace Lync2013Addin{
             speakerMuteButHandler.SetState();
 
             HoldEnabled((MyCCBarHandler.MyState == CCBarHandler.State.HELD));
-            if(MyPhoneButtonHandler.MyBootStrapper.PreferredDeviceManager.GetPreferredProvider().GetProviderType().Equals(ProviderType.GetProviderType("telecommuter")) 
+            if(MyPhoneButtonHandler.MyBootStrapper.PreferredDeviceManager.PreferredProviderType.Equals(ProviderType.GetProviderType("telecommuter")) 
                && MyPhoneButtonHandler.MyBootStrapper.ConfigurationDataManager.IsSIPEndPoint){
                 dpButtonHandler.SetSupported(false);
                 audioButtonHandler.SetSupported(false);

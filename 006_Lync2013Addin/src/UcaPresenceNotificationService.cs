@@ -110,6 +110,23 @@ namespace Lync2013Addin
             }        
         }
 
+        /// <summary>
+        /// The client is away for a while (signed out): the Lync subscriptions are dropped, the service and its subscribers stay.
+        /// </summary>
+        public override void Suspend()
+        {
+            lock (lockObject)
+            {
+                if (!enabled) return;
+
+                foreach (Contact contact in new List<Contact>(subscriptions.Keys))
+                {
+                    HandleNativeUnsubscription(contact);
+                }
+                ServiceLocator.Current.GetInstance<Galdevia.UCA.Logger.ILogger>().Write(TraceEventType.Verbose, LOGTAG + "Suspended");
+            }
+        }
+
         #region Implementation of the abstract functions of UcaPresenceNotificationService
 
         protected override void HandleNativeSubscription(string contactAddress)

@@ -23,6 +23,7 @@ namespace Microsoft.Lync.Model
         IdleStartTime = 9,
         DisplayName = 10,
         EmailAddresses = 13,
+        Title = 14,
         PersonalNote = 22,
         OutOfficeNote = 23,
         ContactEndpoints = 27,
@@ -134,6 +135,17 @@ namespace Microsoft.Lync.Model
         public string Uri { get; private set; }
     }
 
+    /// <summary>One of the signed-in user's own phones.</summary>
+    public class Phone
+    {
+        internal Phone(ContactEndpoint endpoint)
+        {
+            Endpoint = endpoint;
+        }
+
+        public ContactEndpoint Endpoint { get; private set; }
+    }
+
     /// <summary>A text with its locale, e.g. a custom activity.</summary>
     public class LocaleString
     {
@@ -200,14 +212,13 @@ namespace Microsoft.Lync.Model
         {
             lock (sync)
             {
+                // every type asked for is in the answer, without a value (null) when the contact has none
                 Dictionary<ContactInformationType, object> result = new Dictionary<ContactInformationType, object>();
                 foreach (ContactInformationType type in contactInformationTypes)
                 {
                     object value;
-                    if (information.TryGetValue(type, out value))
-                    {
-                        result[type] = value;
-                    }
+                    information.TryGetValue(type, out value);
+                    result[type] = value;
                 }
                 return result;
             }
@@ -246,35 +257,55 @@ namespace Microsoft.Lync.Model
 
         public Contact Contact { get; private set; }
 
+        /// <summary>The availability the contact had before the user published one (null: none published).</summary>
+        private ContactAvailability? ownAvailability;
+
         /// <summary>The user's own phone of the given type, from the self contact's phones.</summary>
-        public ContactEndpoint GetPhone(ContactEndpointType type)
+        public Phone GetPhone(ContactEndpointType type)
         {
             object phones;
-            if (Contact.GetContactInformation(new[] { ContactInformationType.OtherPhones }).TryGetValue(ContactInformationType.OtherPhones, out phones))
+            if (Contact.GetContactInformation(new[] { ContactInformationType.OtherPhones }).TryGetValue(ContactInformationType.OtherPhones, out phones) && phones != null)
             {
                 foreach (ContactEndpoint endpoint in ((IEnumerable)phones).OfType<ContactEndpoint>())
                 {
                     if (endpoint.Type == type)
                     {
-                        return endpoint;
+                        return new Phone(endpoint);
                     }
                 }
             }
             throw new ItemNotFoundException("No " + type + " for " + Contact.Uri);
         }
 
-        /// <summary>Publishes the user's availability (and custom busy status) as the self contact's presence.</summary>
+        /// <summary>
+        /// Publishes the user's availability (and custom busy status, as the self contact's activity) as the self contact's
+        /// presence. Availability None withdraws the published one: the contact shows the availability it had before.
+        /// </summary>
         public IAsyncResult BeginPublishContactInformation(IDictionary<PublishableContactInformationType, object> values, AsyncCallback callback, object state)
         {
             Dictionary<ContactInformationType, object> published = new Dictionary<ContactInformationType, object>();
             object value;
             if (values.TryGetValue(PublishableContactInformationType.Availability, out value))
             {
-                published[ContactInformationType.Availability] = (ContactAvailability)Convert.ToInt32(value);
+                ContactAvailability availability = (ContactAvailability)Convert.ToInt32(value);
+                if (availability == ContactAvailability.None)
+                {
+                    published[ContactInformationType.Availability] = ownAvailability ?? ContactAvailability.None;
+                    published[ContactInformationType.ActivityId] = null;
+                    ownAvailability = null;
+                }
+                else
+                {
+                    if (ownAvailability == null)
+                    {
+                        ownAvailability = (ContactAvailability)(Contact.GetContactInformation(ContactInformationType.Availability) ?? ContactAvailability.None);
+                    }
+                    published[ContactInformationType.Availability] = availability;
+                }
             }
             if (values.TryGetValue(PublishableContactInformationType.CustomBusyStatus, out value))
             {
-                published[ContactInformationType.ActivityId] = value;
+                published[ContactInformationType.ActivityId] = new List<object> { value };
             }
             Contact.SetContactInformation(published);
             return CompletedAsyncResult.Complete(callback, state, null);

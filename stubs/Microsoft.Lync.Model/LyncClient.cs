@@ -30,6 +30,9 @@ namespace Microsoft.Lync.Model
 
         public ClientState OldState { get; private set; }
         public ClientState NewState { get; private set; }
+
+        /// <summary>The client's reason code for the change (0: none).</summary>
+        public int StatusCode { get; internal set; }
     }
 
     /// <summary>The running Lync client.</summary>

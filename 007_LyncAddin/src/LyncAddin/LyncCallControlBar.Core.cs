@@ -467,7 +467,7 @@ namespace LyncAddin
         /// </summary>
         public void updateCallControlPaneForProviderOutOfService()
         {
-            updateCallControlPaneToIdleWithInfo("String_ProviderOutOfService", false);
+            updateCallControlPaneToIdleWithInfo("String_ProviderOutofService", false);
             MultiCallButton.IsEnabled = false;
         }
 
