@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CommonServiceLocator;
 using Framework;
+using Galdevia.Tests;
 using Galdevia.UCA.Logger;
 using Microsoft.Win32;
 using Xunit;
@@ -37,22 +38,23 @@ namespace Lync2013Addin.Tests
     /// code reached here goes without one. The configuration is the product's, over the registry (Mono keeps one), under
     /// a product key of the test's own.
     /// </summary>
-    internal class TestHost : IBootstrapper, IDisposable
+    internal class TestHost : HostBootstrapper, IDisposable
     {
         private readonly string productKey = "SOFTWARE\\Galdevia\\Lync2013AddinTests-" + Guid.NewGuid().ToString("N");
-        private readonly ConfigurationDataManager configurationDataManager;
         private readonly TaskManager taskManager = new TaskManager();
-        private readonly LyncAddin.LyncClientManager clientManager;
         private readonly Lync2013Addin.LyncAddinConversationManager conversationManager;
 
         public TestHost()
         {
-            configurationDataManager = new ConfigurationDataManager(this, new RegistryHelper(productKey, productKey + "-x64"));
+            TaskManager = taskManager;
+            ConfigurationDataManager configurationDataManager = new ConfigurationDataManager(this, new RegistryHelper(productKey, productKey + "-x64"));
+            ConfigurationDataManager = configurationDataManager;
             configurationDataManager.Initialize();
             taskManager.Initialize();
             taskManager.Enable();
-            clientManager = new LyncAddin.LyncClientManager(this);
+            ClientManager = new LyncAddin.LyncClientManager(this);
             conversationManager = new Lync2013Addin.LyncAddinConversationManager(this);
+            ConversationManager = conversationManager;
 
             // Lync2013Addin.LyncBootstrapper.InitNativeAPI
             LyncAddin.NativeAPI.ContactAvailability = new LNContactAvailabilty();
@@ -72,55 +74,5 @@ namespace Lync2013Addin.Tests
         }
 
         public Lync2013Addin.LyncAddinConversationManager LyncConversationManager { get { return conversationManager; } }
-
-        public IConfigurationDataManager ConfigurationDataManager { get { return configurationDataManager; } }
-        public IConversationManager ConversationManager { get { return conversationManager; } }
-        public IClientManager ClientManager { get { return clientManager; } }
-        // the LanguageManager keeps a WPF settings window: Mono cannot load it (nor any ILanguageManager)
-        public ILanguageManager LanguageManager { get { return null; } }
-        public ITaskManager TaskManager { get { return taskManager; } }
-        public ICallEventHandler CallEventHandler { get { return null; } }
-        public LyncNetworkStateManager NetworkStateManager { get; set; }
-        public PreferredDeviceManager PreferredDeviceManager { get { return null; } }
-        public ILineManager LineManager { get { return null; } }
-        public IContactManager ContactManager { get { return null; } }
-        public INetworkEventHandler NetworkEventHandler { get { return null; } }
-        public ICallForwardingManager CallForwardingManager { get { return null; } }
-        public IMessageWaitingManager MessageWaitingManager { get { return null; } }
-        public IEC500Manager EC500Manager { get { return null; } }
-        public ISACManager SACManager { get { return null; } }
-        public IPresenceEventHandler PresenceEventHandler { get { return null; } }
-        public IUserOptionsPaneManager UserOptionsPaneManager { get { return null; } }
-        public SettingsManager SettingsManager { get { return null; } }
-        public IAudioManager AudioManager { get { return null; } }
-        public IPhoneManager PhoneManager { get { return null; } }
-        public IPopupManager PopupManager { get { return null; } }
-        public IExtRequestManager ExtRequestManager { get { return null; } }
-        public IUriConfigurationDiscovery UriConfigurationDiscovery { get { return null; } }
-        public IImageStore ImageStore { get { return null; } }
-        public IContactButtonHandler ContactButtonHandler { get; set; }
-        public ICallHistoryManager CallHistoryManager { get { return null; } }
-        public ICertificateManager CertificateManager { get { return null; } }
-        public ClientEventListener ClientEventListener { get { return null; } }
-        public bool IsReStart { get; set; }
-        public bool ApplicationNeedStop { get; set; }
-        public string ClientSigninName { get; set; }
-        public bool IsProviderEnablementRunning { get { return false; } }
-        public IVideoManager VideoManager { get { return null; } }
-        public bool IsNetworkOutage { get; set; }
-        public IConversationTabSettingsHandler ConversationTabSettingHandler { get { return null; } }
-        public IFeaturePolicy FeaturePolicy { get { return null; } }
-
-        public IUcaPresenceNotificationService PresenceNotificationService() { return null; }
-        public void HandleFatalMSClientError(Exception e) { }
-        public void ShutDownServices() { }
-        public void ShutdownAddinAndExit() { }
-        public void HandleAppAlreadyRunning() { }
-        public void HandleLyncClientMustBeSignedIn() { }
-        public void SetupLogger() { }
-        public void ShutDownAddinAndRestart(bool bRestart) { }
-        public bool Enable() { return true; }
-        public bool Disable() { return true; }
-        public void Initialize() { }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CommonServiceLocator;
 using Framework;
+using Galdevia.Tests;
 using Galdevia.UCA.Logger;
 using Galdevia.UCA.SparkManager;
 using LyncAddin;
@@ -36,13 +37,9 @@ namespace LyncAddin.Tests
     /// one (the providers' connection) are not reached here. The configuration is the product's, over the registry
     /// (Mono keeps one), under a product key of the test's own.
     /// </summary>
-    internal class TestBootstrapper : IBootstrapper, IDisposable
+    internal class TestBootstrapper : HostBootstrapper, IDisposable
     {
         private readonly string productKey = "SOFTWARE\\Galdevia\\LyncAddinTests-" + Guid.NewGuid().ToString("N");
-        private readonly ConfigurationDataManager configurationDataManager;
-        private readonly LyncAddinConversationManager conversationManager;
-        private readonly CallEventHandler callEventHandler;
-        private readonly LyncClientManager clientManager;
 
         public TestBootstrapper(params string[] settings)
         {
@@ -53,11 +50,14 @@ namespace LyncAddin.Tests
                     key.SetValue(settings[i], settings[i + 1]);
                 }
             }
-            configurationDataManager = new ConfigurationDataManager(this, new RegistryHelper(productKey, productKey + "-x64"));
+            ConfigurationDataManager configurationDataManager = new ConfigurationDataManager(this, new RegistryHelper(productKey, productKey + "-x64"));
+            ConfigurationDataManager = configurationDataManager;
             configurationDataManager.Initialize();
-            clientManager = new LyncClientManager(this);
-            conversationManager = new LyncAddinConversationManager(this);
-            callEventHandler = new CallEventHandler(this);
+            ClientManager = new LyncClientManager(this);
+            LyncAddinConversationManager conversationManager = new LyncAddinConversationManager(this);
+            ConversationManager = conversationManager;
+            CallEventHandler callEventHandler = new CallEventHandler(this);
+            CallEventHandler = callEventHandler;
             conversationManager.Initialize();
             callEventHandler.Initialize();
         }
@@ -69,55 +69,8 @@ namespace LyncAddin.Tests
 
         public ShutDownRecord ShutDowns { get; } = new ShutDownRecord();
 
-        public IConfigurationDataManager ConfigurationDataManager { get { return configurationDataManager; } }
-        public IConversationManager ConversationManager { get { return conversationManager; } }
-        public ICallEventHandler CallEventHandler { get { return callEventHandler; } }
-        public IClientManager ClientManager { get { return clientManager; } }
-        // LanguageManager implements ILanguageManager, whose settings window is WPF: Mono cannot load it
-        public ILanguageManager LanguageManager { get { return null; } }
-        public LyncNetworkStateManager NetworkStateManager { get; set; }
-        public PreferredDeviceManager PreferredDeviceManager { get { return null; } }
-        public ILineManager LineManager { get { return null; } }
-        public IContactManager ContactManager { get { return null; } }
-        public INetworkEventHandler NetworkEventHandler { get { return null; } }
-        public ICallForwardingManager CallForwardingManager { get { return null; } }
-        public IMessageWaitingManager MessageWaitingManager { get { return null; } }
-        public IEC500Manager EC500Manager { get { return null; } }
-        public ISACManager SACManager { get { return null; } }
-        public IPresenceEventHandler PresenceEventHandler { get { return null; } }
-        public IUserOptionsPaneManager UserOptionsPaneManager { get { return null; } }
-        public SettingsManager SettingsManager { get { return null; } }
-        public IAudioManager AudioManager { get { return null; } }
-        public IPhoneManager PhoneManager { get { return null; } }
-        public IPopupManager PopupManager { get { return null; } }
-        public IExtRequestManager ExtRequestManager { get { return null; } }
-        public IUriConfigurationDiscovery UriConfigurationDiscovery { get { return null; } }
-        public IImageStore ImageStore { get { return null; } }
-        public IContactButtonHandler ContactButtonHandler { get; set; }
-        public ICallHistoryManager CallHistoryManager { get { return null; } }
-        public ICertificateManager CertificateManager { get { return null; } }
-        public ClientEventListener ClientEventListener { get { return null; } }
-        public bool IsReStart { get; set; }
-        public bool ApplicationNeedStop { get; set; }
-        public string ClientSigninName { get; set; }
-        public bool IsProviderEnablementRunning { get { return false; } }
-        public IVideoManager VideoManager { get { return null; } }
-        public ITaskManager TaskManager { get { return null; } }
-        public bool IsNetworkOutage { get; set; }
-        public IConversationTabSettingsHandler ConversationTabSettingHandler { get { return null; } }
-        public IFeaturePolicy FeaturePolicy { get { return null; } }
-
-        public IUcaPresenceNotificationService PresenceNotificationService() { return null; }
-        public void HandleFatalMSClientError(Exception e) { }
-        public void ShutDownServices() { }
-        public void ShutdownAddinAndExit() { ShutDowns.Exits++; }
-        public void HandleAppAlreadyRunning() { }
-        public void HandleLyncClientMustBeSignedIn() { }
-        public void SetupLogger() { }
-        public void ShutDownAddinAndRestart(bool bRestart) { ShutDowns.Restarts++; }
-        public bool Enable() { return true; }
-        public bool Disable() { return true; }
-        public void Initialize() { }
+        public override void ShutdownAddinAndExit() { ShutDowns.Exits++; }
+        public override void ShutDownAddinAndRestart(bool bRestart) { ShutDowns.Restarts++; }
     }
 
     internal class ShutDownRecord

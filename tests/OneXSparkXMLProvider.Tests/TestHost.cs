@@ -9,6 +9,7 @@ using System.Linq;
 using System.Threading;
 using CommonServiceLocator;
 using Framework;
+using Galdevia.Tests;
 using Galdevia.UCA.Logger;
 using Galdevia.UCA.SparkManager;
 using OneXSparkXMLProvider;
@@ -125,60 +126,13 @@ namespace OneXSparkXMLProvider.Tests
         public IProvider GetProvider(ProviderType providerType) { return ActiveProvider; }
     }
 
-    internal class TestBootstrapper : IBootstrapper
+    internal class TestBootstrapper : HostBootstrapper
     {
         public TestBootstrapper()
         {
             ConfigurationDataManager = new ConfigurationDataManager(this, new RegistryHelper());
+            ClientManager = new SignedInClient();
+            // the tests hand the provider their own MessageWaitingManager; PreferredDeviceManager holds WPF windows, which Mono cannot load
         }
-
-        public IConfigurationDataManager ConfigurationDataManager { get; private set; }
-        // PreferredDeviceManager holds WPF windows, which Mono cannot load
-        public PreferredDeviceManager PreferredDeviceManager { get { return null; } }
-        public ICallEventHandler CallEventHandler { get; set; }
-        public IEC500Manager EC500Manager { get; set; }
-        public IClientManager ClientManager { get; set; } = new SignedInClient();
-        public IConversationManager ConversationManager { get { return null; } }
-        public ILineManager LineManager { get { return null; } }
-        public IContactManager ContactManager { get { return null; } }
-        public INetworkEventHandler NetworkEventHandler { get { return null; } }
-        public ICallForwardingManager CallForwardingManager { get { return null; } }
-        public IMessageWaitingManager MessageWaitingManager { get { return null; } }  // the tests hand the provider their own
-        public ISACManager SACManager { get { return null; } }
-        public ILanguageManager LanguageManager { get { return null; } }
-        public IPresenceEventHandler PresenceEventHandler { get { return null; } }
-        public IUserOptionsPaneManager UserOptionsPaneManager { get { return null; } }
-        public SettingsManager SettingsManager { get { return null; } }
-        public IAudioManager AudioManager { get { return null; } }
-        public IPhoneManager PhoneManager { get { return null; } }
-        public IPopupManager PopupManager { get { return null; } }
-        public IExtRequestManager ExtRequestManager { get { return null; } }
-        public IUriConfigurationDiscovery UriConfigurationDiscovery { get { return null; } }
-        public IImageStore ImageStore { get { return null; } }
-        public IContactButtonHandler ContactButtonHandler { get; set; }
-        public ICallHistoryManager CallHistoryManager { get { return null; } }
-        public ICertificateManager CertificateManager { get { return null; } }
-        public ClientEventListener ClientEventListener { get { return null; } }
-        public LyncNetworkStateManager NetworkStateManager { get { return null; } }
-        public bool IsReStart { get; set; }
-        public bool ApplicationNeedStop { get; set; }
-        public string ClientSigninName { get; set; }
-        public bool IsProviderEnablementRunning { get { return false; } }
-        public IVideoManager VideoManager { get { return null; } }
-        public ITaskManager TaskManager { get { return null; } }
-        public bool IsNetworkOutage { get; set; }
-        public IConversationTabSettingsHandler ConversationTabSettingHandler { get { return null; } }
-        public IFeaturePolicy FeaturePolicy { get { return null; } }
-        public void HandleFatalMSClientError(Exception e) { }
-        public void ShutDownServices() { }
-        public void ShutdownAddinAndExit() { }
-        public void HandleAppAlreadyRunning() { }
-        public void HandleLyncClientMustBeSignedIn() { }
-        public void SetupLogger() { }
-        public void ShutDownAddinAndRestart(bool bRestart) { }
-        public IUcaPresenceNotificationService PresenceNotificationService() { return null; }
-        public bool Enable() { return true; }
-        public bool Disable() { return true; }
-        public void Initialize() { }
     }
 }
