@@ -217,6 +217,7 @@ namespace RestProvider
 
             providerInService = true;
             providerDisabled = false;
+            myPollTimer?.Dispose();
             myPollTimer = new Timer(PollCalls, null, POLL_INTERVAL, POLL_INTERVAL);
             return true;
         }
@@ -301,11 +302,19 @@ namespace RestProvider
         }
 
         /// <summary>
-        /// Redirects an alerting call: redirectUri is the call's redirect link
+        /// Redirects an alerting call to redirectedTel through the call's redirect link (callers hand the session id)
         /// </summary>
         public void RedirectCall(string redirectUri, Tel redirectedTel)
         {
-            SendRequestTo(redirectUri, EndpointXml("destination", redirectedTel));
+            SendCallAction(redirectUri, "redirect", EndpointXml("destination", redirectedTel));
+        }
+
+        /// <summary>
+        /// Transfers a call to the party of another of the user's calls, through the first call's transfer link
+        /// </summary>
+        public void TransferCall(string fromSessionid, string toSessionid)
+        {
+            SendCallAction(fromSessionid, "transfer", new XElement("transfer", new XElement("connection", new XAttribute("href", toSessionid))).ToString());
         }
 
         /// <summary>
@@ -710,7 +719,6 @@ namespace RestProvider
 
         public bool SwitchLoginModeOnSpark(bool isDeviceOutofService, ProviderType providerType, Tel telecommuterNumber) { return false; }
         public void SetConferenceHeldStates(string confId, string state) { }
-        public void TransferCall(string fromSessionid, string toSessionid) { }
         public void ExtendCall() { }
         public void CancelExtendCall() { }
         public void CreateConference() { }

@@ -2,7 +2,9 @@
 // IPORestProvider reach over HTTP: a small HttpListener server on 127.0.0.1 that answers each request from its content.
 // Calls: POST /calls makes a call (201 Created, <call><originator><connection href><state><link rel/>); a GET of the
 // connection href follows the call (connecting, then connected at the second query); POST {connection}/{action} runs an
-// action allowed by the state's links (202 Accepted), else 409. GET /calls lists the calls (incoming ones from Ring).
+// action allowed by the state's links (202 Accepted), else 409; a transfer names another connected or held call of the user
+// (<transfer><connection href/>): the two far ends are left together and both calls leave the user (disconnected).
+// GET /calls lists the calls (incoming ones from Ring).
 // Forwarding: GET/POST {..}/forwards reads/sets the forward, DELETE {forward href} cancels it.
 // It serves at most maxRequests requests and stops by itself after lifetimeMs.
 using System;
@@ -33,13 +35,13 @@ namespace RestServer
         {
             { "connecting", new[] { "disconnect" } },
             { "alerting", new[] { "answer", "redirect", "disconnect" } },
-            { "connected", new[] { "hold", "generate_dtmf", "disconnect" } },
-            { "held", new[] { "retrieve", "disconnect" } },
+            { "connected", new[] { "hold", "generate_dtmf", "transfer", "disconnect" } },
+            { "held", new[] { "retrieve", "transfer", "disconnect" } },
         };
         private static readonly Dictionary<string, string> Actions = new Dictionary<string, string>
         {
             { "disconnect", "disconnected" }, { "answer", "connected" }, { "hold", "held" },
-            { "retrieve", "connected" }, { "redirect", "redirected" }, { "generate_dtmf", null },
+            { "retrieve", "connected" }, { "redirect", "redirected" }, { "generate_dtmf", null }, { "transfer", "disconnected" },
         };
 
         private readonly HttpListener listener = new HttpListener();
@@ -183,7 +185,9 @@ namespace RestServer
             {
                 string action = path.Substring(new Uri(actionOn.Href).AbsolutePath.Length + 1);
                 string[] allowed;
-                if (!Links.TryGetValue(actionOn.State, out allowed) || !allowed.Contains(action) ||
+                Connection target = (action != "transfer") ? null : connections.FirstOrDefault(c => c != actionOn && Links.ContainsKey(c.State) &&
+                    Links[c.State].Contains("transfer") && c.Href == (string)XElement.Parse(body).Element("connection").Attribute("href"));
+                if (!Links.TryGetValue(actionOn.State, out allowed) || !allowed.Contains(action) || (action == "transfer" && target == null) ||
                     (action == "redirect" && !IsDiallable((string)XElement.Parse(body).Element("endpoint-uri"))))
                 {
                     Send(context, HttpStatusCode.Conflict, new XElement("error", action + " not allowed in state " + actionOn.State));
@@ -194,6 +198,10 @@ namespace RestServer
                     Dtmf += (string)XElement.Parse(body).Element("digits");
                 }
                 actionOn.State = Actions[action] ?? actionOn.State;
+                if (target != null)
+                {
+                    target.State = Actions[action];
+                }
                 Send(context, HttpStatusCode.Accepted, ConnectionXml(actionOn));
             }
             else if (path.EndsWith("/forwards"))

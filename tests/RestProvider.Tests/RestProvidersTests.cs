@@ -11,7 +11,7 @@ namespace RestProvider.Tests
     /// RestProvider (as ACEService creates it) and IPORestProvider (as IPOService creates it) against the stand-in
     /// REST telephony server on 127.0.0.1, their settings read by the ConfigurationDataManager from the registry.
     /// </summary>
-    public class RestProvidersTests : IDisposable
+    public partial class RestProvidersTests : IDisposable
     {
         private const string USER = "201";
         private const string PASSWORD = "secret";

@@ -33,11 +33,11 @@ namespace RestProvider.Tests
             events.Add((CallEventArgs)e);
         }
 
-        /// <summary>The next call event, waiting at most 10 s</summary>
-        public CallEventArgs Next()
+        /// <summary>The next call event, waiting at most timeoutMs (10 s)</summary>
+        public CallEventArgs Next(int timeoutMs = 10000)
         {
             CallEventArgs e;
-            if (!events.TryTake(out e, 10000))
+            if (!events.TryTake(out e, timeoutMs))
             {
                 throw new TimeoutException("no call event");
             }

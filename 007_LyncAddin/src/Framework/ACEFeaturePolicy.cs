@@ -43,6 +43,7 @@ namespace Framework
         }
 
 
+        // the CS1K REST server offers no transfer action on its calls
         public bool IsCallTransferSupported
         {
             get { return false; }
