@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -12,8 +11,8 @@ namespace DesktopIntegration.Adapter.Example
 {
     /// <summary>
     /// A caller of the library: it implements INotification, starts WebSocketService against the CTI server named in
-    /// App.config, hands each event to CSTAEventHandler and prints the callbacks. The stand-in CTI server runs in this
-    /// process and pushes the events of events.xml.
+    /// App.config, which hands each event to its CSTAEventHandler handler, and prints the callbacks. The stand-in CTI server
+    /// runs in this process and pushes the events of events.xml.
     /// </summary>
     public static class Program
     {
@@ -31,13 +30,6 @@ namespace DesktopIntegration.Adapter.Example
                 ConsoleClient client = new ConsoleClient(sessionId, new ClientConfig { extn = ConfigurationManager.AppSettings["Extension"], uName = "example", applicationID = "Example" });
                 ExampleAdapter adapter = new ExampleAdapter { IsUserLoggedIn = true, Extension = client.Config.extn, MonitorId = "M1" };
                 WebSocketService service = new WebSocketService(client, adapter);
-                CSTAEventHandler handler = new CSTAEventHandler(client, adapter);
-                service.Events.CollectionChanged += (sender, e) =>
-                {
-                    if (e.Action == NotifyCollectionChangedAction.Add)
-                        foreach (object cstaEvent in e.NewItems)
-                            Dispatch(handler, cstaEvent);
-                };
 
                 Console.WriteLine("connecting to " + url + " as session " + sessionId);
                 service.Start(url, null);
@@ -48,19 +40,6 @@ namespace DesktopIntegration.Adapter.Example
                 Console.WriteLine(all ? "all " + events.Length + " events delivered" : "missing callbacks");
                 return all ? 0 : 1;
             }
-        }
-
-        private static void Dispatch(CSTAEventHandler handler, object cstaEvent)
-        {
-            if (cstaEvent is DeliveredEvent) handler.OnCallDeliveredEvent(cstaEvent);
-            else if (cstaEvent is EstablishedEvent) handler.OnCallEstablishedEvent(cstaEvent);
-            else if (cstaEvent is HeldEvent) handler.OnCallHeldEvent(cstaEvent);
-            else if (cstaEvent is RetrievedEvent) handler.OnCallRetrievedEvent(cstaEvent);
-            else if (cstaEvent is ConnectionClearedEvent) handler.OnCallClearedEvent(cstaEvent);
-            else if (cstaEvent is FailedEvent) handler.OnCallFailedEvent(cstaEvent);
-            else if (cstaEvent is OriginatedEvent) handler.OnCallOriginatedEvent(cstaEvent);
-            else if (cstaEvent is ServiceInitiatedEvent) handler.OnServiceInitiatedEvent(cstaEvent);
-            else Console.WriteLine("not handled: " + cstaEvent.GetType().Name);
         }
     }
 
@@ -103,8 +82,8 @@ namespace DesktopIntegration.Adapter.Example
 
         private static string Call(ConnectionID connection) { return "call " + connection.Items[0]; }
 
-        public void IncomingCall(string alertingDevice, ConnectionID connection, MediaClassComponents media, string userData, CallControlServices services, EventCause cause) { Print("IncomingCall", "at " + alertingDevice, Call(connection), "userData '" + userData + "'", "cause " + cause); }
-        public void AlertingCall(string callingDevice, string alertingDevice, ConnectionID connection, MediaClassComponents media, string userData, CallControlServices services, EventCause cause) { Print("AlertingCall", callingDevice + " -> " + alertingDevice, Call(connection), "userData '" + userData + "'", "cause " + cause); }
+        public void IncomingCall(string callingDevice, ConnectionID connection, MediaClassComponents media, string userData, CallControlServices services, EventCause cause) { Print("IncomingCall", "from " + callingDevice, Call(connection), "userData '" + userData + "'", "cause " + cause); }
+        public void AlertingCall(string calledDevice, string callingDevice, ConnectionID connection, MediaClassComponents media, string userData, CallControlServices services, EventCause cause) { Print("AlertingCall", callingDevice + " -> " + calledDevice, Call(connection), "userData '" + userData + "'", "cause " + cause); }
         public void ConnectedCall(string alertingDevice, string answeringDevice, string callingDevice, ConnectionID connection, MediaClassComponents media, bool isHeld, AdditionalServiceType[] additionalServices, string userName, string userData, CallControlServices services, EventCause cause) { Print("ConnectedCall", callingDevice + " -> " + answeringDevice, Call(connection), "held " + isHeld); }
         public void ConsultedCall(string originalCallId, string consultedCallId, string callingDevice, string alertingDevice, CallControlServices services) { Print("ConsultedCall", "call " + originalCallId + " consults " + consultedCallId, callingDevice + " -> " + alertingDevice); }
         public void CallUnParked(string alertingDevice, string answeringDevice, string callingDevice, ConnectionID connection, MediaClassComponents media, bool isHeld, AdditionalServiceType[] additionalServices, string userName, string userData, CallControlServices services) { Print("CallUnParked", Call(connection), "by " + callingDevice); }
@@ -118,7 +97,7 @@ namespace DesktopIntegration.Adapter.Example
         public void CallParked(string callId, int parkSlot) { Print("CallParked", "call " + callId, "slot " + parkSlot); }
         public void CallRecordingStarted(string callId) { Print("CallRecordingStarted", "call " + callId); }
         public void CallRecordingStopped(string callId) { Print("CallRecordingStopped", "call " + callId); }
-        public void ConferencedCall(Conferencce conference, CallControlServices services) { Print("ConferencedCall", conference.ConnectionId); }
+        public void ConferencedCall(Conferencce conference, CallControlServices services) { Print("ConferencedCall", "conference " + conference.ConnectionId, "of " + string.Join(" ", conference.Participants.Select(p => p.Extn)), "by " + conference.Originator.Extn); }
         public void ConferenceParticipantHeld(Conferencce conference, bool held) { Print("ConferenceParticipantHeld", conference.ConnectionId, held); }
         public void ConferenceParticipantMuted(Conferencce conference, bool muted) { Print("ConferenceParticipantMuted", conference.ConnectionId, muted); }
         public void ConferenceLocked(Conferencce conference) { Print("ConferenceLocked", conference.ConnectionId); }

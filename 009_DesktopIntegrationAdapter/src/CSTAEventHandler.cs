@@ -49,6 +49,45 @@ namespace DesktopIntegration.Adapter
             
         }
 
+        /// <summary>
+        /// Hands an event received from the server (an object WebSocketService adds to its Events) to its handler.
+        /// </summary>
+        internal void OnEvent(Object obj)
+        {
+            if (obj is DeliveredEvent) OnCallDeliveredEvent(obj);
+            else if (obj is EstablishedEvent) OnCallEstablishedEvent(obj);
+            else if (obj is OriginatedEvent) OnCallOriginatedEvent(obj);
+            else if (obj is HeldEvent) OnCallHeldEvent(obj);
+            else if (obj is RetrievedEvent) OnCallRetrievedEvent(obj);
+            else if (obj is ConnectionClearedEvent) OnCallClearedEvent(obj);
+            else if (obj is FailedEvent) OnCallFailedEvent(obj);
+            else if (obj is ServiceInitiatedEvent) OnServiceInitiatedEvent(obj);
+            else if (obj is CallInformationEvent) OnCallInformationEvent(obj);
+            else if (obj is ForwardingEvent) OnForwardingEvent(obj);
+            else if (obj is SnapshotDeviceData) OnSnapshotDataReceived(obj);
+            else if (obj is AVMNewMessageEvent) OnAVMNewMessageEvent(obj);
+            else if (obj is AVMMessageStateChangedEvent) OnAVMMessageStateChangedEvent(obj);
+            else if (obj is AVMSnapshotEvent) OnAVMSnapshotEvent(obj);
+            else if (obj is OutOfServiceEvent) OnOutOfServiceEvent(obj);
+            else if (obj is BackInServiceEvent) OnBackInServiceEvent(obj);
+            else if (obj is CallLogEvent) OnCallLogEvent(obj);
+            else if (obj is ConferencedEvent) OnConferencedEvent(obj);
+            else if (obj is MicrophoneMuteEvent) OnCallMutedEvent(obj);
+            else if (obj is QueuedEvent) OnCallParkedEvent(obj);
+            else if (obj is ConferenceLockedEvent) OnConferenceLockedEvent(obj);
+            else if (obj is ConferenceActiveSpeakerEvent) OnConferenceActiveSpeakerEvent(obj);
+            else if (obj is logoutEvent) OnLogoutEvent(obj);
+            else if (obj is ARSRecordCallStartedEvent) OnARSRecordCallStartedEvent(obj);
+            else if (obj is ARSRecordCallStoppedEvent) OnARSRecordCallStoppedEvent(obj);
+            else if (obj is presenceStates) OnXMPPPresenceChangeEvent(obj);
+            else if (obj is telephonyPresenceEvent) OnTelephonyPresenceChangeEvent(obj);
+            else if (obj is directoryEvent) OnDirectoryChangeEvent(obj);
+            else if (obj is IMToReceiveEvent) OnIMToReceiveEvent(obj);
+            else if (obj is PhotoChangedEvent) PhotoChangedEvent(obj);
+            else if (obj is DoNotDisturbEvent) DoNotDisturbSelfPresence(obj);
+            else AdapterLogger.LogDebug("OnEvent", "No handler for event " + obj.GetType().Name);
+        }
+
         public string HexString2Ascii(string hexString)
         {
             StringBuilder sb = new StringBuilder();
@@ -74,8 +113,8 @@ namespace DesktopIntegration.Adapter
                     AssociatedCalledDeviceID associatedCalledDeviceId = null;
                     if (evtData.calledDevice != null && evtData.callingDevice != null && evtData.alertingDevice != null && evtData.connection != null)
                     {
-                        alertingDeviceId = (DeviceID)evtData.alertingDevice.Item;
-                        callingDeviceId = (DeviceID)evtData.callingDevice.Item;
+                        alertingDeviceId = (DeviceID)evtData.callingDevice.Item;
+                        callingDeviceId = (DeviceID)evtData.calledDevice.Item;
                         calledDeviceId = (DeviceID)evtData.calledDevice.Item;
                         associatedCalledDeviceId = evtData.associatedCalledDevice;
                         if(associatedCalledDeviceId!=null)

@@ -12,8 +12,8 @@ namespace DesktopIntegration.Adapter
         ClientConfig Config { get; }
 
         #region Calls
-        void IncomingCall(string alertingDevice, ConnectionID connection, MediaClassComponents media, string userData, CallControlServices services, EventCause cause);
-        void AlertingCall(string callingDevice, string alertingDevice, ConnectionID connection, MediaClassComponents media, string userData, CallControlServices services, EventCause cause);
+        void IncomingCall(string callingDevice, ConnectionID connection, MediaClassComponents media, string userData, CallControlServices services, EventCause cause);
+        void AlertingCall(string calledDevice, string callingDevice, ConnectionID connection, MediaClassComponents media, string userData, CallControlServices services, EventCause cause);
         void ConnectedCall(string alertingDevice, string answeringDevice, string callingDevice, ConnectionID connection, MediaClassComponents media, bool isHeld, AdditionalServiceType[] additionalServices, string userName, string userData, CallControlServices services, EventCause cause);
         void ConsultedCall(string originalCallId, string consultedCallId, string callingDevice, string alertingDevice, CallControlServices services);
         void CallUnParked(string alertingDevice, string answeringDevice, string callingDevice, ConnectionID connection, MediaClassComponents media, bool isHeld, AdditionalServiceType[] additionalServices, string userName, string userData, CallControlServices services);

@@ -31,6 +31,7 @@ namespace DesktopIntegration.Adapter
         private volatile bool stopProcessingEventQueue;
         private Timer webSocketHeartbeatTimer;
         private ObservableCollection<object> _events;
+        private CSTAEventHandler eventHandler;
 
         #endregion Private Fields
 
@@ -41,6 +42,7 @@ namespace DesktopIntegration.Adapter
             deSel = new Deserilizer();
             _client = client;
             _events = new ObservableCollection<object>();
+            eventHandler = new CSTAEventHandler(client, adapter);
             if (client != null && client.Config != null && client.Config.applicationID != null)
             {
                 try
@@ -202,6 +204,8 @@ namespace DesktopIntegration.Adapter
                             }
                             catch (WebSocketServiceException exp)
                             {
+                                if (isConnected)
+                                    eventHandler.OnServerLinkDown();
                                 isConnected = false;
 
                                 bool reConnected = false;
@@ -211,6 +215,8 @@ namespace DesktopIntegration.Adapter
                                     reConnected = Reconnect(exp);
                                     isConnected = reConnected;
                                 }
+                                if (reConnected)
+                                    eventHandler.OnServerLinkUp();
                             }
                             catch (Exception exp)
                             {
@@ -257,6 +263,7 @@ namespace DesktopIntegration.Adapter
                     if (agentEvent != null)
                     {
                         _events.Add(agentEvent);
+                        eventHandler.OnEvent(agentEvent);
                     }
                 }
                 AdapterLogger.LogInfo("ProcessForwardEvent", "Events received : " + eventsFired);

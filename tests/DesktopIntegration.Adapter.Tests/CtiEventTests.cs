@@ -99,24 +99,12 @@ namespace DesktopIntegration.Adapter.Tests
                 Thread.Sleep(50);
         }
 
-        /// <summary>Runs the caller's part: the server pushes the envelopes, the service hands each event to the handler.</summary>
+        /// <summary>Runs the caller's part: the server pushes the envelopes, the service hands each event to its handler.</summary>
         private static Recorder Run(CtiWebSocketServer server, int callbacks, Action<WebSocketService, Adapter> afterCallbacks, params string[] envelopes)
         {
             Recorder recorder = new Recorder();
             Adapter adapter = new Adapter { IsUserLoggedIn = true };
             WebSocketService service = new WebSocketService(recorder.Client, adapter);
-            CSTAEventHandler handler = new CSTAEventHandler(recorder.Client, adapter);
-            service.Events.CollectionChanged += (s, e) =>
-            {
-                foreach (object ev in e.NewItems)
-                {
-                    if (ev is DeliveredEvent) handler.OnCallDeliveredEvent(ev);
-                    else if (ev is HeldEvent) handler.OnCallHeldEvent(ev);
-                    else if (ev is RetrievedEvent) handler.OnCallRetrievedEvent(ev);
-                    else if (ev is ConnectionClearedEvent) handler.OnCallClearedEvent(ev);
-                    else if (ev is ConferencedEvent) handler.OnConferencedEvent(ev);
-                }
-            };
             server.Start(envelopes);
             Assert.True(service.Start(server.Url, null));
             WaitUntil(() => recorder.Calls.Count >= callbacks);
@@ -144,9 +132,9 @@ namespace DesktopIntegration.Adapter.Tests
                     CtiWebSocketServer.Envelope("S1", Held("RetrievedEvent", "42", "201", "42"), Cleared("42")));
 
                 object[] alerting = recorder.Single("AlertingCall");
-                Assert.Equal(new object[] { "201", "202", "42", "Hi" }, new[] { alerting[0], alerting[1], ((ConnectionID)alerting[2]).Items[0], alerting[4] });
+                Assert.Equal(new object[] { "202", "201", "42", "Hi" }, new[] { alerting[0], alerting[1], ((ConnectionID)alerting[2]).Items[0], alerting[4] });
                 object[] incoming = recorder.Single("IncomingCall");
-                Assert.Equal(new object[] { "201", "43" }, new[] { incoming[0], ((ConnectionID)incoming[1]).Items[0] });
+                Assert.Equal(new object[] { "203", "43" }, new[] { incoming[0], ((ConnectionID)incoming[1]).Items[0] });
                 Assert.Equal("42", ((ConnectionID)recorder.Single("HeldCall")[0]).Items[0]);
                 Assert.Equal("42", ((ConnectionID)recorder.Single("RetrievedCall")[0]).Items[0]);
                 Assert.Equal("42", ((ConnectionID)recorder.Single("ClearedCall")[0]).Items[0]);
@@ -176,6 +164,16 @@ namespace DesktopIntegration.Adapter.Tests
                 Assert.True(conference.Participants.Single(p => p.Extn == "203").IsHeld);
                 Assert.Equal("52", ((ConnectionID)recorder.Single("HeldCall")[0]).Items[0]);
                 Assert.Equal("45", ((ConnectionID)recorder.Single("ClearedCall")[0]).Items[0]);
+            }
+        }
+
+        [Fact]
+        public void ServerGoingAwayIsReportedAsServerLinkDown()
+        {
+            using (CtiWebSocketServer server = new CtiWebSocketServer(0, 1500))
+            {
+                Recorder recorder = Run(server, 1, (service, adapter) => Assert.False(service.IsStarted));
+                Assert.Equal(new[] { "ServerLinkDown" }, recorder.Calls.Select(c => c.Key));
             }
         }
 
