@@ -10,9 +10,9 @@ using CtiServer;
 namespace DesktopIntegration.Adapter.Example
 {
     /// <summary>
-    /// A caller of the library: it implements INotification, starts WebSocketService against the CTI server named in
-    /// App.config, which hands each event to its CSTAEventHandler handler, and prints the callbacks. The stand-in CTI server
-    /// runs in this process and pushes the events of events.xml.
+    /// A caller of the library: it implements INotification, starts WebSocketService (which hands each event to its
+    /// CSTAEventHandler handler) against the CTI server named in App.config and prints the callbacks. The stand-in CTI
+    /// server runs in this process and pushes the events of events.xml.
     /// </summary>
     public static class Program
     {
