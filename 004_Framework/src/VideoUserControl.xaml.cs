@@ -38,5 +38,15 @@ namespace Framework
             }
             DataContext = null;
         }
+
+        /// <summary>
+        /// Hands the control's video surfaces to the engine: for the local and the remote CallaLia renderer, its handle, the
+        /// address of its settings entry point (NortaTo.m_pNortaToSettings), through which the engine reads the surface's size
+        /// and the functions that take its frames
+        /// </summary>
+        public void SendVideoWindowControlRequest(IVideoManager videoManager)
+        {
+            videoManager.SendSetVideoWindowControlRequest(localPanel.m_pNortaToSettings.ToString(), remotePanel.m_pNortaToSettings.ToString());
+        }
     }
 }

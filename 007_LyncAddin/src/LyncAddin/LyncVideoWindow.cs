@@ -11,7 +11,8 @@ namespace LyncAddin
 {
     /// <summary>
     /// The video area of a call, a borderless window kept under the call control bar: it holds the call's video control
-    /// (VideoUserControl, through the call's VideoControlModel) and a line of text while there is no video.
+    /// (VideoUserControl, through the call's VideoControlModel) and a line of text while there is no video. Whenever the call's
+    /// video control is loaded, the window hands its video surfaces to the engine (IVideoManager.SendSetVideoWindowControlRequest).
     /// </summary>
     public class LyncVideoWindow : Window
     {
@@ -19,6 +20,7 @@ namespace LyncAddin
 
         private Grid videoGrid;
         private TextBlock videoWindowText;
+        private IVideoManager myVideoManager;
 
         /// <summary>
         /// Creates the video window of a call and its video model
@@ -28,6 +30,8 @@ namespace LyncAddin
             ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "Create video window");
 
             VideoControlViewModel = new VideoControlModel(videoManager, conversation, languageManager, configurationDataManager, conversationManager);
+            myVideoManager = videoManager;
+            VideoControlViewModel.VideoControl.Loaded += VideoUserControl_Loaded;
 
             WindowStyle = WindowStyle.None;
             ResizeMode = ResizeMode.NoResize;
@@ -84,6 +88,29 @@ namespace LyncAddin
             {
                 videoGrid.Children.Remove(control);
             }
+        }
+
+        /// <summary>
+        /// The call's video control is loaded, here or in the full screen window: its surfaces go to the engine
+        /// </summary>
+        private void VideoUserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            VideoUserControl control = (VideoUserControl)sender;
+            // the control is shared by the calls: the call it shows sends
+            if (control.DataContext == VideoControlViewModel)
+            {
+                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "Video control loaded, sending its video windows");
+                control.SendVideoWindowControlRequest(myVideoManager);
+            }
+        }
+
+        /// <summary>
+        /// The window closes: it no longer follows the shared video control
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            VideoControlViewModel.VideoControl.Loaded -= VideoUserControl_Loaded;
+            base.OnClosed(e);
         }
 
         public void SetVideoWindowSize(double height, double width)
