@@ -16,7 +16,7 @@ namespace Lync2013Addin
     /// its button handlers) and the tabbed-conversation plumbing (tab state, its handler, the UI Automation of the conversation
     /// window and the tab state timer).
     /// </summary>
-    public class LyncCallControlBar : LyncAddin.LyncCallControlBar
+    public partial class LyncCallControlBar : LyncAddin.LyncCallControlBar
     {
         private const string LOGTAG = "2013LyncCallControlBar: ";
 

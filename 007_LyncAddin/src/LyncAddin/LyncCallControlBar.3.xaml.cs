@@ -476,6 +476,7 @@ namespace LyncAddin
                 {
                     myVideoWindow = new LyncVideoWindow(myVideoManager, myConversation, myLanguageManager, myConfigurationDataManager, myConversationManager);
                     myConversation.VideoControlViewModel = myVideoWindow.VideoControlViewModel;
+                    myVideoWindow.VideoControlViewModel.PropertyChanged += VideoControlViewModel_PropertyChanged;
 
                     myCCBarVideoButtonToolTip = new CCBarVideoButtonToolTip(myVideoWindow.VideoControlViewModel, CCBarVideoButton);
                     InitializeVideoSpinner();

@@ -301,8 +301,43 @@ namespace LyncAddin
         {
         }
 
-        public void UpdateVideoWindowMode()
+        /// <summary>
+        /// Shows the video in the form its model says (VideoControlModel.DisplayForm): this bar shows it docked only; the bar of
+        /// a Lync version with its own full screen window overrides this
+        /// </summary>
+        public virtual void UpdateVideoWindowMode()
         {
+        }
+
+        /// <summary>
+        /// The call's video model changed its state or its form: the bar shows the video as it says (under the bar, unless it
+        /// is full screen, and in the form it says)
+        /// </summary>
+        private void VideoControlViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "State")
+            {
+                Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (!fullScreenMode && !isClosed)
+                    {
+                        UpdateVideoDisplay();
+                    }
+                    UpdateVideoWindowMode();
+                }));
+            }
+            else if (e.PropertyName == "DisplayForm")
+            {
+                Dispatcher.BeginInvoke(new Action(UpdateVideoWindowMode));
+            }
+        }
+
+        /// <summary>
+        /// The bootstrapper of the bar, for the windows of a Lync version's bar
+        /// </summary>
+        protected IBootstrapper MyBootstrapper
+        {
+            get { return myBootstrapper; }
         }
 
         public void UpdateVideoPauseResumeButton(bool enable) 
@@ -367,7 +402,7 @@ namespace LyncAddin
 
 
 
-        public object LoadVideoCallControl()
+        public virtual object LoadVideoCallControl()
         {
             return null;
         }
