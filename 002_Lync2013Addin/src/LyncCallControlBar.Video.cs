@@ -88,7 +88,7 @@ namespace Lync2013Addin
 
         /// <summary>
         /// The full screen window closed: unless the user closed the video there (the window reset the bar's video display
-        /// state), the video goes back under the bar
+        /// state) or the bar is closed, the video goes back under the bar
         /// </summary>
         private void FullScreenVideoWindow_Closed(object sender, EventArgs e)
         {
@@ -98,7 +98,10 @@ namespace Lync2013Addin
             if (FullScreenVideo)
             {
                 FullScreenVideo = false;
-                UpdateVideoDisplay();
+                if (!IsCallControlBarClosed)
+                {
+                    UpdateVideoDisplay();
+                }
             }
         }
 
