@@ -42,7 +42,7 @@ namespace Lync2013Addin
             mySwitchStatusText.Foreground = StatusBrush;
             if (galdeviaLogo.Parent == null)
             {
-                Canvas.SetRight(galdeviaLogo, 70);
+                Canvas.SetRight(galdeviaLogo, 96);
                 Canvas.SetTop(galdeviaLogo, 12);
                 myOptionSettingsPane.Children.Add(galdeviaLogo);
             }

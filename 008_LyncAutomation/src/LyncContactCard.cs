@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -13,11 +14,17 @@ namespace LyncAutomation
 {
     /// <summary>
     /// The contact card shown next to the contact call button of the Lync main window.
-    /// It lists the phone numbers of the selected contact; clicking one calls the contact on that number.
+    /// It shows the entries the contact card handler built for the selected contact (its numbers, the video call on the work
+    /// number, the bridged lines); clicking one calls the contact.
     /// </summary>
     public class LyncContactCard : Window
     {
         private const string LOGTAG = "LyncContactCard: ";
+
+        /// <summary>
+        /// The name of a number entry that calls with video ends with this, after the number type
+        /// </summary>
+        private const string VideoSuffix = "video";
 
         /// <summary>
         /// A point in screen pixels, relative to the Lync main window.
@@ -40,7 +47,9 @@ namespace LyncAutomation
         /// <param name="clientManager">The Lync client, whose main window the position is relative to</param>
         /// <param name="bootstrapper">The bootstrapper giving the conversation, language and contact button managers</param>
         /// <param name="pos">Position of the card in pixels, relative to the Lync main window</param>
-        public LyncContactCard(ContactDictionary contacts, IClientManager clientManager, IBootstrapper bootstrapper, Win32Point pos)
+        /// <param name="entries">The entries of the card: number menu items named after their number type, and buttons whose
+        /// context menu holds the bridged lines' menu items (each with its line as data context)</param>
+        public LyncContactCard(ContactDictionary contacts, IClientManager clientManager, IBootstrapper bootstrapper, Win32Point pos, IEnumerable<FrameworkElement> entries)
         {
             ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "created.");
             myContacts = contacts;
@@ -62,11 +71,18 @@ namespace LyncAutomation
             foreach (IContact con in myContacts.Values)
             {
                 numbers.Children.Add(new TextBlock() { Text = con.Name, FontFamily = GUIConstants.FontFamily, FontWeight = FontWeights.Bold, Margin = new Thickness(5) });
-                AddNumber(numbers, "Work", "String_WorkTag", con.WorkTelUri);
-                AddNumber(numbers, "Mobile", "String_MobileTag", con.MobileTelUri);
-                AddNumber(numbers, "Home", "String_HomeTag", con.HomeTelUri);
-                AddNumber(numbers, "Other", "String_OtherTag", con.OtherTelUri);
             }
+            foreach (FrameworkElement entry in entries)
+            {
+                numbers.Children.Add(entry);
+                ContextMenu bridgedLines = entry.ContextMenu;
+                if (bridgedLines != null)
+                {
+                    // a context menu is not in the card's tree: its clicks are taken there
+                    bridgedLines.AddHandler(MenuItem.ClickEvent, new RoutedEventHandler(Entry_Click));
+                }
+            }
+            numbers.AddHandler(MenuItem.ClickEvent, new RoutedEventHandler(Entry_Click));
             Content = numbers;
 
             MouseLeave += new MouseEventHandler(LyncContactCard_MouseLeave);
@@ -93,31 +109,49 @@ namespace LyncAutomation
         }
 
         /// <summary>
-        /// Adds a button for one phone number of the contact; the button calls the contact on it.
+        /// The template of the card's number entries: the icon and the text of the entry on one row
         /// </summary>
-        private void AddNumber(StackPanel numbers, string phoneType, string labelKey, Tel number)
+        public static ControlTemplate CreateMenuItemTemplate()
         {
-            if (AddinURI.IsNullOrEmpty(number))
+            ControlTemplate template = new ControlTemplate(typeof(MenuItem));
+            FrameworkElementFactory row = new FrameworkElementFactory(typeof(StackPanel));
+            row.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            row.SetValue(Panel.BackgroundProperty, Brushes.Transparent);
+            FrameworkElementFactory icon = new FrameworkElementFactory(typeof(ContentPresenter));
+            icon.SetValue(ContentPresenter.ContentSourceProperty, "Icon");
+            icon.SetValue(FrameworkElement.MarginProperty, new Thickness(4, 2, 4, 2));
+            row.AppendChild(icon);
+            FrameworkElementFactory header = new FrameworkElementFactory(typeof(ContentPresenter));
+            header.SetValue(ContentPresenter.ContentSourceProperty, "Header");
+            header.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Center);
+            row.AppendChild(header);
+            template.VisualTree = row;
+            return template;
+        }
+
+        /// <summary>
+        /// A number entry calls the contact on the number type it is named after (with video for "Workvideo"); a bridged
+        /// line's entry selects its line and calls the contact on its first number
+        /// </summary>
+        private void Entry_Click(object sender, RoutedEventArgs e)
+        {
+            MenuItem entry = e.OriginalSource as MenuItem;
+            if (entry == null || myContacts.Count == 0)
             {
                 return;
             }
-
-            Button numberButton = new Button()
+            e.Handled = true;
+            Line line = entry.DataContext as Line;
+            bool video = entry.Name.EndsWith(VideoSuffix);
+            string phoneType = video ? entry.Name.Substring(0, entry.Name.Length - VideoSuffix.Length) : entry.Name;
+            if (line != null)
             {
-                Content = myBootstrapper.LanguageManager.GetDisplayText(labelKey) + " " + number.DisplayNumber,
-                FontFamily = GUIConstants.FontFamily,
-                HorizontalContentAlignment = HorizontalAlignment.Left,
-                Background = Brushes.White,
-                BorderThickness = new Thickness(0),
-                Padding = new Thickness(5),
-            };
-            numberButton.Click += (sender, e) =>
-            {
-                ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "call on " + phoneType);
-                myBootstrapper.ConversationManager.MakeCallFromContactCard(myContacts, phoneType, false, "");
-                CloseWindow();
-            };
-            numbers.Children.Add(numberButton);
+                myBootstrapper.LineManager.SetSelectedLine(line);
+                phoneType = myContacts.Values.First().GetDeviceTypeByHierarchy();
+            }
+            ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "call on " + phoneType + (video ? " with video" : string.Empty));
+            myBootstrapper.ConversationManager.MakeCallFromContactCard(myContacts, phoneType, video, "");
+            CloseWindow();
         }
 
         private void LyncContactCard_SourceInitialized(object sender, EventArgs e)

@@ -421,7 +421,15 @@ namespace LyncAddin
                     AddinURI contactURI = GetContactURI(selectedContact);
                     if (contactURI != null)
                         contactDictionaryRecord.Add(contactURI, selectedContact);
-                    myLyncContactCard = new LyncContactCard(contactDictionaryRecord, MyCommunicator, MyBootstrapper, pos);
+                    // the card shows what the contact card handler builds: the contact's numbers, then the bridged lines
+                    IContactCardHandler cardHandler = ((LyncBootstrapper)MyBootstrapper).ContactCardHandler;
+                    List<FrameworkElement> entries = cardHandler.BuildContactList(selectedContact, LyncContactCard.CreateMenuItemTemplate());
+                    List<Line> bridgeLines = MyBootstrapper.LineManager.GetBridgeLineSet();
+                    if (bridgeLines.Count > 0)
+                    {
+                        entries.AddRange(cardHandler.BuildBridgeContactList(bridgeLines));
+                    }
+                    myLyncContactCard = new LyncContactCard(contactDictionaryRecord, MyCommunicator, MyBootstrapper, pos, entries);
                 }
                 catch (System.OutOfMemoryException)
                 {

@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -14,12 +16,18 @@ namespace LyncAddin
 {
     /// <summary>
     /// The add-in's option pane ("communicator bar") over the Lync main window: the telephony mode (computer, desk phone,
-    /// telecommuter, VDI) with its switch menu, the connection state, call forwarding, settings, and the button that lists the
-    /// numbers of the contact selected in Lync. The communicator bar decorator of the Lync version paints it.
+    /// telecommuter, VDI) with its switch menu, the connection state, call forwarding, voicemail, settings, and the call button
+    /// of the contact selected in Lync (the bootstrapper's contact button handler shows it). The communicator bar decorator of
+    /// the Lync version paints it.
     /// </summary>
     public class LyncUserOptionsPane : Window, IUserOptionsPane
     {
         private const string LOGTAG = "LyncUserOptionsPane: ";
+
+        /// <summary>
+        /// The modes (device types) the platform services name; each platform service gives the provider type of those it supports
+        /// </summary>
+        private static readonly string[] DeviceTypes = { "computer", "phone", "telecommuter" };
 
         private IBootstrapper myBootstrapper;
         private ICommunicatorBarDecorator myDecorator;
@@ -38,8 +46,10 @@ namespace LyncAddin
         private ContextMenu switchModeMenu;
         private Button callForwardButton;
         private Button settingsButton;
-        private Button phoneNumberListButton;
-        private ContextMenu phoneNumberListMenu;
+        private Button voicemailButton;
+        private MessageWaitingViewBinder messageWaitingViewBinder;
+        private Button contactCallButton;
+        private IContactButtonHandler myContactButtonHandler;
 
         /// <summary>
         /// Creates the option pane
@@ -58,6 +68,7 @@ namespace LyncAddin
             Height = 60;
             Width = 300;
             NameScope.SetNameScope(this, new NameScope());
+            Resources.Add("LyncImageButton", CreateImageButtonTemplate());
 
             mainGrid = new Grid();
             draggingRow = new RowDefinition() { Height = new GridLength(0) };
@@ -100,10 +111,15 @@ namespace LyncAddin
             Canvas.SetTop(settingsButton, 8);
             optionSettingsPane.Children.Add(settingsButton);
 
-            phoneNumberListButton = new Button() { MinWidth = 16, Height = 16, Visibility = Visibility.Collapsed };
-            phoneNumberListButton.Click += PhoneNumberListButton_Click;
-            phoneNumberListMenu = new ContextMenu();
-            phoneNumberListButton.ContextMenu = phoneNumberListMenu;
+            voicemailButton = new Button() { MinWidth = 24, Height = 24, ToolTip = new ToolTip(), Template = (ControlTemplate)Resources["LyncImageButton"] };
+            Canvas.SetRight(voicemailButton, 66);
+            Canvas.SetTop(voicemailButton, 8);
+            optionSettingsPane.Children.Add(voicemailButton);
+            messageWaitingViewBinder = new MessageWaitingViewBinder(bootstrapper, voicemailButton);
+
+            contactCallButton = new Button() { Visibility = Visibility.Hidden };
+            optionSettingsPane.Children.Add(contactCallButton);
+            myContactButtonHandler = bootstrapper.ContactButtonHandler;
 
             RegisterName("OptionSettingsPane", optionSettingsPane);
             RegisterName("OptionSettingsGrid", optionSettingsGrid);
@@ -149,6 +165,8 @@ namespace LyncAddin
                 myDecorator.PaintDraggingAreaUserOptions(draggingArea, draggingRow, DraggingArea_MouseLeftButtonDown);
                 myDecorator.StartBar();
             }
+            myContactButtonHandler.Init(this, contactCallButton);
+            messageWaitingViewBinder.CreateBinding();
             UpdateOptionPane(desiredMode);
             MakeVisible();
             StartAutomationMonitoring();
@@ -160,6 +178,7 @@ namespace LyncAddin
             {
                 myNativeWindowMonitor.StopMonitoring();
             }
+            messageWaitingViewBinder.RemoveBinding();
             hide();
         }
 
@@ -178,13 +197,17 @@ namespace LyncAddin
         public void SwitchMode(string desiredMode, bool allowSameProvider = false)
         {
             ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "SwitchMode to " + desiredMode);
-            ProviderType providerType = ProviderType.GetProviderType(desiredMode);
+            ProviderType providerType = ModeProviderType(desiredMode);
             Tel telecommuterNumber = myBootstrapper.ConfigurationDataManager.TelecommuterNumber;
             myBootstrapper.NetworkStateManager.Fire(new ConnectRequestEventArgs(providerType, telecommuterNumber, allowSameProvider));
         }
 
+        /// <summary>
+        /// Shows the mode: a device type, or the label of the active provider type, which stands for its device type
+        /// </summary>
         public void UpdateOptionPane(string desiredMode)
         {
+            desiredMode = DeviceMode(desiredMode);
             currentMode = desiredMode;
             if (myDecorator != null)
             {
@@ -227,11 +250,7 @@ namespace LyncAddin
 
         public void HidePhoneNumberListButton()
         {
-            phoneNumberListButton.Visibility = Visibility.Collapsed;
-            if (optionSettingsPane.Children.Contains(phoneNumberListButton))
-            {
-                optionSettingsPane.Children.Remove(phoneNumberListButton);
-            }
+            myContactButtonHandler.HideContactCallButton();
         }
 
         public void ChangePaneToDisconnected(string reason)
@@ -261,32 +280,17 @@ namespace LyncAddin
         }
 
         /// <summary>
-        /// Shows the button listing the numbers of the contact selected in Lync, next to the contact
+        /// Shows the call button of the contact selected in Lync, next to the contact: the contact button handler places it,
+        /// and its contact card lists the contact's numbers
         /// </summary>
         public void ShowPhoneNumberListButton(Rect contactPos, Rect listPos, IContact contact)
         {
-            phoneNumberListMenu.Items.Clear();
-            AddNumberMenuItem(contact, contact.WorkTelUri, "String_Work");
-            AddNumberMenuItem(contact, contact.MobileTelUri, "String_Mobile");
-            AddNumberMenuItem(contact, contact.HomeTelUri, "String_Home");
-            AddNumberMenuItem(contact, contact.OtherTelUri, "String_Other");
-            if (phoneNumberListMenu.Items.Count == 0)
-            {
-                HidePhoneNumberListButton();
-                return;
-            }
-            if (!optionSettingsPane.Children.Contains(phoneNumberListButton))
-            {
-                optionSettingsPane.Children.Add(phoneNumberListButton);
-            }
-            Canvas.SetLeft(phoneNumberListButton, listPos.Right - contactPos.Left);
-            Canvas.SetTop(phoneNumberListButton, contactPos.Top - Top);
-            phoneNumberListButton.Visibility = Visibility.Visible;
+            myContactButtonHandler.ShowContactCallButton(contactPos, listPos, contact);
         }
 
         public void ContactCardClosed()
         {
-            HidePhoneNumberListButton();
+            myContactButtonHandler.ContactCardClosed();
         }
 
         public void SetNativeWindowMonitor(INativeWindowMonitor mon)
@@ -316,6 +320,7 @@ namespace LyncAddin
             {
                 myNativeWindowMonitor.Cleanup();
             }
+            myContactButtonHandler.CleanUp();
             Close();
         }
 
@@ -342,6 +347,37 @@ namespace LyncAddin
             switchModeButton.IsEnabled = switchEnabled;
         }
 
+        /// <summary>
+        /// The provider type of a mode: the platform service's for a device type, else the provider type the mode names
+        /// </summary>
+        private ProviderType ModeProviderType(string mode)
+        {
+            IPlatformService platform = myBootstrapper.PreferredDeviceManager.ActivePlatformConfig;
+            return platform != null && DeviceTypes.Contains(mode) ? platform.GetProviderType(mode) : ProviderType.GetProviderType(mode);
+        }
+
+        /// <summary>
+        /// The device type of a mode: the mode itself, or the supported device type whose provider type the mode names
+        /// </summary>
+        private string DeviceMode(string mode)
+        {
+            IPlatformService platform = myBootstrapper.PreferredDeviceManager.ActivePlatformConfig;
+            return DeviceTypes.FirstOrDefault(deviceType => deviceType.Equals(mode) || (platform != null && platform.SupportsDeviceType(deviceType)
+                && platform.GetProviderType(deviceType) == ProviderType.GetProviderType(mode))) ?? mode;
+        }
+
+        /// <summary>
+        /// The template of the pane's image buttons (contact call button, voicemail button): the image of the content alone
+        /// </summary>
+        private static ControlTemplate CreateImageButtonTemplate()
+        {
+            ControlTemplate template = new ControlTemplate(typeof(ButtonBase));
+            FrameworkElementFactory image = new FrameworkElementFactory(typeof(Image));
+            image.SetBinding(Image.SourceProperty, new Binding("Content") { RelativeSource = RelativeSource.TemplatedParent });
+            template.VisualTree = image;
+            return template;
+        }
+
         private object ModeImage(string mode)
         {
             if (myDecorator == null)
@@ -349,7 +385,7 @@ namespace LyncAddin
                 return mode;
             }
             ImageSource image;
-            if (ProviderType.GetProviderType("telecommuter").Equals(ProviderType.GetProviderType(mode)))
+            if ("telecommuter".Equals(mode))
             {
                 image = myDecorator.TelecommuterImage;
             }
@@ -357,7 +393,7 @@ namespace LyncAddin
             {
                 image = myDecorator.VDIImage;
             }
-            else if ("deskphone".Equals(mode) || "sharedcontrol".Equals(mode))
+            else if ("phone".Equals(mode))
             {
                 image = myDecorator.DeskPhoneImage;
             }
@@ -374,7 +410,7 @@ namespace LyncAddin
         private void BuildSwitchModeMenu()
         {
             switchModeMenu.Items.Clear();
-            foreach (string mode in new string[] { "computer", "deskphone", "telecommuter" })
+            foreach (string mode in DeviceTypes)
             {
                 if (myBootstrapper.PreferredDeviceManager.ActivePlatformConfig != null && !myBootstrapper.PreferredDeviceManager.ActivePlatformConfig.SupportsDeviceType(mode))
                 {
@@ -389,17 +425,6 @@ namespace LyncAddin
                 }
                 switchModeMenu.Items.Add(item);
             }
-        }
-
-        private void AddNumberMenuItem(IContact contact, Tel number, string label)
-        {
-            if (AddinURI.IsNullOrEmpty(number))
-            {
-                return;
-            }
-            MenuItem item = new MenuItem() { Header = myBootstrapper.LanguageManager.GetDisplayText(label) + ": " + number.FriendlyName, Tag = number };
-            item.Click += (sender, e) => myBootstrapper.ConversationManager.MakeCallWithContext(((Tel)((MenuItem)sender).Tag).Uri, false, true);
-            phoneNumberListMenu.Items.Add(item);
         }
 
         #endregion
@@ -433,16 +458,16 @@ namespace LyncAddin
 
         private void CallForwardButton_Click(object sender, RoutedEventArgs e)
         {
-            // forwards the calls to voicemail, or cancels the forwarding that is on
+            // forwards the calls to voicemail, or cancels the forwarding that is on (the forwarded number is empty when none is);
+            // no forwards href: the provider takes the user's own forwards
             ICallForwardingManager callForwardingManager = myBootstrapper.CallForwardingManager;
-            string forwardsHref = callForwardingManager.GetCallForwarding();
-            if (callForwardingManager.CallForwardingEnabled)
+            if (!string.IsNullOrEmpty(callForwardingManager.GetCallForwarding()))
             {
-                callForwardingManager.CancelCallForward(forwardsHref);
+                callForwardingManager.CancelCallForward(null);
             }
             else if (!AddinURI.IsNullOrEmpty(myBootstrapper.ConfigurationDataManager.VoicemailDN))
             {
-                callForwardingManager.SetCallForward(forwardsHref, myBootstrapper.ConfigurationDataManager.VoicemailDN);
+                callForwardingManager.SetCallForward(null, myBootstrapper.ConfigurationDataManager.VoicemailDN);
             }
         }
 
@@ -453,13 +478,6 @@ namespace LyncAddin
                 myBootstrapper.ConfigurationDataManager);
             settingsWindow.Owner = this;
             settingsWindow.ShowDialog();
-        }
-
-        private void PhoneNumberListButton_Click(object sender, RoutedEventArgs e)
-        {
-            phoneNumberListMenu.PlacementTarget = phoneNumberListButton;
-            phoneNumberListMenu.Placement = PlacementMode.Bottom;
-            phoneNumberListMenu.IsOpen = true;
         }
 
         #endregion

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Windows.Threading;
 using Galdevia.UCA.Logger;
 using Framework;
 using Microsoft.Practices.ServiceLocation;
@@ -18,6 +19,7 @@ namespace LyncAddin
         private IBootstrapper myBootstrapper;
         private IMessageWaitingManager myMessageWaitingManager;
         private IConfigurationDataManager myConfigurationDataManager;
+        private Dispatcher myDispatcher;
         private MouseEventInput mouseInput = MouseEventInput.Idle;
         private MessageWaitingImageType contentImage = MessageWaitingImageType.MessageWaitingDisabled;
         private string toolTipContent;
@@ -53,10 +55,11 @@ namespace LyncAddin
         }
 
         /// <summary>
-        /// Follows the message waiting manager and the voicemail number
+        /// Follows the message waiting manager and the voicemail number, on the thread that sets the binding up
         /// </summary>
         public void Setup()
         {
+            myDispatcher = Dispatcher.CurrentDispatcher;
             myMessageWaitingManager = myBootstrapper.MessageWaitingManager;
             myConfigurationDataManager = myBootstrapper.ConfigurationDataManager;
             myMessageWaitingManager.MessageWaitingChanged += MessageWaitingChanged;
@@ -104,6 +107,12 @@ namespace LyncAddin
 
         private void MessageWaitingChanged(object sender, EventArgs e)
         {
+            // the provider reports on its event thread; the button's command is asked again on the button's thread
+            if (!myDispatcher.CheckAccess())
+            {
+                myDispatcher.BeginInvoke((Action)(() => MessageWaitingChanged(sender, e)));
+                return;
+            }
             Update();
             CallVoicemailCommand.InvokeCanExecuteChangedHandlers();
         }
