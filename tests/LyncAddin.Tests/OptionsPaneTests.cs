@@ -8,8 +8,9 @@ using Xunit;
 namespace LyncAddin.Tests
 {
     /// <summary>
-    /// The option pane's modes through the platform services: the pane is given the active provider type (on enable and on
-    /// connect) or a device type, shows the device type, and switches to the provider type the platform service gives for it.
+    /// The option pane's modes through the platform services: the pane is given the active provider type (on enable, before the
+    /// platform service creates its providers, and on connect) or a device type; it shows the first device type, of phone,
+    /// computer and telecommuter, whose provider type that is, and switches to the provider type the platform service gives.
     /// </summary>
     public class OptionsPaneTests
     {
@@ -26,7 +27,7 @@ namespace LyncAddin.Tests
         [InlineData("ipocm,iporest", "cm323", "computer")]
         [InlineData("ipocm,iporest", "iporest", "phone")]
         [InlineData("rest", "rest", "phone")]
-        public void ActiveProviderType_StandsForOneSupportedMode_WhoseProviderTypeItIs(string supported, string active, string mode)
+        public void ActiveProviderType_StandsForTheSupportedModeWhoseProviderTypeItIs(string supported, string active, string mode)
         {
             using (TestBootstrapper b = new TestBootstrapper(Constants.SUPPORTED_PROVIDERS, supported, Constants.ACTIVE_PROVIDER, active))
             {
@@ -37,14 +38,15 @@ namespace LyncAddin.Tests
                     new IPOService(b, oneXProcessManager, new IPOFeaturePolicy(b.ConfigurationDataManager, b.PreferredDeviceManager)),
                     new ACEService(b, oneXProcessManager, new ACEFeaturePolicy(b.ConfigurationDataManager, b.PreferredDeviceManager)),
                 }.Single(s => s.IsActiveConfig);
-                platform.Initialize();
 
                 // as UserOptionsPaneManager.Enable hands it to the pane
                 ProviderType shown = ProviderType.GetProviderType(b.ConfigurationDataManager.ActiveProviderType.ToString().ToLower());
-                string[] modes = new[] { "computer", "phone", "telecommuter" }
-                    .Where(deviceType => platform.SupportsDeviceType(deviceType) && platform.GetProviderType(deviceType) == shown)
-                    .ToArray();
-                Assert.Equal(new[] { mode }, modes);
+                Assert.Equal(mode, new[] { "phone", "computer", "telecommuter" }.First(deviceType => platform.GetProviderType(deviceType) == shown));
+
+                // the mode is one the switch menu offers, and it switches back to the active provider type
+                platform.Initialize();
+                Assert.True(platform.SupportsDeviceType(mode));
+                Assert.Equal(b.ConfigurationDataManager.ActiveProviderType, platform.GetProviderType(mode));
             }
         }
     }

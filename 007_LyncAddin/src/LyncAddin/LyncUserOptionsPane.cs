@@ -25,9 +25,10 @@ namespace LyncAddin
         private const string LOGTAG = "LyncUserOptionsPane: ";
 
         /// <summary>
-        /// The modes (device types) the platform services name; each platform service gives the provider type of those it supports
+        /// The modes (device types) the platform services name; each platform service gives their provider types. The desk phone
+        /// comes first: a platform with one provider type for every mode (ACE's "rest") has the desk phone alone.
         /// </summary>
-        private static readonly string[] DeviceTypes = { "computer", "phone", "telecommuter" };
+        private static readonly string[] DeviceTypes = { "phone", "computer", "telecommuter" };
 
         private IBootstrapper myBootstrapper;
         private ICommunicatorBarDecorator myDecorator;
@@ -357,13 +358,14 @@ namespace LyncAddin
         }
 
         /// <summary>
-        /// The device type of a mode: the mode itself, or the supported device type whose provider type the mode names
+        /// The device type of a mode: the mode itself, or the first device type whose provider type the mode names (the pane is
+        /// enabled before the platform service creates its providers, so what it supports is not known yet)
         /// </summary>
         private string DeviceMode(string mode)
         {
             IPlatformService platform = myBootstrapper.PreferredDeviceManager.ActivePlatformConfig;
-            return DeviceTypes.FirstOrDefault(deviceType => deviceType.Equals(mode) || (platform != null && platform.SupportsDeviceType(deviceType)
-                && platform.GetProviderType(deviceType) == ProviderType.GetProviderType(mode))) ?? mode;
+            return DeviceTypes.FirstOrDefault(deviceType => deviceType.Equals(mode)
+                || (platform != null && platform.GetProviderType(deviceType) == ProviderType.GetProviderType(mode))) ?? mode;
         }
 
         /// <summary>
