@@ -192,6 +192,8 @@ namespace Microsoft.Lync.Model
         {
             Uri = uri;
             information[ContactInformationType.Availability] = ContactAvailability.None;
+            // a contact whose presence Lync doesn't know has no presence capabilities: an empty collection, never none
+            information[ContactInformationType.PresenceCapabilities] = new List<object>();
         }
 
         public string Uri { get; private set; }
@@ -257,6 +259,9 @@ namespace Microsoft.Lync.Model
 
         public Contact Contact { get; private set; }
 
+        /// <summary>The custom busy status "in a call".</summary>
+        private const int InACallBusyStatus = 1;
+
         /// <summary>The availability the contact had before the user published one (null: none published).</summary>
         private ContactAvailability? ownAvailability;
 
@@ -305,7 +310,8 @@ namespace Microsoft.Lync.Model
             }
             if (values.TryGetValue(PublishableContactInformationType.CustomBusyStatus, out value))
             {
-                published[ContactInformationType.ActivityId] = new List<object> { value };
+                // Lync shows the custom busy status by its activity token: "on-the-phone" for the status "in a call" (1)
+                published[ContactInformationType.ActivityId] = new List<object> { Convert.ToInt32(value) == InACallBusyStatus ? "on-the-phone" : value };
             }
             Contact.SetContactInformation(published);
             return CompletedAsyncResult.Complete(callback, state, null);
