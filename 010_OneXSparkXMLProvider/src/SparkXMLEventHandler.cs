@@ -319,7 +319,8 @@ namespace OneXSparkXMLProvider
 
         public ICallEventHandler CallEventHandler
         {
-            set { callEventHandler = value; }
+            // the call events pass the call history on their way: it writes each call's record when the call ends
+            set { callEventHandler = myCallHistoryManager == null ? value : new CallHistoryTracker(value, myCallHistoryManager); }
             get
             {
                 return callEventHandler;
