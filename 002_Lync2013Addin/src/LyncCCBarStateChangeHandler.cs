@@ -31,14 +31,14 @@ namespace Lync2013Addin
         public override void HandleCallStateChange(string oldState, CallEventArgs e)
         {
             base.HandleCallStateChange(oldState, e);
-            CCBarHandler buttonBar = ButtonBar;
-            if (buttonBar == null || MyConversation == null || buttonBar.IsRemoteState())
+            OnBarThread(() =>
             {
-                return;
-            }
-            CCBarHandler.State state = ButtonBarState(MyConversation.State);
-            ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "Call state " + MyConversation.State + " -> bar " + state);
-            buttonBar.UpdateState(state);
+                LyncCallControlBar bar = Bar as LyncCallControlBar;
+                if (bar != null)
+                {
+                    bar.UpdateButtonBar();
+                }
+            });
         }
 
         public override void HandleProviderOutofService()
@@ -62,7 +62,7 @@ namespace Lync2013Addin
         /// <summary>
         /// The button bar's state for a call state
         /// </summary>
-        private static CCBarHandler.State ButtonBarState(string callState)
+        internal static CCBarHandler.State ButtonBarState(string callState)
         {
             switch (callState)
             {

@@ -41,9 +41,12 @@ namespace Lync2013Addin
         public CCBarHandler MyCCBarHandler { get; private set; }
 
         /// <summary>
-        /// The timer that checks the tab state of the conversation window
+        /// The timers of the bar, from when it is loaded: the call's duration in the button bar's timer text, and the timer
+        /// that checks the tab state of the conversation window
         /// </summary>
         public CCBarTimerUtility TabTimerUtility { get; private set; }
+
+        private readonly IBootstrapper myBootstrapper;
 
         public LyncCallControlBar(IConversation con, IBootstrapper bootstrapper)
             : base(con, bootstrapper)
@@ -55,7 +58,7 @@ namespace Lync2013Addin
             MyCCBarHandler = new CCBarHandler(bootstrapper, this);
             AutoHandler = new CCBarAutomationHandler(this, bootstrapper);
             TabStateHandler = new CCBarTabStateHandler(this, bootstrapper);
-            TabTimerUtility = new CCBarTimerUtility(this, new System.Windows.Controls.TextBlock(), bootstrapper);
+            myBootstrapper = bootstrapper;
             CCBarTabStateController.Instance.AddCallControlBar(this);
 
             Loaded += new RoutedEventHandler(CallControlBar2013_Loaded);
@@ -104,15 +107,52 @@ namespace Lync2013Addin
         {
             ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "Building the Lync 2013 bar");
             MyCCBarHandler.InitBar();
+            TabTimerUtility = new CCBarTimerUtility(this, MyCCBarHandler.TimerText, myBootstrapper);
             MyCCBarHandler.UpdateBarForNumberOfParticpants();
+            UpdateButtonBar();
             TabTimerUtility.StartTabStateTimer();
+        }
+
+        /// <summary>
+        /// The button bar follows the call's state (when the call changes and once the bar is loaded), and its timer counts
+        /// the call's duration from connected (on through a hold) until the call is over
+        /// </summary>
+        public void UpdateButtonBar()
+        {
+            if (TabTimerUtility == null || MyConversation == null || MyCCBarHandler.IsRemoteState())
+            {
+                return;
+            }
+            CCBarHandler.State state = LyncCCBarStateChangeHandler.ButtonBarState(MyConversation.State);
+            ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "Call state " + MyConversation.State + " -> bar " + state);
+            MyCCBarHandler.UpdateState(state);
+            if (state == CCBarHandler.State.CONNECTED)
+            {
+                TabTimerUtility.CreateConversationTimer(myBootstrapper.ConfigurationDataManager.DurationTimer);
+            }
+            else if (state == CCBarHandler.State.IDLE)
+            {
+                TabTimerUtility.StopCallTimers();
+            }
+        }
+
+        /// <summary>
+        /// A call is on in the conversation: the IM pane of its window closes (unless the conversation has instant messages)
+        /// and the bar shows once that is done
+        /// </summary>
+        public override void CheckIMButtonAndShowCCBar()
+        {
+            AutoHandler.InvokeNativeIMButtonAndShow(false);
         }
 
         private void CallControlBar2013_Closed(object sender, EventArgs e)
         {
             ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "Closed");
             CCBarTabStateController.Instance.RemoveCallControlBar(this);
-            TabTimerUtility.CleanUp();
+            if (TabTimerUtility != null)
+            {
+                TabTimerUtility.CleanUp();
+            }
             AutoHandler.CleanUp();
             MyCCBarHandler.CleanUp();
         }

@@ -41,6 +41,7 @@ namespace Framework
 
         private readonly object stateLock = new object();
         private Tel called;
+        private StringStringDictionary connectionURIs = new StringStringDictionary();
         private Dictionary<string, string> readdedParticipants = new Dictionary<string, string>();
         #endregion
 
@@ -155,6 +156,10 @@ namespace Framework
                     SpecialReason = e.Reason;
                 }
                 UpdateCalled(e);
+                if (e.ConnectionURIs != null)
+                {
+                    connectionURIs = e.ConnectionURIs;
+                }
 
                 switch (e.State)
                 {
@@ -195,6 +200,7 @@ namespace Framework
                         break;
                 }
             }
+            SendRequestOfState(e.State);
 
             if (ccbarSystemStateChangeHandler != null)
             {
@@ -203,6 +209,30 @@ namespace Framework
             if (myAddinConversationManager != null)
             {
                 myAddinConversationManager.UpdateActiveConversations(this, e);
+            }
+        }
+
+        /// <summary>
+        /// The add-in's own transitional states (the bar's hold, retrieve and join clicks) ask the provider, through the
+        /// conversation manager, for the call's next state; the provider's event then brings it
+        /// </summary>
+        private void SendRequestOfState(string state)
+        {
+            if (myAddinConversationManager == null)
+            {
+                return;
+            }
+            switch (state)
+            {
+                case AddinConversationState.Holding:
+                    myAddinConversationManager.HoldCall(this);
+                    break;
+                case AddinConversationState.Unholding:
+                    myAddinConversationManager.RetrieveCall(this);
+                    break;
+                case AddinConversationState.Joining:
+                    myAddinConversationManager.JoinRemoteCall(this);
+                    break;
             }
         }
 
@@ -275,6 +305,7 @@ namespace Framework
                 DisconnectedSessionID = SessionID;
             }
             SessionID = null;
+            connectionURIs = new StringStringDictionary();
             IsRemoteSession = false;
             IsThisCallEC500 = false;
             IsCallExtendedInProgress = false;
@@ -339,11 +370,15 @@ namespace Framework
             FinishCheckingForEC500 = true;
         }
 
+        /// <summary>
+        /// The user ends the call while it is held (the conversation manager asks the provider to end it right after):
+        /// the call is ended on this side, as by the bar's end button
+        /// </summary>
         public void HandleEndCallRequestedWhileHeld()
         {
-            if (myAddinConversationManager != null)
+            if (callControlBar != null)
             {
-                myAddinConversationManager.EndCall(this);
+                callControlBar.CallTerminatedOnOurSide = true;
             }
         }
 
@@ -398,14 +433,13 @@ namespace Framework
             set { participants = value; }
         }
 
+        /// <summary>
+        /// The call offers the function (a link for it came with the provider's last call event that carried the call's
+        /// links, see CallEventArgs.ConnectionURIs); callers combine it with SupportedFunctionsManager
+        /// </summary>
         public bool HasConnectionURI(string key)
         {
-            AddinURI uri = AddinURI.Create(key);
-            if (AddinURI.IsNullOrEmpty(uri) || participants == null)
-            {
-                return false;
-            }
-            return participants.ContainsKey(uri) || participants.Keys.Any(k => k.IntelligentEquals(uri));
+            return key != null && connectionURIs.ContainsKey(key);
         }
 
         /// <summary>

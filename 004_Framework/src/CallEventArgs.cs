@@ -41,6 +41,13 @@ namespace Framework
         /// </summary>
         public bool IsOutgoing { get; set; }
 
+        /// <summary>
+        /// The call's links as the provider knows them now: each function the call offers in its state ("answer", "hold",
+        /// "retrieve", "disconnect", "generate_dtmf", "Mute", ...) with the URI that carries it out, and the call's own URI
+        /// under Constants.CONNECTION_URI. Null when the event says nothing of them.
+        /// </summary>
+        public StringStringDictionary ConnectionURIs { get; set; }
+
         public override string ToString()
         {
             return "CallEventArgs: session " + SessionID + " state " + State + " calling " + Calling + " (" + CallingName + ") called " + Called + " (" + CalledName + ")"

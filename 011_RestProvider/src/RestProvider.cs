@@ -464,7 +464,25 @@ namespace RestProvider
             CallEventArgs args = (reason == null) ? new CallEventArgs(info.Calling, callingName, info.Called, calledName, sessionid, state)
                                                   : new CallEventArgs(info.Calling, callingName, info.Called, calledName, sessionid, state, reason);
             args.IsOutgoing = info.Outgoing;
+            args.ConnectionURIs = ConnectionURIs(sessionid, info.Functions);
             myCallEventHandler.HandleCallEvent(args);
+        }
+
+        /// <summary>
+        /// The call's links for its event: the connection's own URI, and the URI of each action its state allows
+        /// </summary>
+        private static StringStringDictionary ConnectionURIs(string sessionid, IList<string> functions)
+        {
+            StringStringDictionary uris = new StringStringDictionary();
+            if (!string.IsNullOrEmpty(sessionid))
+            {
+                uris[Constants.CONNECTION_URI] = sessionid;
+                foreach (string function in functions ?? new List<string>())
+                {
+                    uris[function] = sessionid.TrimEnd('/') + "/" + function;
+                }
+            }
+            return uris;
         }
 
         public void ClearCallInfo()

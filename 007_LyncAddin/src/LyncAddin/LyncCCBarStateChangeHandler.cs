@@ -3,13 +3,16 @@ namespace LyncAddin
     using System;
     using System.Diagnostics;
     using System.Windows;
+    using System.Windows.Threading;
     using Framework;
     using Galdevia.UCA.Logger;
     using Microsoft.Practices.ServiceLocation;
 
     /// <summary>
     /// The call control bar side of a Lync conversation: the conversation gets its bar (from the conversation manager)
-    /// when its Lync window is added or when a call starts in it; the bar then follows the window and the call states.
+    /// when its Lync window is added or when a call starts in it; the bar then follows the window and the call states,
+    /// and shows beside the window once a call is on in it. The provider's and Lync's events come on their own threads:
+    /// the bar is updated in the application's thread.
     /// </summary>
     public class LyncCCBarStateChangeHandler : CCBarSystemStateChangeHandler
     {
@@ -20,10 +23,23 @@ namespace LyncAddin
         {
         }
 
+        public override void HandleNativeConversationCreated()
+        {
+            OnBarThread(() =>
+            {
+                base.HandleNativeConversationCreated();
+                ShowBarForCall();
+            });
+        }
+
         public override void HandleWindowAdded(bool force)
         {
             EnsureCallControlBar();
-            base.HandleWindowAdded(force);
+            OnBarThread(() =>
+            {
+                base.HandleWindowAdded(force);
+                ShowBarForCall();
+            });
         }
 
         public override void HandleCallStateChange(string oldState, CallEventArgs e)
@@ -32,7 +48,44 @@ namespace LyncAddin
             {
                 EnsureCallControlBar();
             }
-            base.HandleCallStateChange(oldState, e);
+            OnBarThread(() =>
+            {
+                base.HandleCallStateChange(oldState, e);
+                ShowBarForCall();
+            });
+        }
+
+        /// <summary>
+        /// Runs an update of the bar in the application's thread (in order with the updates before it)
+        /// </summary>
+        protected void OnBarThread(Action update)
+        {
+            Dispatcher dispatcher = Application.Current.Dispatcher;
+            if (dispatcher.CheckAccess())
+            {
+                update();
+            }
+            else
+            {
+                dispatcher.BeginInvoke(update, DispatcherPriority.Normal);
+            }
+        }
+
+        /// <summary>
+        /// A call is on in a conversation that has its window: its bar, not shown yet, shows beside the window
+        /// (from then on the bar's tab state decides when it hides and shows)
+        /// </summary>
+        private void ShowBarForCall()
+        {
+            AddinConversation conversation = MyConversation;
+            ICallControlBar bar = Bar;
+            if (bar == null || conversation == null || bar.IsCallControlBarLoaded || bar.IsCallControlBarClosed
+                || conversation.ClientConversationWindowIsNull || !AddinConversationState.isInACall(conversation.State))
+            {
+                return;
+            }
+            ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "Showing the call control bar of " + conversation);
+            bar.CheckIMButtonAndShowCCBar();
         }
 
         /// <summary>

@@ -272,8 +272,12 @@ namespace LyncAddin
             }
         }
 
-        public void CheckIMButtonAndShowCCBar()
+        /// <summary>
+        /// A call is on in the conversation: the bar shows beside its window
+        /// </summary>
+        public virtual void CheckIMButtonAndShowCCBar()
         {
+            ShowCallControlBarWindow();
         }
         public bool HideIMPane()
         {

@@ -76,6 +76,7 @@ namespace LyncAddin
         private Button dialpadButton;
         private Button muteButton;
         private Image brandingLogo;
+        private DockPanel buttonRow;
 
         // the images of the call, transfer and conference buttons (in their templates)
         private Image multiCall;
@@ -665,37 +666,48 @@ namespace LyncAddin
         }
 
         /// <summary>
-        /// Puts a control on the left of the bar, after those already there
+        /// Puts a control on the left of the bar's button row, after those already there
         /// </summary>
         public void AddToLeftBar(UIElement element)
         {
-            double left = 4;
-            foreach (UIElement child in CallControlPane.Children)
-            {
-                if (!double.IsNaN(Canvas.GetLeft(child)) && child is FrameworkElement)
-                {
-                    left = Math.Max(left, Canvas.GetLeft(child) + ((FrameworkElement)child).ActualWidth + 4);
-                }
-            }
-            CallControlPane.Children.Add(element);
-            Canvas.SetLeft(element, left);
+            ButtonRow(Dock.Left).Children.Add(element);
         }
 
         /// <summary>
-        /// Puts a control on the right of the bar, before those already there
+        /// Puts a control on the right of the bar's button row, before those already there
         /// </summary>
         public void AddToRightBar(UIElement element)
         {
-            double right = 6;
-            foreach (UIElement child in CallControlPane.Children)
+            ButtonRow(Dock.Right).Children.Insert(0, element);
+        }
+
+        /// <summary>
+        /// The row of buttons of the Lync 2013 bar (its left or right end). It takes the place of the call control pane,
+        /// which is rebuilt (cleared) for each call state: the pane goes on beneath it, hidden, and the row keeps its buttons.
+        /// </summary>
+        private StackPanel ButtonRow(Dock end)
+        {
+            if (buttonRow == null)
             {
-                if (!double.IsNaN(Canvas.GetRight(child)) && child is FrameworkElement)
+                buttonRow = new DockPanel();
+                buttonRow.LastChildFill = false;
+                buttonRow.SetBinding(Panel.BackgroundProperty, new System.Windows.Data.Binding("Background") { Source = CallControlPane });
+                foreach (Dock dock in new[] { Dock.Left, Dock.Right })
                 {
-                    right = Math.Max(right, Canvas.GetRight(child) + ((FrameworkElement)child).ActualWidth + 4);
+                    StackPanel row = new StackPanel();
+                    row.Orientation = Orientation.Horizontal;
+                    row.VerticalAlignment = VerticalAlignment.Center;
+                    row.Margin = new Thickness(4, 0, 6, 0);
+                    DockPanel.SetDock(row, dock);
+                    buttonRow.Children.Add(row);
                 }
+                Grid panes = new Grid();
+                CCBarBorderOutline.Child = panes;
+                CallControlPane.Visibility = Visibility.Collapsed;
+                panes.Children.Add(CallControlPane);
+                panes.Children.Add(buttonRow);
             }
-            CallControlPane.Children.Add(element);
-            Canvas.SetRight(element, right);
+            return (StackPanel)buttonRow.Children[end == Dock.Left ? 0 : 1];
         }
 
         /// <summary>
