@@ -191,11 +191,10 @@ namespace Framework
                     case AddinConversationState.Unanswered:
                     case AddinConversationState.Busy:
                     case AddinConversationState.Redirected:
-                    case AddinConversationState.Ignored:
                         handleDisconnectedState(e);
                         break;
                     default:
-                        // holding, unholding, joining: the request is on its way
+                        // holding, unholding, joining, ignored: the request is on its way
                         State = e.State;
                         break;
                 }

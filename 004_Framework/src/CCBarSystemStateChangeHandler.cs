@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Linq;
 using Galdevia.UCA.Logger;
 using Microsoft.Practices.ServiceLocation;
 
@@ -6,7 +7,8 @@ namespace Framework
 {
     /// <summary>
     /// Carries the changes of a conversation and of the system (call state, native window, provider service, video)
-    /// to the conversation's call control bar. Each client add-in derives its own handler for what its bar does differently.
+    /// to the conversation's call control bar and its incoming call toast. Each client add-in derives its own handler for
+    /// what its bar does differently.
     /// </summary>
     public class CCBarSystemStateChangeHandler
     {
@@ -95,6 +97,56 @@ namespace Framework
                     }
                     break;
             }
+            switch (IncomingToastChange(state, bar.IsIncomingToastExist))
+            {
+                case ToastChange.Show:
+                    bar.createPopUp(e != null && !string.IsNullOrEmpty(e.CallingName) ? e.CallingName : ContactName(), ToastPosition());
+                    break;
+                case ToastChange.Hide:
+                    bar.HidePopUp();
+                    break;
+                case ToastChange.HideAndDispose:
+                    bar.HidePopUpAndDispose();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// What the incoming call toast does
+        /// </summary>
+        public enum ToastChange
+        {
+            None,
+            Show,
+            Hide,
+            HideAndDispose
+        }
+
+        /// <summary>
+        /// The incoming call toast (answer, answer on device, decline) shows while the call alerts, and goes once the call
+        /// leaves alerting: when it is answered the bar stays; when it is over the bar of a conversation without a window
+        /// is let go too
+        /// </summary>
+        public static ToastChange IncomingToastChange(string state, bool toastShown)
+        {
+            if (AddinConversationState.Alerting.Equals(state))
+            {
+                return toastShown ? ToastChange.None : ToastChange.Show;
+            }
+            if (!toastShown)
+            {
+                return ToastChange.None;
+            }
+            return AddinConversationState.isInACall(state) ? ToastChange.Hide : ToastChange.HideAndDispose;
+        }
+
+        /// <summary>
+        /// The toasts stand one above the other: this one above those of the other calls that alert
+        /// </summary>
+        private int ToastPosition()
+        {
+            IConversationManager conversations = myBootstrapper == null ? null : myBootstrapper.ConversationManager;
+            return 1 + (conversations == null ? 0 : conversations.GetConversationsInAlertingState().Count(c => c != MyConversation));
         }
 
         public virtual void HandleProviderOutofService()

@@ -686,7 +686,8 @@ namespace Framework
         {
             if (con != null && Provider != null)
             {
-                con.State = AddinConversationState.Ignored;
+                // the call leaves alerting: its bar and toast follow
+                con.HandleCallEvent(new CallEventArgs(null, null, null, null, con.SessionID, AddinConversationState.Ignored));
                 Provider.IgnoreCall(con.SessionID, denialCode);
             }
         }
