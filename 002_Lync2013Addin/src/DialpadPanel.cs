@@ -214,7 +214,7 @@ namespace Lync2013Addin
             }
             else
             {
-                myBootstrapper.ExtRequestManager.HandleTelURIRequest(number);
+                myBootstrapper.ExtRequestManager.HandleTelURIRequest("tel:" + number);
             }
             CloseDialpad();
         }

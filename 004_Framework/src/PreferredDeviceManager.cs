@@ -165,6 +165,11 @@ namespace Framework
                 {
                     myNetworkStateManager = myBootstrapper.NetworkStateManager;
                 }
+                if (ActiveProvider.ProviderInService) // else a login error was handled (bad config)
+                {
+                    OnNewProviderEnabled();
+                    HandleConnectSuccess();
+                }
              
                 ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "PreferredDeviceManager: STATE MACHINE FIRE CONNECT_SUCCESS, result state: " + myNetworkStateManager.State);
             }
@@ -242,6 +247,11 @@ namespace Framework
 
             if (SwitchPreferredDevice(args.ProviderType, args.TelecommuterNumber, args.AllowSameProvider))
             {
+                if (ActiveProvider.ProviderInService) // else a login error was handled (bad config)
+                {
+                    OnNewProviderEnabled();
+                    HandleConnectSuccess();
+                }
                 if (myNetworkStateManager != null)
                 {
                     ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, "PreferredDeviceManager: STATE MACHINE FIRE CONNECT_SUCCESS, result state: " + myNetworkStateManager.State);

@@ -35,6 +35,7 @@ namespace OneXSparkXMLProvider
         private ProviderEnableError enableError = ProviderEnableError.None;
         private bool providerInService;
         private bool isDifferentExtension;
+        private bool loginModeSwitched;
         private int lastRequestId;
         #endregion
 
@@ -84,7 +85,17 @@ namespace OneXSparkXMLProvider
             }
             eventHandler.IsSparkEngineReady = true;
             eventHandler.IsSparkProviderEnabled = true;
-            return Login();
+            if (!loginModeSwitched)
+            {
+                // the configuration may have been corrected since the provider was created
+                myProviderType = myConfigurationDataManager.ActiveProviderType;
+            }
+            if (!Login())
+            {
+                return false;
+            }
+            Tel.MyDiallingRules = diallingRules;
+            return true;
         }
 
         public bool Disable()
@@ -271,6 +282,7 @@ namespace OneXSparkXMLProvider
                 LoggOff();
             }
             myProviderType = providerType;
+            loginModeSwitched = true;
             if (telecommuterNumber != null)
             {
                 myConfigurationDataManager.TelecommuterNumber = telecommuterNumber;
@@ -771,6 +783,7 @@ namespace OneXSparkXMLProvider
         public bool SetDialPlanSettings(DialPlanSettings dialPlanSettings)
         {
             diallingRules.Merge(dialPlanSettings.Rules);
+            Tel.MyDiallingRules = diallingRules;
             SendSettings(eventHandler.EnableDialingRules(diallingRules.ToDictionary(new SparkXMLSettingsNameMap())));
             return engine != null;
         }

@@ -52,7 +52,7 @@ namespace LyncAddin
         }
 
         /// <summary>
-        /// Starts the controller and handles the command line of the first launch.
+        /// Starts the controller and handles the command line of the first launch once the controller is enabled.
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -68,7 +68,18 @@ namespace LyncAddin
 
             if (launchCommand != null && launchCommand.Length > 0)
             {
-                processCommand(launchCommand);
+                // handled as a later launch's command is: once the controller is enabled (Lync running and signed in)
+                string[] command = launchCommand;
+                Thread waitForEnable = new Thread(() =>
+                {
+                    while (!Controller.Instance.IsEnabled && !IsShutdownEvent())
+                    {
+                        Thread.Sleep(500);
+                    }
+                    processCommand(command);
+                });
+                waitForEnable.IsBackground = true;
+                waitForEnable.Start();
             }
         }
 
