@@ -131,6 +131,14 @@ namespace OneXSparkXMLProvider
 
         private void OnEngineMessageReceived(object sender, EngineMessageEventArgs e)
         {
+            ASTFeature feature = e.Message as ASTFeature;
+            if (feature != null)
+            {
+                // the engine reports the feature buttons the user has: those features are offered
+                // (extending a live call is EC500's, as AddinConversationManager.ExtendCallFeatureIsEnabled has it)
+                IsEC500FeatureEnabled |= feature.fnu == "ec500";
+                IsSparkExtendCallButtonEnabled |= feature.fnu == "ec500" || feature.fnu == "extend-call";
+            }
             eventHandler.HandleSparkXMLEvent(e.Message);
         }
 
@@ -299,8 +307,13 @@ namespace OneXSparkXMLProvider
             eventHandler.ClearCallInfo();
         }
 
+        /// <summary>
+        /// The engine logs as the add-in does: debug level in debug mode, else one level less (information)
+        /// </summary>
         public void UpdateProviderLogLevel()
         {
+            int level = myConfigurationDataManager.isInDebugMode() ? Constants.LogLevelIntValue : Constants.LogLevelIntValue - 1;
+            SendSettings(new[] { new KeyValuePair<string, string>(Constants.LocalLogLevel, level.ToString()) });
         }
 
         public void CancelLogin()
@@ -420,12 +433,27 @@ namespace OneXSparkXMLProvider
             EndCall(sessionid);
         }
 
+        /// <summary>
+        /// Redirects an alerting call (redirectUri is its session id) to another number, e.g. the voice mail
+        /// </summary>
         public void RedirectCall(string redirectUri, Tel redirectedTel)
         {
+            RedirectSessionRequest request = new RedirectSessionRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(redirectUri);
+            request.remoteAddress = redirectedTel.DiallableNumber;
+            Send(request);
         }
 
+        /// <summary>
+        /// Brings a call whose media is on another device (a remote session) to this endpoint
+        /// </summary>
         public void JoinCall(string sessionid)
         {
+            JoinSessionRequest request = new JoinSessionRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(sessionid);
+            Send(request);
         }
 
         public void SetConferenceHeldStates(string confId, string state)
@@ -443,28 +471,59 @@ namespace OneXSparkXMLProvider
             SendFeature("extend-call", "off", null);
         }
 
+        /// <summary>
+        /// Creates a conference around the active call; the engine reports it on that call's session
+        /// </summary>
         public void CreateConference()
         {
+            CreateConferenceRequest request = new CreateConferenceRequest();
+            request.requestId = NextRequestId();
+            Send(request);
         }
 
+        /// <summary>
+        /// Ends the conference and all its calls
+        /// </summary>
         public void EndConference(string conferenceId, string sessionid)
         {
+            EndConferenceRequest request = new EndConferenceRequest();
+            request.requestId = NextRequestId();
+            request.conferenceId = conferenceId;
+            Send(request);
         }
 
         public void JoinToConference(string sessionid, string conferenceId)
         {
+            JoinConferenceRequest request = new JoinConferenceRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(sessionid);
+            request.conferenceId = conferenceId;
+            Send(request);
         }
 
         public void RemoveFromConference(string sessionid, string conferenceId)
         {
+            RemoveFromConferenceRequest request = new RemoveFromConferenceRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(sessionid);
+            request.conferenceId = conferenceId;
+            Send(request);
         }
 
         public void HoldConference(string conferenceId)
         {
+            HoldConferenceRequest request = new HoldConferenceRequest();
+            request.requestId = NextRequestId();
+            request.conferenceId = conferenceId;
+            Send(request);
         }
 
         public void UnholdConference(string conferenceId)
         {
+            UnholdConferenceRequest request = new UnholdConferenceRequest();
+            request.requestId = NextRequestId();
+            request.conferenceId = conferenceId;
+            Send(request);
         }
         #endregion
 
@@ -628,14 +687,20 @@ namespace OneXSparkXMLProvider
             return eventHandler.SACOn;
         }
 
+        /// <summary>
+        /// The call functions the engine carries out
+        /// </summary>
         public IList<string> GetSupportedFunctions()
         {
-            return new List<string>();
+            return SparkXMLEventHandler.CallFunctions();
         }
 
+        /// <summary>
+        /// The functions each call allows in the state the engine reported, by session id
+        /// </summary>
         public IDictionary<string, IList<string>> ExtractSupportedFunctionsFromResponse()
         {
-            return new Dictionary<string, IList<string>>();
+            return eventHandler.SessionFunctions();
         }
         #endregion
 
@@ -762,7 +827,9 @@ namespace OneXSparkXMLProvider
 
         public bool SetAdvancedSettings(AdvancedSetting AdvancedSettings)
         {
-            return false;
+            codecRules.Merge(AdvancedSettings.Codecs);
+            SendSettings(codecRules.ToDictionary(new SparkXMLSettingsNameMap()));
+            return engine != null;
         }
 
         public DiallingRules GetDiallingRules()
@@ -790,20 +857,31 @@ namespace OneXSparkXMLProvider
 
         public bool SetTeleCommuterPhoneNumber(TeleCommuterSetting teleCommuterSetting)
         {
-            return false;
+            SendSettings(new[] { new KeyValuePair<string, string>(Constants.TELECOMMUTER_NUMBER, teleCommuterSetting.TelecommuterNumber.DiallableNumber) });
+            return engine != null;
         }
 
+        /// <summary>
+        /// The identity certificate (by thumbprint, empty for none) the engine presents on its secure connection
+        /// </summary>
         public bool SetCertificateSetting(string thumbprint)
         {
-            return false;
+            SendSettings(new[] { new KeyValuePair<string, string>(new SparkXMLSettingsNameMap().IdentityCertificate, thumbprint) });
+            return engine != null;
         }
 
         public void GetSelectSettingsRequest(string[] settings)
         {
+            // (the message class, not this member of the same name)
+            Galdevia.UCA.SparkManager.GetSettingsRequest request = new Galdevia.UCA.SparkManager.GetSettingsRequest();
+            request.requestId = NextRequestId();
+            request.names = settings;
+            Send(request);
         }
 
         public void GetSettingsRequest()
         {
+            GetSelectSettingsRequest(null);
         }
         #endregion
 

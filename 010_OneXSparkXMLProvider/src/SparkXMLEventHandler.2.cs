@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using Framework;
 using Galdevia.UCA.Logger;
 using Galdevia.UCA.SparkManager;
@@ -136,6 +138,30 @@ namespace OneXSparkXMLProvider
                     LogoffStatusUpdate(this, EventArgs.Empty);
                 }
             }
+            else if ((sparkEvent is HoldConferenceResponse || sparkEvent is UnholdConferenceResponse) && ((ResponseMessage)sparkEvent).statusCode == 0)
+            {
+                bool held = sparkEvent is HoldConferenceResponse;
+                SetConferenceState(held ? ((HoldConferenceResponse)sparkEvent).conferenceId : ((UnholdConferenceResponse)sparkEvent).conferenceId,
+                                   held ? AddinConversationState.Held : AddinConversationState.Connected);
+            }
+            else if (sparkEvent is EndConferenceResponse && ((EndConferenceResponse)sparkEvent).statusCode == 0)
+            {
+                string conferenceId = ((EndConferenceResponse)sparkEvent).conferenceId;
+                StringStringDictionary conference = GetMyConferenceResult(conferenceId);
+                if (conference != null)
+                {
+                    myConferenceResults.Remove(conferenceId);
+                    callEventHandler.HandleCallEvent(CreateConferenceEventArgs(conferenceId, conference["sessionid"], AddinConversationState.Ended));
+                }
+            }
+            else if (sparkEvent is SetSettingsResponse && ((SetSettingsResponse)sparkEvent).statusCode == 0)
+            {
+                RcvSetSettingsRsp = true;
+            }
+            else if (sparkEvent is GetSettingsResponse && ((GetSettingsResponse)sparkEvent).statusCode == 0)
+            {
+                RcvGetSettingsRsp = true;
+            }
             else if (sparkEvent is ResponseMessage && ((ResponseMessage)sparkEvent).statusCode != 0)
             {
                 logger.Write(TraceEventType.Information, LOGTAG + sparkEvent + " failed: " + ((ResponseMessage)sparkEvent).statusCode + " " + ((ResponseMessage)sparkEvent).reason);
@@ -222,9 +248,19 @@ namespace OneXSparkXMLProvider
             UpdateRemoteProperty(sessionUpdatedEvent.remoteSession, connectionId);
             ProcessSessionUpdateEvent(sessionUpdatedEvent.remoteAddress ?? string.Empty, myResults[connectionId], myTelResults[connectionId], sessionUpdatedEvent);
 
-            if (!string.IsNullOrEmpty(sessionUpdatedEvent.conferenceId))
+            string conferenceId = sessionUpdatedEvent.conferenceId;
+            if (!string.IsNullOrEmpty(conferenceId) && myResults.ContainsKey(connectionId))
             {
-                HandleConferenceIdInSessionUpdatedEvent(connectionId, sessionUpdatedEvent.conferenceId);
+                myResults[connectionId]["conferenceid"] = conferenceId;
+                if (!myConferenceResults.ContainsKey(conferenceId))
+                {
+                    // a new conference, reported on its leader's session; the sessions joined later are only recorded
+                    StringStringDictionary conference = new StringStringDictionary();
+                    conference["sessionid"] = connectionId;
+                    conference["State"] = AddinConversationState.Connected;
+                    myConferenceResults[conferenceId] = conference;
+                    HandleConferenceIdInSessionUpdatedEvent(connectionId, conferenceId);
+                }
             }
         }
 
@@ -325,6 +361,65 @@ namespace OneXSparkXMLProvider
             callEventHandler.HandleCallEvent(CreateCallEventArgs(myTelResults[connectionId]["calling"], myResults[connectionId]["callingName"],
                                                                  myTelResults[connectionId]["called"], myResults[connectionId]["calledName"],
                                                                  connectionId, "connected"));
+        }
+
+        /// <summary>
+        /// The conference and each of its calls are held or back
+        /// </summary>
+        private void SetConferenceState(string conferenceId, string state)
+        {
+            SetMyConferenceToThisState(conferenceId, state);
+            foreach (KeyValuePair<string, StringStringDictionary> result in new List<KeyValuePair<string, StringStringDictionary>>(myResults))
+            {
+                string sessionConference;
+                if (result.Value.TryGetValue("conferenceid", out sessionConference) && sessionConference == conferenceId)
+                {
+                    result.Value["State"] = state;
+                    callEventHandler.HandleCallEvent(CreateCallEventArgs(myTelResults[result.Key]["calling"], result.Value["callingName"],
+                                                                         myTelResults[result.Key]["called"], result.Value["calledName"], result.Key, state));
+                }
+            }
+        }
+
+        #endregion
+
+        #region Call functions
+
+        /// <summary>
+        /// The functions a call allows in each state (the names SupportedFunctionsManager and the REST links use)
+        /// </summary>
+        private static readonly Dictionary<string, string[]> functionsByState = new Dictionary<string, string[]>
+        {
+            { AddinConversationState.Alerting, new[] { "answer", "redirect", "disconnect" } },
+            { AddinConversationState.Connected, new[] { "hold", "disconnect", "generate_dtmf", "Mute", "speakervolumecontrol" } },
+            { AddinConversationState.Held, new[] { "retrieve", "disconnect" } },
+            { AddinConversationState.Connecting, new[] { "disconnect" } },
+        };
+
+        /// <summary>
+        /// All the call functions the engine carries out
+        /// </summary>
+        public static IList<string> CallFunctions()
+        {
+            return functionsByState.Values.SelectMany(f => f).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// The functions each call allows in the state the engine reported, by session id
+        /// </summary>
+        public IDictionary<string, IList<string>> SessionFunctions()
+        {
+            Dictionary<string, IList<string>> functions = new Dictionary<string, IList<string>>();
+            foreach (KeyValuePair<string, StringStringDictionary> result in new List<KeyValuePair<string, StringStringDictionary>>(myResults))
+            {
+                string sessionId;
+                string[] allowed;
+                if (result.Value.TryGetValue("sessionid", out sessionId) && functionsByState.TryGetValue(result.Value["State"], out allowed))
+                {
+                    functions[sessionId] = allowed.ToList();
+                }
+            }
+            return functions;
         }
 
         #endregion

@@ -4,7 +4,7 @@ namespace OneXSparkXMLProvider
 {
     /// <summary>
     /// The names under which the Spark engine takes the dialling, codec and media settings
-    /// (the engine's own configuration parameter names).
+    /// (the engine's own configuration parameter names), and the identity certificate's.
     /// </summary>
     public class SparkXMLSettingsNameMap : SettingsNameMap
     {
@@ -26,5 +26,6 @@ namespace OneXSparkXMLProvider
         public override string ChkEnableG711mulaw { get { return "EnableG711mulaw"; } }
         public override string MediaEncryptionParameters { get { return "MediaEncryption"; } }
         public override string EnableDialingRules { get { return "EnableDialingRules"; } }
+        public string IdentityCertificate { get { return "IdentityCertificate"; } }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the one-X / Flare engine (GaldeviaFlareEngine.exe behind Galdevia.UCA.SparkManager.APIInterface):
 // an in-process engine. Each request is sent as SparkXML, read back on the engine side, applied to the engine's own
-// state (registration, sessions, features, audio devices) and answered with the responses and events the engine
+// state (registration, sessions, conferences, features, settings, audio devices) and answered with the responses and events the engine
 // sends, in order, on one delivery thread that ends when nothing is left to deliver. The few public members below
-// IEngine stand for the far ends of the calls (a call arriving, the far end's identity resolving, a hang-up).
+// IEngine stand for the far ends of the calls (a call arriving, the far end's identity resolving, a hang-up, where a
+// redirected call went).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,7 +22,13 @@ namespace Galdevia.UCA.SparkManager
             public string remoteUserName;
             public SessionState state;
             public string dtmf = string.Empty;
+            /// <summary>The media is on another device (e.g. the call was extended to the user's mobile).</summary>
+            public bool remote;
+            public string conferenceId;
         }
+
+        /// <summary>The feature buttons of the user, reported at registration (extend-call, EC500 on a live call, reports when used).</summary>
+        private static readonly string[] offeredFeatures = { "call-fwd", "ec500", "send-all-calls" };
 
         private static readonly Regex dialable = new Regex(@"^(\+?[0-9*#]+|sips?:.+|tel:.+)$");
         private static readonly Regex dtmfDigits = new Regex("^[0-9*#A-D]+$");
@@ -33,6 +40,7 @@ namespace Galdevia.UCA.SparkManager
         private readonly Dictionary<string, string> features = new Dictionary<string, string>();
         private readonly Dictionary<string, string> settings = new Dictionary<string, string>();
         private readonly HashSet<string> metricMonitors = new HashSet<string>();
+        private readonly Dictionary<int, string> redirected = new Dictionary<int, string>();
         private readonly List<DeviceStatus> devices = new List<DeviceStatus>
         {
             new DeviceStatus { type = "playback", guid = "{playback-1}", name = "Speakers", state = "active", preferred = true, volume = 75, volumeSpecified = true, available = true },
@@ -46,6 +54,7 @@ namespace Galdevia.UCA.SparkManager
         private bool muted;
         private int messageCount;
         private int nextConnectionId = 1;
+        private int nextConferenceId = 1;
         private int nextRequestId = 100000;
 
         public event EventHandler<EngineMessageEventArgs> MessageReceived;
@@ -144,6 +153,16 @@ namespace Galdevia.UCA.SparkManager
             }
         }
 
+        /// <summary>The number an alerting session was redirected to (null when it was not).</summary>
+        public string RedirectedTo(int connectionId)
+        {
+            lock (engineLock)
+            {
+                string destination;
+                return redirected.TryGetValue(connectionId, out destination) ? destination : null;
+            }
+        }
+
         /// <summary>The digits sent as DTMF on a session so far.</summary>
         public string DigitsSent(int connectionId)
         {
@@ -176,9 +195,14 @@ namespace Galdevia.UCA.SparkManager
                 Post(new LoginResponse { requestId = requestId });
                 Post(new EndpointRegisteredEvent { address = login.userName });
                 Post(new MessageWaitingEvent { messageWaiting = messageCount > 0, messageCount = messageCount });
+                foreach (string fnu in offeredFeatures)
+                {
+                    string state;
+                    Post(new ASTFeature { fnu = fnu, state = features.TryGetValue(fnu, out state) ? state : "off", type = "feature" });
+                }
                 return;
             }
-            if (!registered && !(message is GetAudioDevicesRequest) && !(message is SetSettingsRequest))
+            if (!registered && !(message is GetAudioDevicesRequest) && !(message is SetSettingsRequest) && !(message is GetSettingsRequest))
             {
                 Post(Fail(message, requestId, 2, "endpoint not registered"));
                 return;
@@ -284,13 +308,24 @@ namespace Galdevia.UCA.SparkManager
             else if (message is SetASTFeatureRequest)
             {
                 SetASTFeatureRequest feature = (SetASTFeatureRequest)message;
+                // extending a call moves the active session to the user's mobile
+                int extended = feature.fnu == "extend-call" && feature.state == "on" ? ActiveSession() : 0;
                 bool ok = (feature.state == "on" || feature.state == "off") &&
-                          !(feature.fnu == "call-fwd" && feature.state == "on" && string.IsNullOrEmpty(feature.destination));
+                          !(feature.fnu == "call-fwd" && feature.state == "on" && string.IsNullOrEmpty(feature.destination)) &&
+                          !(feature.fnu == "extend-call" && feature.state == "on" && extended == 0);
                 Post(new SetASTFeatureResponse { requestId = requestId, fnu = feature.fnu, statusCode = ok ? 0 : 6, reason = ok ? null : "invalid feature request" });
                 if (ok)
                 {
                     features[feature.fnu] = feature.state;
                     Post(new ASTFeature { fnu = feature.fnu, state = feature.state, type = "feature", destination = feature.destination });
+                }
+                if (ok && extended != 0)
+                {
+                    // the mobile answers: the call goes on there, and the button goes back off
+                    sessions[extended].remote = true;
+                    Post(Updated(extended));
+                    features[feature.fnu] = "off";
+                    Post(new ASTFeature { fnu = feature.fnu, state = "off", type = "feature" });
                 }
             }
             else if (message is GetAudioDevicesRequest)
@@ -359,6 +394,116 @@ namespace Galdevia.UCA.SparkManager
                 }
                 Post(new SetSettingsResponse { requestId = requestId });
             }
+            else if (message is GetSettingsRequest)
+            {
+                string[] names = ((GetSettingsRequest)message).names;
+                Post(new GetSettingsResponse
+                {
+                    requestId = requestId,
+                    settings = settings.Where(s => names == null || names.Length == 0 || names.Contains(s.Key))
+                                       .Select(s => new Setting { name = s.Key, value = s.Value }).ToArray()
+                });
+            }
+            else if (message is RedirectSessionRequest)
+            {
+                string destination = ((RedirectSessionRequest)message).remoteAddress;
+                bool ok = session != null && session.state == SessionState.Alerting && !string.IsNullOrEmpty(destination) && dialable.IsMatch(destination);
+                Post(new RedirectSessionResponse { requestId = requestId, connectionId = connectionId, remoteAddress = destination, statusCode = ok ? 0 : 5, reason = ok ? null : "cannot redirect" });
+                if (ok)
+                {
+                    // the call leaves this user and alerts at the destination
+                    sessions.Remove(connectionId);
+                    redirected[connectionId] = destination;
+                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "redirected" });
+                }
+            }
+            else if (message is JoinSessionRequest)
+            {
+                bool ok = session != null && session.remote;
+                Post(new JoinSessionResponse { requestId = requestId, connectionId = connectionId, statusCode = ok ? 0 : 5, reason = ok ? null : "not a remote session" });
+                if (ok)
+                {
+                    session.remote = false;
+                    Post(Updated(connectionId));
+                }
+            }
+            else if (message is CreateConferenceRequest)
+            {
+                int leader = ActiveSession();
+                string conferenceId = leader == 0 ? null : "conference-" + nextConferenceId++;
+                Post(new CreateConferenceResponse { requestId = requestId, conferenceId = conferenceId, connectionId = leader, statusCode = leader == 0 ? 9 : 0, reason = leader == 0 ? "no single active session" : null });
+                if (leader != 0)
+                {
+                    sessions[leader].conferenceId = conferenceId;
+                    Post(Updated(leader));
+                }
+            }
+            else if (message is JoinConferenceRequest)
+            {
+                string conferenceId = ((JoinConferenceRequest)message).conferenceId;
+                bool ok = session != null && session.conferenceId == null && !session.remote &&
+                          (session.state == SessionState.Connected || session.state == SessionState.Held) && ConferenceMembers(conferenceId).Any();
+                Post(new JoinConferenceResponse { requestId = requestId, connectionId = connectionId, conferenceId = conferenceId, statusCode = ok ? 0 : 9, reason = ok ? null : "cannot join the conference" });
+                if (ok)
+                {
+                    session.conferenceId = conferenceId;
+                    Post(Updated(connectionId));
+                    if (session.state == SessionState.Held)
+                    {
+                        // its party is brought into the conference's audio
+                        session.state = SessionState.Connected;
+                        Post(new EstablishedEvent { connectionId = connectionId });
+                    }
+                }
+            }
+            else if (message is RemoveFromConferenceRequest)
+            {
+                string conferenceId = ((RemoveFromConferenceRequest)message).conferenceId;
+                bool ok = session != null && conferenceId != null && session.conferenceId == conferenceId;
+                Post(new RemoveFromConferenceResponse { requestId = requestId, connectionId = connectionId, conferenceId = conferenceId, statusCode = ok ? 0 : 9, reason = ok ? null : "not in the conference" });
+                if (ok)
+                {
+                    sessions.Remove(connectionId);
+                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "removed from conference" });
+                }
+            }
+            else if (message is EndConferenceRequest)
+            {
+                string conferenceId = ((EndConferenceRequest)message).conferenceId;
+                List<int> members = ConferenceMembers(conferenceId);
+                Post(new EndConferenceResponse { requestId = requestId, conferenceId = conferenceId, statusCode = members.Count > 0 ? 0 : 9, reason = members.Count > 0 ? null : "no such conference" });
+                foreach (int id in members)
+                {
+                    sessions.Remove(id);
+                    Post(new SessionEndedEvent { connectionId = id, reason = "conference ended" });
+                }
+            }
+            else if (message is HoldConferenceRequest || message is UnholdConferenceRequest)
+            {
+                bool hold = message is HoldConferenceRequest;
+                string conferenceId = hold ? ((HoldConferenceRequest)message).conferenceId : ((UnholdConferenceRequest)message).conferenceId;
+                List<int> members = ConferenceMembers(conferenceId);
+                foreach (int id in members)
+                {
+                    sessions[id].state = hold ? SessionState.Held : SessionState.Connected;
+                }
+                int statusCode = members.Count > 0 ? 0 : 9;
+                string reason = members.Count > 0 ? null : "no such conference";
+                Post(hold ? (BaseMessage)new HoldConferenceResponse { requestId = requestId, conferenceId = conferenceId, statusCode = statusCode, reason = reason }
+                          : new UnholdConferenceResponse { requestId = requestId, conferenceId = conferenceId, statusCode = statusCode, reason = reason });
+            }
+        }
+
+        /// <summary>The one connected session of this endpoint outside a conference (0 when there is none, or more than one).</summary>
+        private int ActiveSession()
+        {
+            List<int> active = sessions.Where(s => s.Value.state == SessionState.Connected && !s.Value.remote && s.Value.conferenceId == null).Select(s => s.Key).ToList();
+            return active.Count == 1 ? active[0] : 0;
+        }
+
+        private List<int> ConferenceMembers(string conferenceId)
+        {
+            return sessions.Where(s => conferenceId != null && s.Value.conferenceId == conferenceId).Select(s => s.Key).ToList();
         }
 
         private static int ConnectionIdOf(BaseMessage message)
@@ -384,7 +529,7 @@ namespace Galdevia.UCA.SparkManager
         private SessionUpdatedEvent Updated(int id)
         {
             Session session = sessions[id];
-            return new SessionUpdatedEvent { connectionId = id, remoteAddress = session.remoteAddress, remoteUserName = session.remoteUserName };
+            return new SessionUpdatedEvent { connectionId = id, remoteAddress = session.remoteAddress, remoteUserName = session.remoteUserName, remoteSession = session.remote, conferenceId = session.conferenceId };
         }
 
         private DeviceStatus[] DevicesOf(string type)

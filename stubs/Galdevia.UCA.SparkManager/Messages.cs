@@ -103,6 +103,18 @@ namespace Galdevia.UCA.SparkManager
     public class EndMetricMonitorRequest : RequestMessage { public MetricSubFrequency.TYPE frequency; public string metric; }
     public class ChangeSearchDirectoryRequest : RequestMessage { public SearchDirectory searchDir; }
     public class SetSettingsRequest : RequestMessage { public Setting[] settings; }
+    /// <summary>names: the settings asked for, all of them when empty.</summary>
+    public class GetSettingsRequest : RequestMessage { public string[] names; }
+    public class RedirectSessionRequest : RequestMessage { public int connectionId; public string remoteAddress; }
+    /// <summary>Brings a session whose media is on another device (remoteSession) to this endpoint.</summary>
+    public class JoinSessionRequest : RequestMessage { public int connectionId; }
+    /// <summary>A conference around the endpoint's active session.</summary>
+    public class CreateConferenceRequest : RequestMessage { }
+    public class JoinConferenceRequest : RequestMessage { public int connectionId; public string conferenceId; }
+    public class RemoveFromConferenceRequest : RequestMessage { public int connectionId; public string conferenceId; }
+    public class EndConferenceRequest : RequestMessage { public string conferenceId; }
+    public class HoldConferenceRequest : RequestMessage { public string conferenceId; }
+    public class UnholdConferenceRequest : RequestMessage { public string conferenceId; }
     #endregion
 
     #region Responses
@@ -134,6 +146,15 @@ namespace Galdevia.UCA.SparkManager
     public class MetricMonitorResponse : ResponseMessage { public string metric; }
     public class ChangeSearchDirectoryResponse : ResponseMessage { }
     public class SetSettingsResponse : ResponseMessage { }
+    public class GetSettingsResponse : ResponseMessage { public Setting[] settings; }
+    public class RedirectSessionResponse : ResponseMessage { public int connectionId; public string remoteAddress; }
+    public class JoinSessionResponse : ResponseMessage { public int connectionId; }
+    public class CreateConferenceResponse : ResponseMessage { public string conferenceId; public int connectionId; }
+    public class JoinConferenceResponse : ResponseMessage { public int connectionId; public string conferenceId; }
+    public class RemoveFromConferenceResponse : ResponseMessage { public int connectionId; public string conferenceId; }
+    public class EndConferenceResponse : ResponseMessage { public string conferenceId; }
+    public class HoldConferenceResponse : ResponseMessage { public string conferenceId; }
+    public class UnholdConferenceResponse : ResponseMessage { public string conferenceId; }
     #endregion
 
     #region Events
