@@ -104,6 +104,14 @@ namespace Framework
                     cameraProblem = cameraDeviceDictionary.Count == 0;
                     break;
 
+                case Constants.EstablishedEvent:
+                    // the call can carry video
+                    if (videoEnabled)
+                    {
+                        FollowVideoState(e.ConnectionId, VideoControlModelState.Available);
+                    }
+                    break;
+
                 case Constants.SessionMediaActionResponse:
                 case Constants.SessionMediaVideoActivityEvent:
                     if (Failed(e))
@@ -114,11 +122,14 @@ namespace Framework
                     else if (e.Values.TryGetValue(ActionValue, out value))
                     {
                         cameraStarted = value == Constants.MediaActionStart || value == Constants.MediaActionForceStart || value == Constants.MediaActionUnmute;
+                        FollowVideoState(e.ConnectionId, cameraStarted ? VideoControlModelState.Active
+                                                       : value == Constants.MediaActionMute ? VideoControlModelState.Paused : VideoControlModelState.Ended);
                     }
                     break;
 
                 case Constants.VideoSignalingIdleEvent:
                     cameraStarted = false;
+                    FollowVideoState(e.ConnectionId, VideoControlModelState.Ended);
                     break;
 
                 case Constants.CameraSelectionChangeEvent:
@@ -142,6 +153,46 @@ namespace Framework
                         WarnCannotSaveSettings();
                     }
                     break;
+            }
+        }
+
+        /// <summary>
+        /// The video of the call follows the engine: the call's VideoControlModel (which the call control bar's video
+        /// window gives the conversation) takes the state, and the bar shows it.
+        /// </summary>
+        private void FollowVideoState(string connectionId, string state)
+        {
+            IConversationManager conversations = myBootstrapper.ConversationManager;
+            IConversation con = (conversations == null || string.IsNullOrEmpty(connectionId)) ? null : conversations.findAssociatedConversationbySessionID(connectionId);
+            if (con != null)
+            {
+                FollowVideoState(con, state);
+            }
+        }
+
+        /// <summary>
+        /// On the UI thread (the model and the bar are the window's), after the bar's own updates of the call's state
+        /// </summary>
+        private static void FollowVideoState(IConversation con, string state)
+        {
+            Action follow = () =>
+            {
+                if (con.VideoControlViewModel != null)
+                {
+                    con.VideoControlViewModel.State = state;
+                    if (con.CallControlBar != null)
+                    {
+                        con.CallControlBar.UpdateVideoDisplay();
+                    }
+                }
+            };
+            if (Application.Current != null)
+            {
+                Application.Current.Dispatcher.BeginInvoke(follow);
+            }
+            else
+            {
+                follow();
             }
         }
 

@@ -181,6 +181,14 @@ namespace OneXSparkXMLProvider
 
         private void SendSettings(IEnumerable<KeyValuePair<string, string>> values)
         {
+            SendSettings(values, NextRequestId());
+        }
+
+        /// <summary>
+        /// Sends the settings to the engine in the request of that id
+        /// </summary>
+        private void SendSettings(IEnumerable<KeyValuePair<string, string>> values, int requestId)
+        {
             List<Setting> settings = new List<Setting>();
             foreach (KeyValuePair<string, string> value in values)
             {
@@ -190,7 +198,7 @@ namespace OneXSparkXMLProvider
                 settings.Add(setting);
             }
             SetSettingsRequest request = new SetSettingsRequest();
-            request.requestId = NextRequestId();
+            request.requestId = requestId;
             request.settings = settings.ToArray();
             Send(request);
         }
@@ -872,9 +880,17 @@ namespace OneXSparkXMLProvider
 
         public void GetSelectSettingsRequest(string[] settings)
         {
-            // (the message class, not this member of the same name)
+            SendGetSettings(settings, NextRequestId());
+        }
+
+        /// <summary>
+        /// Asks the engine for the named settings (all of them when none are named) in the request of that id
+        /// </summary>
+        private void SendGetSettings(string[] settings, int requestId)
+        {
+            // (the message class, not the member of the same name)
             Galdevia.UCA.SparkManager.GetSettingsRequest request = new Galdevia.UCA.SparkManager.GetSettingsRequest();
-            request.requestId = NextRequestId();
+            request.requestId = requestId;
             request.names = settings;
             Send(request);
         }
@@ -886,39 +902,73 @@ namespace OneXSparkXMLProvider
         #endregion
 
         #region Video
+        /// <summary>
+        /// The windows (handles) the engine renders the local and the remote video in
+        /// </summary>
         public void SendVideoWindowControlRequest(string localPanel, string RemotePanel)
         {
+            SetVideoWindowRequest request = new SetVideoWindowRequest();
+            request.requestId = NextRequestId();
+            request.localWindow = localPanel;
+            request.remoteWindow = RemotePanel;
+            Send(request);
         }
 
         public void StartVideo(string connectionId)
         {
+            SendVideoAction(connectionId, Constants.MediaActionStart);
         }
 
         public void StopVideo(string connectionId)
         {
+            SendVideoAction(connectionId, Constants.MediaActionStop);
         }
 
         public void ResumeVideo(string connectionId)
         {
+            SendVideoAction(connectionId, Constants.MediaActionUnmute);
         }
 
         public void PauseVideo(string connectionId)
         {
+            SendVideoAction(connectionId, Constants.MediaActionMute);
+        }
+
+        private void SendVideoAction(string connectionId, string action)
+        {
+            SessionMediaActionRequest request = new SessionMediaActionRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(connectionId);
+            request.mediaType = MediaType.TYPE.VIDEO;
+            request.action = action;
+            Send(request);
         }
 
         public bool GetVideoCameraInfo()
         {
-            return false;
+            GetVideoCameraInfoRequest request = new GetVideoCameraInfoRequest();
+            request.requestId = NextRequestId();
+            Send(request);
+            return engine != null;
         }
 
         public bool GetSettingsRequestVideo(IList<string> settings)
         {
-            return false;
+            // the answer is told from the other settings answers by the id of the request
+            eventHandler.RcvGetSettingsRsp = false;
+            eventHandler.SentGetSettingsReqVideo = true;
+            eventHandler.SentGetSettingsReqIdVideo = NextRequestId();
+            SendGetSettings(new List<string>(settings).ToArray(), eventHandler.SentGetSettingsReqIdVideo);
+            return engine != null;
         }
 
         public bool SetSettingsRequestVideo(StringStringDictionary dictionary)
         {
-            return false;
+            eventHandler.RcvSetSettingsRsp = false;
+            eventHandler.SentSetSettingsReqVideo = true;
+            eventHandler.SentSetSettingsReqIdVideo = NextRequestId();
+            SendSettings(dictionary, eventHandler.SentSetSettingsReqIdVideo);
+            return engine != null;
         }
         #endregion
     }

@@ -154,13 +154,35 @@ namespace OneXSparkXMLProvider
                     callEventHandler.HandleCallEvent(CreateConferenceEventArgs(conferenceId, conference["sessionid"], AddinConversationState.Ended));
                 }
             }
-            else if (sparkEvent is SetSettingsResponse && ((SetSettingsResponse)sparkEvent).statusCode == 0)
+            else if (sparkEvent is SetSettingsResponse || sparkEvent is GetSettingsResponse)
             {
-                RcvSetSettingsRsp = true;
+                HandleSettingsResponse((ResponseMessage)sparkEvent);
             }
-            else if (sparkEvent is GetSettingsResponse && ((GetSettingsResponse)sparkEvent).statusCode == 0)
+            else if (sparkEvent is SessionMediaActionResponse)
             {
-                RcvGetSettingsRsp = true;
+                SessionMediaActionResponse response = (SessionMediaActionResponse)sparkEvent;
+                StringStringDictionary values = new StringStringDictionary();
+                values["action"] = response.action;
+                HandleVideoEvent(Constants.SessionMediaActionResponse, response.connectionId.ToString(), response.statusCode, values);
+            }
+            else if (sparkEvent is GetVideoCameraInfoResponse)
+            {
+                // the cameras (name = id), and the one in use
+                GetVideoCameraInfoResponse response = (GetVideoCameraInfoResponse)sparkEvent;
+                StringStringDictionary values = new StringStringDictionary();
+                foreach (Camera camera in response.cameras ?? new Camera[0])
+                {
+                    values[camera.name] = camera.id;
+                }
+                if (response.selectedCamera != null)
+                {
+                    values[VideoManager.PreferredCameraSetting] = response.selectedCamera;
+                }
+                HandleVideoEvent(Constants.GetVideoCameraInfoResponse, null, response.statusCode, values);
+            }
+            else if (sparkEvent is SetVideoWindowResponse)
+            {
+                HandleVideoEvent(Constants.SetVideoWindowResponse, null, ((SetVideoWindowResponse)sparkEvent).statusCode, null);
             }
             else if (sparkEvent is ResponseMessage && ((ResponseMessage)sparkEvent).statusCode != 0)
             {
@@ -286,6 +308,8 @@ namespace OneXSparkXMLProvider
             callEvt.IsRemoteSessionEstablished = string.Equals(result["RemoteCall"], "true");
             callEvt.IsOutgoing = !IamCalledParty(connectionId);
             callEventHandler.HandleCallEvent(callEvt);
+            // the call can carry video now
+            HandleVideoEvent(Constants.EstablishedEvent, connectionId, 0, null);
 
             startMediaMetricMonitor();
         }
@@ -378,6 +402,57 @@ namespace OneXSparkXMLProvider
                     callEventHandler.HandleCallEvent(CreateCallEventArgs(myTelResults[result.Key]["calling"], result.Value["callingName"],
                                                                          myTelResults[result.Key]["called"], result.Value["calledName"], result.Key, state));
                 }
+            }
+        }
+
+        #endregion
+
+        #region Settings and video
+
+        /// <summary>
+        /// The answer to a settings request: a video one goes to the video manager
+        /// </summary>
+        private void HandleSettingsResponse(ResponseMessage response)
+        {
+            if (response is GetSettingsResponse)
+            {
+                RcvGetSettingsRsp = true;
+                if (SentGetSettingsReqVideo && response.requestId == SentGetSettingsReqIdVideo)
+                {
+                    SentGetSettingsReqVideo = false;
+                    StringStringDictionary values = new StringStringDictionary();
+                    foreach (Setting setting in ((GetSettingsResponse)response).settings ?? new Setting[0])
+                    {
+                        values[setting.name] = setting.value;
+                    }
+                    HandleVideoEvent(Constants.VideoGetSettingsResponse, null, response.statusCode, values);
+                }
+            }
+            else
+            {
+                RcvSetSettingsRsp = true;
+                if (SentSetSettingsReqVideo && response.requestId == SentSetSettingsReqIdVideo)
+                {
+                    SentSetSettingsReqVideo = false;
+                    HandleVideoEvent(Constants.VideoSetSettingsResponse, null, response.statusCode, null);
+                }
+            }
+            if (response.statusCode != 0)
+            {
+                logger.Write(TraceEventType.Information, LOGTAG + response + " failed: " + response.statusCode + " " + response.reason);
+            }
+        }
+
+        /// <summary>
+        /// Hands a video event (with the request's result as its statusCode value) to the video manager
+        /// </summary>
+        private void HandleVideoEvent(string eventType, string connectionId, int statusCode, StringStringDictionary values)
+        {
+            if (videoEventHandler != null)
+            {
+                values = values ?? new StringStringDictionary();
+                values["statusCode"] = statusCode.ToString();
+                videoEventHandler.HandleSparkVideoEvent(new Video.VideoEventArgs(eventType, connectionId, values));
             }
         }
 

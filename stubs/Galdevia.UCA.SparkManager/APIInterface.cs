@@ -1,6 +1,6 @@
 // Stand-in for the one-X / Flare engine (GaldeviaFlareEngine.exe behind Galdevia.UCA.SparkManager.APIInterface):
 // an in-process engine. Each request is sent as SparkXML, read back on the engine side, applied to the engine's own
-// state (registration, sessions, conferences, features, settings, audio devices) and answered with the responses and events the engine
+// state (registration, sessions and their video, conferences, features, settings, audio devices and camera) and answered with the responses and events the engine
 // sends, in order, on one delivery thread that ends when nothing is left to deliver. The few public members below
 // IEngine stand for the far ends of the calls (a call arriving, the far end's identity resolving, a hang-up, where a
 // redirected call went).
@@ -25,7 +25,13 @@ namespace Galdevia.UCA.SparkManager
             /// <summary>The media is on another device (e.g. the call was extended to the user's mobile).</summary>
             public bool remote;
             public string conferenceId;
+            /// <summary>The video of the session: none (empty), start, mute (paused) or stop.</summary>
+            public string video = string.Empty;
         }
+
+        /// <summary>The setting that names the camera in use.</summary>
+        private const string PreferredCameraSetting = "VideoPreferredCamera";
+        private static readonly Camera[] cameras = { new Camera { id = "{camera-1}", name = "Integrated Camera" } };
 
         /// <summary>The feature buttons of the user, reported at registration (extend-call, EC500 on a live call, reports when used).</summary>
         private static readonly string[] offeredFeatures = { "call-fwd", "ec500", "send-all-calls" };
@@ -38,7 +44,7 @@ namespace Galdevia.UCA.SparkManager
         private readonly Queue<string> outbound = new Queue<string>();
         private readonly Dictionary<int, Session> sessions = new Dictionary<int, Session>();
         private readonly Dictionary<string, string> features = new Dictionary<string, string>();
-        private readonly Dictionary<string, string> settings = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> settings = new Dictionary<string, string> { { PreferredCameraSetting, cameras[0].name } };
         private readonly HashSet<string> metricMonitors = new HashSet<string>();
         private readonly Dictionary<int, string> redirected = new Dictionary<int, string>();
         private readonly List<DeviceStatus> devices = new List<DeviceStatus>
@@ -416,6 +422,30 @@ namespace Galdevia.UCA.SparkManager
                     redirected[connectionId] = destination;
                     Post(new SessionEndedEvent { connectionId = connectionId, reason = "redirected" });
                 }
+            }
+            else if (message is SessionMediaActionRequest)
+            {
+                SessionMediaActionRequest media = (SessionMediaActionRequest)message;
+                string action = media.action == "forcestart" ? "start" : media.action;
+                // what each action needs the session's video to be
+                bool ok = session != null && session.state == SessionState.Connected && !session.remote && media.mediaType == MediaType.TYPE.VIDEO &&
+                          ((action == "start" && session.video != "start") || (action == "stop" && (session.video == "start" || session.video == "mute")) ||
+                           (action == "mute" && session.video == "start") || (action == "unmute" && session.video == "mute"));
+                if (ok) session.video = action == "unmute" ? "start" : action;
+                Post(new SessionMediaActionResponse { requestId = requestId, connectionId = connectionId, mediaType = media.mediaType, action = media.action, statusCode = ok ? 0 : 10, reason = ok ? null : "video " + media.action + " not possible" });
+            }
+            else if (message is GetVideoCameraInfoRequest)
+            {
+                string selected;
+                settings.TryGetValue(PreferredCameraSetting, out selected);
+                Post(new GetVideoCameraInfoResponse { requestId = requestId, cameras = cameras, selectedCamera = cameras.Any(c => c.name == selected) ? selected : cameras[0].name });
+            }
+            else if (message is SetVideoWindowRequest)
+            {
+                SetVideoWindowRequest windows = (SetVideoWindowRequest)message;
+                // (the video is rendered into the two windows; without both there is nowhere to render it)
+                bool ok = !string.IsNullOrEmpty(windows.localWindow) && !string.IsNullOrEmpty(windows.remoteWindow);
+                Post(new SetVideoWindowResponse { requestId = requestId, statusCode = ok ? 0 : 10, reason = ok ? null : "no video window" });
             }
             else if (message is JoinSessionRequest)
             {

@@ -74,6 +74,12 @@ namespace Galdevia.UCA.SparkManager
         public bool available;
     }
 
+    public class Camera
+    {
+        public string id;
+        public string name;
+    }
+
     public class SearchDirectory
     {
         public string server;
@@ -115,6 +121,11 @@ namespace Galdevia.UCA.SparkManager
     public class EndConferenceRequest : RequestMessage { public string conferenceId; }
     public class HoldConferenceRequest : RequestMessage { public string conferenceId; }
     public class UnholdConferenceRequest : RequestMessage { public string conferenceId; }
+    /// <summary>action: start, forcestart, stop, mute (pause), unmute (resume).</summary>
+    public class SessionMediaActionRequest : RequestMessage { public int connectionId; public MediaType.TYPE mediaType; public string action; }
+    public class GetVideoCameraInfoRequest : RequestMessage { }
+    /// <summary>The windows (handles) the local and the remote video are rendered in.</summary>
+    public class SetVideoWindowRequest : RequestMessage { public string localWindow; public string remoteWindow; }
     #endregion
 
     #region Responses
@@ -155,6 +166,10 @@ namespace Galdevia.UCA.SparkManager
     public class EndConferenceResponse : ResponseMessage { public string conferenceId; }
     public class HoldConferenceResponse : ResponseMessage { public string conferenceId; }
     public class UnholdConferenceResponse : ResponseMessage { public string conferenceId; }
+    public class SessionMediaActionResponse : ResponseMessage { public int connectionId; public MediaType.TYPE mediaType; public string action; }
+    /// <summary>selectedCamera: the name of the camera in use.</summary>
+    public class GetVideoCameraInfoResponse : ResponseMessage { public Camera[] cameras; public string selectedCamera; }
+    public class SetVideoWindowResponse : ResponseMessage { }
     #endregion
 
     #region Events
