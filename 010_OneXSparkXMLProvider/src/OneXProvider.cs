@@ -35,6 +35,7 @@ namespace OneXSparkXMLProvider
         private ProviderEnableError enableError = ProviderEnableError.None;
         private bool providerInService;
         private bool isDifferentExtension;
+        private bool loginModeSwitched;
         private int lastRequestId;
         #endregion
 
@@ -84,7 +85,17 @@ namespace OneXSparkXMLProvider
             }
             eventHandler.IsSparkEngineReady = true;
             eventHandler.IsSparkProviderEnabled = true;
-            return Login();
+            if (!loginModeSwitched)
+            {
+                // the configuration may have been corrected since the provider was created
+                myProviderType = myConfigurationDataManager.ActiveProviderType;
+            }
+            if (!Login())
+            {
+                return false;
+            }
+            Tel.MyDiallingRules = diallingRules;
+            return true;
         }
 
         public bool Disable()
@@ -120,6 +131,14 @@ namespace OneXSparkXMLProvider
 
         private void OnEngineMessageReceived(object sender, EngineMessageEventArgs e)
         {
+            ASTFeature feature = e.Message as ASTFeature;
+            if (feature != null)
+            {
+                // the engine reports the feature buttons the user has: those features are offered
+                // (extending a live call is EC500's, as AddinConversationManager.ExtendCallFeatureIsEnabled has it)
+                IsEC500FeatureEnabled |= feature.fnu == "ec500";
+                IsSparkExtendCallButtonEnabled |= feature.fnu == "ec500" || feature.fnu == "extend-call";
+            }
             eventHandler.HandleSparkXMLEvent(e.Message);
         }
 
@@ -162,6 +181,14 @@ namespace OneXSparkXMLProvider
 
         private void SendSettings(IEnumerable<KeyValuePair<string, string>> values)
         {
+            SendSettings(values, NextRequestId());
+        }
+
+        /// <summary>
+        /// Sends the settings to the engine in the request of that id
+        /// </summary>
+        private void SendSettings(IEnumerable<KeyValuePair<string, string>> values, int requestId)
+        {
             List<Setting> settings = new List<Setting>();
             foreach (KeyValuePair<string, string> value in values)
             {
@@ -171,7 +198,7 @@ namespace OneXSparkXMLProvider
                 settings.Add(setting);
             }
             SetSettingsRequest request = new SetSettingsRequest();
-            request.requestId = NextRequestId();
+            request.requestId = requestId;
             request.settings = settings.ToArray();
             Send(request);
         }
@@ -271,6 +298,7 @@ namespace OneXSparkXMLProvider
                 LoggOff();
             }
             myProviderType = providerType;
+            loginModeSwitched = true;
             if (telecommuterNumber != null)
             {
                 myConfigurationDataManager.TelecommuterNumber = telecommuterNumber;
@@ -287,8 +315,13 @@ namespace OneXSparkXMLProvider
             eventHandler.ClearCallInfo();
         }
 
+        /// <summary>
+        /// The engine logs as the add-in does: debug level in debug mode, else one level less (information)
+        /// </summary>
         public void UpdateProviderLogLevel()
         {
+            int level = myConfigurationDataManager.isInDebugMode() ? Constants.LogLevelIntValue : Constants.LogLevelIntValue - 1;
+            SendSettings(new[] { new KeyValuePair<string, string>(Constants.LocalLogLevel, level.ToString()) });
         }
 
         public void CancelLogin()
@@ -408,12 +441,27 @@ namespace OneXSparkXMLProvider
             EndCall(sessionid);
         }
 
+        /// <summary>
+        /// Redirects an alerting call (redirectUri is its session id) to another number, e.g. the voice mail
+        /// </summary>
         public void RedirectCall(string redirectUri, Tel redirectedTel)
         {
+            RedirectSessionRequest request = new RedirectSessionRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(redirectUri);
+            request.remoteAddress = redirectedTel.DiallableNumber;
+            Send(request);
         }
 
+        /// <summary>
+        /// Brings a call whose media is on another device (a remote session) to this endpoint
+        /// </summary>
         public void JoinCall(string sessionid)
         {
+            JoinSessionRequest request = new JoinSessionRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(sessionid);
+            Send(request);
         }
 
         public void SetConferenceHeldStates(string confId, string state)
@@ -431,28 +479,59 @@ namespace OneXSparkXMLProvider
             SendFeature("extend-call", "off", null);
         }
 
+        /// <summary>
+        /// Creates a conference around the active call; the engine reports it on that call's session
+        /// </summary>
         public void CreateConference()
         {
+            CreateConferenceRequest request = new CreateConferenceRequest();
+            request.requestId = NextRequestId();
+            Send(request);
         }
 
+        /// <summary>
+        /// Ends the conference and all its calls
+        /// </summary>
         public void EndConference(string conferenceId, string sessionid)
         {
+            EndConferenceRequest request = new EndConferenceRequest();
+            request.requestId = NextRequestId();
+            request.conferenceId = conferenceId;
+            Send(request);
         }
 
         public void JoinToConference(string sessionid, string conferenceId)
         {
+            JoinConferenceRequest request = new JoinConferenceRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(sessionid);
+            request.conferenceId = conferenceId;
+            Send(request);
         }
 
         public void RemoveFromConference(string sessionid, string conferenceId)
         {
+            RemoveFromConferenceRequest request = new RemoveFromConferenceRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(sessionid);
+            request.conferenceId = conferenceId;
+            Send(request);
         }
 
         public void HoldConference(string conferenceId)
         {
+            HoldConferenceRequest request = new HoldConferenceRequest();
+            request.requestId = NextRequestId();
+            request.conferenceId = conferenceId;
+            Send(request);
         }
 
         public void UnholdConference(string conferenceId)
         {
+            UnholdConferenceRequest request = new UnholdConferenceRequest();
+            request.requestId = NextRequestId();
+            request.conferenceId = conferenceId;
+            Send(request);
         }
         #endregion
 
@@ -616,14 +695,20 @@ namespace OneXSparkXMLProvider
             return eventHandler.SACOn;
         }
 
+        /// <summary>
+        /// The call functions the engine carries out
+        /// </summary>
         public IList<string> GetSupportedFunctions()
         {
-            return new List<string>();
+            return SparkXMLEventHandler.CallFunctions();
         }
 
+        /// <summary>
+        /// The functions each call allows in the state the engine reported, by session id
+        /// </summary>
         public IDictionary<string, IList<string>> ExtractSupportedFunctionsFromResponse()
         {
-            return new Dictionary<string, IList<string>>();
+            return eventHandler.SessionFunctions();
         }
         #endregion
 
@@ -750,7 +835,9 @@ namespace OneXSparkXMLProvider
 
         public bool SetAdvancedSettings(AdvancedSetting AdvancedSettings)
         {
-            return false;
+            codecRules.Merge(AdvancedSettings.Codecs);
+            SendSettings(codecRules.ToDictionary(new SparkXMLSettingsNameMap()));
+            return engine != null;
         }
 
         public DiallingRules GetDiallingRules()
@@ -771,63 +858,117 @@ namespace OneXSparkXMLProvider
         public bool SetDialPlanSettings(DialPlanSettings dialPlanSettings)
         {
             diallingRules.Merge(dialPlanSettings.Rules);
+            Tel.MyDiallingRules = diallingRules;
             SendSettings(eventHandler.EnableDialingRules(diallingRules.ToDictionary(new SparkXMLSettingsNameMap())));
             return engine != null;
         }
 
         public bool SetTeleCommuterPhoneNumber(TeleCommuterSetting teleCommuterSetting)
         {
-            return false;
+            SendSettings(new[] { new KeyValuePair<string, string>(Constants.TELECOMMUTER_NUMBER, teleCommuterSetting.TelecommuterNumber.DiallableNumber) });
+            return engine != null;
         }
 
+        /// <summary>
+        /// The identity certificate (by thumbprint, empty for none) the engine presents on its secure connection
+        /// </summary>
         public bool SetCertificateSetting(string thumbprint)
         {
-            return false;
+            SendSettings(new[] { new KeyValuePair<string, string>(new SparkXMLSettingsNameMap().IdentityCertificate, thumbprint) });
+            return engine != null;
         }
 
         public void GetSelectSettingsRequest(string[] settings)
         {
+            SendGetSettings(settings, NextRequestId());
+        }
+
+        /// <summary>
+        /// Asks the engine for the named settings (all of them when none are named) in the request of that id
+        /// </summary>
+        private void SendGetSettings(string[] settings, int requestId)
+        {
+            // (the message class, not the member of the same name)
+            Galdevia.UCA.SparkManager.GetSettingsRequest request = new Galdevia.UCA.SparkManager.GetSettingsRequest();
+            request.requestId = requestId;
+            request.names = settings;
+            Send(request);
         }
 
         public void GetSettingsRequest()
         {
+            GetSelectSettingsRequest(null);
         }
         #endregion
 
         #region Video
+        /// <summary>
+        /// The windows (handles) the engine renders the local and the remote video in
+        /// </summary>
         public void SendVideoWindowControlRequest(string localPanel, string RemotePanel)
         {
+            SetVideoWindowRequest request = new SetVideoWindowRequest();
+            request.requestId = NextRequestId();
+            request.localWindow = localPanel;
+            request.remoteWindow = RemotePanel;
+            Send(request);
         }
 
         public void StartVideo(string connectionId)
         {
+            SendVideoAction(connectionId, Constants.MediaActionStart);
         }
 
         public void StopVideo(string connectionId)
         {
+            SendVideoAction(connectionId, Constants.MediaActionStop);
         }
 
         public void ResumeVideo(string connectionId)
         {
+            SendVideoAction(connectionId, Constants.MediaActionUnmute);
         }
 
         public void PauseVideo(string connectionId)
         {
+            SendVideoAction(connectionId, Constants.MediaActionMute);
+        }
+
+        private void SendVideoAction(string connectionId, string action)
+        {
+            SessionMediaActionRequest request = new SessionMediaActionRequest();
+            request.requestId = NextRequestId();
+            request.connectionId = Int32.Parse(connectionId);
+            request.mediaType = MediaType.TYPE.VIDEO;
+            request.action = action;
+            Send(request);
         }
 
         public bool GetVideoCameraInfo()
         {
-            return false;
+            GetVideoCameraInfoRequest request = new GetVideoCameraInfoRequest();
+            request.requestId = NextRequestId();
+            Send(request);
+            return engine != null;
         }
 
         public bool GetSettingsRequestVideo(IList<string> settings)
         {
-            return false;
+            // the answer is told from the other settings answers by the id of the request
+            eventHandler.RcvGetSettingsRsp = false;
+            eventHandler.SentGetSettingsReqVideo = true;
+            eventHandler.SentGetSettingsReqIdVideo = NextRequestId();
+            SendGetSettings(new List<string>(settings).ToArray(), eventHandler.SentGetSettingsReqIdVideo);
+            return engine != null;
         }
 
         public bool SetSettingsRequestVideo(StringStringDictionary dictionary)
         {
-            return false;
+            eventHandler.RcvSetSettingsRsp = false;
+            eventHandler.SentSetSettingsReqVideo = true;
+            eventHandler.SentSetSettingsReqIdVideo = NextRequestId();
+            SendSettings(dictionary, eventHandler.SentSetSettingsReqIdVideo);
+            return engine != null;
         }
         #endregion
     }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using Framework;
 using Galdevia.UCA.Logger;
 using Galdevia.UCA.SparkManager;
@@ -136,6 +138,52 @@ namespace OneXSparkXMLProvider
                     LogoffStatusUpdate(this, EventArgs.Empty);
                 }
             }
+            else if ((sparkEvent is HoldConferenceResponse || sparkEvent is UnholdConferenceResponse) && ((ResponseMessage)sparkEvent).statusCode == 0)
+            {
+                bool held = sparkEvent is HoldConferenceResponse;
+                SetConferenceState(held ? ((HoldConferenceResponse)sparkEvent).conferenceId : ((UnholdConferenceResponse)sparkEvent).conferenceId,
+                                   held ? AddinConversationState.Held : AddinConversationState.Connected);
+            }
+            else if (sparkEvent is EndConferenceResponse && ((EndConferenceResponse)sparkEvent).statusCode == 0)
+            {
+                string conferenceId = ((EndConferenceResponse)sparkEvent).conferenceId;
+                StringStringDictionary conference = GetMyConferenceResult(conferenceId);
+                if (conference != null)
+                {
+                    myConferenceResults.Remove(conferenceId);
+                    callEventHandler.HandleCallEvent(CreateConferenceEventArgs(conferenceId, conference["sessionid"], AddinConversationState.Ended));
+                }
+            }
+            else if (sparkEvent is SetSettingsResponse || sparkEvent is GetSettingsResponse)
+            {
+                HandleSettingsResponse((ResponseMessage)sparkEvent);
+            }
+            else if (sparkEvent is SessionMediaActionResponse)
+            {
+                SessionMediaActionResponse response = (SessionMediaActionResponse)sparkEvent;
+                StringStringDictionary values = new StringStringDictionary();
+                values["action"] = response.action;
+                HandleVideoEvent(Constants.SessionMediaActionResponse, response.connectionId.ToString(), response.statusCode, values);
+            }
+            else if (sparkEvent is GetVideoCameraInfoResponse)
+            {
+                // the cameras (name = id), and the one in use
+                GetVideoCameraInfoResponse response = (GetVideoCameraInfoResponse)sparkEvent;
+                StringStringDictionary values = new StringStringDictionary();
+                foreach (Camera camera in response.cameras ?? new Camera[0])
+                {
+                    values[camera.name] = camera.id;
+                }
+                if (response.selectedCamera != null)
+                {
+                    values[VideoManager.PreferredCameraSetting] = response.selectedCamera;
+                }
+                HandleVideoEvent(Constants.GetVideoCameraInfoResponse, null, response.statusCode, values);
+            }
+            else if (sparkEvent is SetVideoWindowResponse)
+            {
+                HandleVideoEvent(Constants.SetVideoWindowResponse, null, ((SetVideoWindowResponse)sparkEvent).statusCode, null);
+            }
             else if (sparkEvent is ResponseMessage && ((ResponseMessage)sparkEvent).statusCode != 0)
             {
                 logger.Write(TraceEventType.Information, LOGTAG + sparkEvent + " failed: " + ((ResponseMessage)sparkEvent).statusCode + " " + ((ResponseMessage)sparkEvent).reason);
@@ -222,9 +270,19 @@ namespace OneXSparkXMLProvider
             UpdateRemoteProperty(sessionUpdatedEvent.remoteSession, connectionId);
             ProcessSessionUpdateEvent(sessionUpdatedEvent.remoteAddress ?? string.Empty, myResults[connectionId], myTelResults[connectionId], sessionUpdatedEvent);
 
-            if (!string.IsNullOrEmpty(sessionUpdatedEvent.conferenceId))
+            string conferenceId = sessionUpdatedEvent.conferenceId;
+            if (!string.IsNullOrEmpty(conferenceId) && myResults.ContainsKey(connectionId))
             {
-                HandleConferenceIdInSessionUpdatedEvent(connectionId, sessionUpdatedEvent.conferenceId);
+                myResults[connectionId]["conferenceid"] = conferenceId;
+                if (!myConferenceResults.ContainsKey(conferenceId))
+                {
+                    // a new conference, reported on its leader's session; the sessions joined later are only recorded
+                    StringStringDictionary conference = new StringStringDictionary();
+                    conference["sessionid"] = connectionId;
+                    conference["State"] = AddinConversationState.Connected;
+                    myConferenceResults[conferenceId] = conference;
+                    HandleConferenceIdInSessionUpdatedEvent(connectionId, conferenceId);
+                }
             }
         }
 
@@ -250,6 +308,8 @@ namespace OneXSparkXMLProvider
             callEvt.IsRemoteSessionEstablished = string.Equals(result["RemoteCall"], "true");
             callEvt.IsOutgoing = !IamCalledParty(connectionId);
             callEventHandler.HandleCallEvent(callEvt);
+            // the call can carry video now
+            HandleVideoEvent(Constants.EstablishedEvent, connectionId, 0, null);
 
             startMediaMetricMonitor();
         }
@@ -325,6 +385,116 @@ namespace OneXSparkXMLProvider
             callEventHandler.HandleCallEvent(CreateCallEventArgs(myTelResults[connectionId]["calling"], myResults[connectionId]["callingName"],
                                                                  myTelResults[connectionId]["called"], myResults[connectionId]["calledName"],
                                                                  connectionId, "connected"));
+        }
+
+        /// <summary>
+        /// The conference and each of its calls are held or back
+        /// </summary>
+        private void SetConferenceState(string conferenceId, string state)
+        {
+            SetMyConferenceToThisState(conferenceId, state);
+            foreach (KeyValuePair<string, StringStringDictionary> result in new List<KeyValuePair<string, StringStringDictionary>>(myResults))
+            {
+                string sessionConference;
+                if (result.Value.TryGetValue("conferenceid", out sessionConference) && sessionConference == conferenceId)
+                {
+                    result.Value["State"] = state;
+                    callEventHandler.HandleCallEvent(CreateCallEventArgs(myTelResults[result.Key]["calling"], result.Value["callingName"],
+                                                                         myTelResults[result.Key]["called"], result.Value["calledName"], result.Key, state));
+                }
+            }
+        }
+
+        #endregion
+
+        #region Settings and video
+
+        /// <summary>
+        /// The answer to a settings request: a video one goes to the video manager
+        /// </summary>
+        private void HandleSettingsResponse(ResponseMessage response)
+        {
+            if (response is GetSettingsResponse)
+            {
+                RcvGetSettingsRsp = true;
+                if (SentGetSettingsReqVideo && response.requestId == SentGetSettingsReqIdVideo)
+                {
+                    SentGetSettingsReqVideo = false;
+                    StringStringDictionary values = new StringStringDictionary();
+                    foreach (Setting setting in ((GetSettingsResponse)response).settings ?? new Setting[0])
+                    {
+                        values[setting.name] = setting.value;
+                    }
+                    HandleVideoEvent(Constants.VideoGetSettingsResponse, null, response.statusCode, values);
+                }
+            }
+            else
+            {
+                RcvSetSettingsRsp = true;
+                if (SentSetSettingsReqVideo && response.requestId == SentSetSettingsReqIdVideo)
+                {
+                    SentSetSettingsReqVideo = false;
+                    HandleVideoEvent(Constants.VideoSetSettingsResponse, null, response.statusCode, null);
+                }
+            }
+            if (response.statusCode != 0)
+            {
+                logger.Write(TraceEventType.Information, LOGTAG + response + " failed: " + response.statusCode + " " + response.reason);
+            }
+        }
+
+        /// <summary>
+        /// Hands a video event (with the request's result as its statusCode value) to the video manager
+        /// </summary>
+        private void HandleVideoEvent(string eventType, string connectionId, int statusCode, StringStringDictionary values)
+        {
+            if (videoEventHandler != null)
+            {
+                values = values ?? new StringStringDictionary();
+                values["statusCode"] = statusCode.ToString();
+                videoEventHandler.HandleSparkVideoEvent(new Video.VideoEventArgs(eventType, connectionId, values));
+            }
+        }
+
+        #endregion
+
+        #region Call functions
+
+        /// <summary>
+        /// The functions a call allows in each state (the names SupportedFunctionsManager and the REST links use)
+        /// </summary>
+        private static readonly Dictionary<string, string[]> functionsByState = new Dictionary<string, string[]>
+        {
+            { AddinConversationState.Alerting, new[] { "answer", "redirect", "disconnect" } },
+            { AddinConversationState.Connected, new[] { "hold", "disconnect", "generate_dtmf", "Mute", "speakervolumecontrol" } },
+            { AddinConversationState.Held, new[] { "retrieve", "disconnect" } },
+            { AddinConversationState.Connecting, new[] { "disconnect" } },
+        };
+
+        /// <summary>
+        /// All the call functions the engine carries out
+        /// </summary>
+        public static IList<string> CallFunctions()
+        {
+            return functionsByState.Values.SelectMany(f => f).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// The functions each call allows in the state the engine reported, by session id
+        /// </summary>
+        public IDictionary<string, IList<string>> SessionFunctions()
+        {
+            Dictionary<string, IList<string>> functions = new Dictionary<string, IList<string>>();
+            foreach (KeyValuePair<string, StringStringDictionary> result in new List<KeyValuePair<string, StringStringDictionary>>(myResults))
+            {
+                string sessionId;
+                string[] allowed;
+                if (result.Value.TryGetValue("sessionid", out sessionId) && functionsByState.TryGetValue(result.Value["State"], out allowed))
+                {
+                    functions[sessionId] = allowed.ToList();
+                }
+            }
+            return functions;
         }
 
         #endregion

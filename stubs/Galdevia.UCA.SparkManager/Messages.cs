@@ -74,6 +74,12 @@ namespace Galdevia.UCA.SparkManager
         public bool available;
     }
 
+    public class Camera
+    {
+        public string id;
+        public string name;
+    }
+
     public class SearchDirectory
     {
         public string server;
@@ -103,6 +109,23 @@ namespace Galdevia.UCA.SparkManager
     public class EndMetricMonitorRequest : RequestMessage { public MetricSubFrequency.TYPE frequency; public string metric; }
     public class ChangeSearchDirectoryRequest : RequestMessage { public SearchDirectory searchDir; }
     public class SetSettingsRequest : RequestMessage { public Setting[] settings; }
+    /// <summary>names: the settings asked for, all of them when empty.</summary>
+    public class GetSettingsRequest : RequestMessage { public string[] names; }
+    public class RedirectSessionRequest : RequestMessage { public int connectionId; public string remoteAddress; }
+    /// <summary>Brings a session whose media is on another device (remoteSession) to this endpoint.</summary>
+    public class JoinSessionRequest : RequestMessage { public int connectionId; }
+    /// <summary>A conference around the endpoint's active session.</summary>
+    public class CreateConferenceRequest : RequestMessage { }
+    public class JoinConferenceRequest : RequestMessage { public int connectionId; public string conferenceId; }
+    public class RemoveFromConferenceRequest : RequestMessage { public int connectionId; public string conferenceId; }
+    public class EndConferenceRequest : RequestMessage { public string conferenceId; }
+    public class HoldConferenceRequest : RequestMessage { public string conferenceId; }
+    public class UnholdConferenceRequest : RequestMessage { public string conferenceId; }
+    /// <summary>action: start, forcestart, stop, mute (pause), unmute (resume).</summary>
+    public class SessionMediaActionRequest : RequestMessage { public int connectionId; public MediaType.TYPE mediaType; public string action; }
+    public class GetVideoCameraInfoRequest : RequestMessage { }
+    /// <summary>The windows (handles) the local and the remote video are rendered in.</summary>
+    public class SetVideoWindowRequest : RequestMessage { public string localWindow; public string remoteWindow; }
     #endregion
 
     #region Responses
@@ -134,6 +157,19 @@ namespace Galdevia.UCA.SparkManager
     public class MetricMonitorResponse : ResponseMessage { public string metric; }
     public class ChangeSearchDirectoryResponse : ResponseMessage { }
     public class SetSettingsResponse : ResponseMessage { }
+    public class GetSettingsResponse : ResponseMessage { public Setting[] settings; }
+    public class RedirectSessionResponse : ResponseMessage { public int connectionId; public string remoteAddress; }
+    public class JoinSessionResponse : ResponseMessage { public int connectionId; }
+    public class CreateConferenceResponse : ResponseMessage { public string conferenceId; public int connectionId; }
+    public class JoinConferenceResponse : ResponseMessage { public int connectionId; public string conferenceId; }
+    public class RemoveFromConferenceResponse : ResponseMessage { public int connectionId; public string conferenceId; }
+    public class EndConferenceResponse : ResponseMessage { public string conferenceId; }
+    public class HoldConferenceResponse : ResponseMessage { public string conferenceId; }
+    public class UnholdConferenceResponse : ResponseMessage { public string conferenceId; }
+    public class SessionMediaActionResponse : ResponseMessage { public int connectionId; public MediaType.TYPE mediaType; public string action; }
+    /// <summary>selectedCamera: the name of the camera in use.</summary>
+    public class GetVideoCameraInfoResponse : ResponseMessage { public Camera[] cameras; public string selectedCamera; }
+    public class SetVideoWindowResponse : ResponseMessage { }
     #endregion
 
     #region Events
