@@ -8,9 +8,6 @@ using Galdevia.UCA.SparkManager;
 using LyncAddin;
 using Microsoft.Win32;
 
-// the program's statics (ProviderType's registry, Tel's rules) are shared: one test at a time
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace LyncAddin.Tests
 {
     /// <summary>

@@ -5,7 +5,7 @@ namespace OneXSparkXMLProvider.Tests
 {
     /// <summary>
     /// The one-X provider's call services beyond a plain call, reaching the engine stand-in: redirect.
-    /// (The conference needs the add-in's conversation manager: tests/LyncAddin.Tests/ConferenceTests.cs.)
+    /// (The conference: ConferenceTests.)
     /// </summary>
     public class CallServicesTests : ProviderTestBase
     {

@@ -15,18 +15,24 @@ namespace OneXSparkXMLProvider.Tests
         internal readonly CallEventRecorder calls = new CallEventRecorder();
         protected readonly IProvider provider;
 
-        protected ProviderTestBase()
+        protected ProviderTestBase() : this(() => new TestBootstrapper())
+        {
+        }
+
+        /// <summary>host: the bootstrapper the provider joins, made once the service locator is set</summary>
+        internal ProviderTestBase(Func<TestBootstrapper> host)
         {
             ServiceLocator.SetLocatorProvider(() => locator);
             Tel.MyDiallingRules = null;
             Tel.MyNumber = new TelString("4000");
             AccountManager.Instance.SetUserAccount("4000", false);
             AccountManager.Instance.SetUserPassword("secret", false);
-            bootstrapper = new TestBootstrapper { CallEventHandler = calls };
+            bootstrapper = host();
+            bootstrapper.CallEventHandler = bootstrapper.CallEventHandler ?? calls;
             SparkPlatform platform = new SparkPlatform(bootstrapper, new OneXProcessManager(bootstrapper));
             platform.Initialize();
             provider = platform.ActiveProvider;
-            provider.SetCallEventHandler(calls);
+            provider.SetCallEventHandler(bootstrapper.CallEventHandler);
         }
 
         public virtual void Dispose()

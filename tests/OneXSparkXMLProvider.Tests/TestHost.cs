@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using CommonServiceLocator;
 using Framework;
@@ -22,6 +23,17 @@ namespace OneXSparkXMLProvider.Tests
     {
         private readonly ILogger logger = new Logger();
         public readonly APIInterface Engine = new APIInterface();
+
+        /// <summary>
+        /// PreferredDeviceManager can't load under Mono (it holds WPF windows). The first one-X session update compiles
+        /// the provider's code that names it, and from then on no class holding one loads: the add-in's conversation
+        /// classes that the tests join are loaded before the first test runs.
+        /// </summary>
+        static TestLocator()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(LyncAddin.LyncAddinConversationManager).TypeHandle);
+            RuntimeHelpers.RunClassConstructor(typeof(LyncAddin.LyncAddinConversation).TypeHandle);
+        }
 
         protected override object DoGetInstance(Type serviceType, string key)
         {

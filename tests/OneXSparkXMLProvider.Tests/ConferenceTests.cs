@@ -1,44 +1,36 @@
 using System;
 using System.Threading;
-using CommonServiceLocator;
 using Framework;
-using OneXSparkXMLProvider;
+using LyncAddin;
 using Xunit;
 
-namespace LyncAddin.Tests
+namespace OneXSparkXMLProvider.Tests
 {
     /// <summary>
-    /// A conference of two one-X calls: the provider as AuraService creates it, over the engine stand-in, reporting to
-    /// the add-in's call event handler and conversation manager. (The conference button's own path goes through the
-    /// PreferredDeviceManager, which Mono can't load: the test sends what AddinConversationManager.JoinConference and
-    /// AddinConference send.)
+    /// A conference of two one-X calls, reported to the add-in's call event handler and conversation manager. (The
+    /// conference button's own path goes through the PreferredDeviceManager, which Mono can't load: the test sends
+    /// what AddinConversationManager.JoinConference and AddinConference send.)
     /// </summary>
-    public class ConferenceTests : IDisposable
+    public class ConferenceTests : ProviderTestBase
     {
-        private readonly TestLocator locator = new TestLocator();
-        private readonly TestBootstrapper bootstrapper;
-        private readonly IProvider provider;
-
-        public ConferenceTests()
+        /// <summary>The host with the add-in's conversation manager and call event handler.</summary>
+        private class ConversationHost : TestBootstrapper
         {
-            ServiceLocator.SetLocatorProvider(() => locator);
-            Tel.MyNumber = new TelString("4000");
-            AccountManager.Instance.SetUserAccount("4000", false);
-            AccountManager.Instance.SetUserPassword("secret", false);
-            bootstrapper = new TestBootstrapper(Constants.SUPPORTED_PROVIDERS, "cm323,cm323sc", Constants.ACTIVE_PROVIDER, "cm323");
-            AuraService aura = new AuraService(bootstrapper, new OneXProcessManager(bootstrapper), new AuraFeaturePolicy(bootstrapper.ConfigurationDataManager, null));
-            aura.Initialize();
-            provider = aura.ActiveProvider;
-            provider.SetCallEventHandler(bootstrapper.CallEventHandler);
-            ((IManageable)bootstrapper.CallEventHandler).Enable();
-            Assert.True(provider.Enable());
+            public ConversationHost()
+            {
+                LyncAddinConversationManager conversations = new LyncAddinConversationManager(this);
+                ConversationManager = conversations;
+                conversations.Initialize();
+                CallEventHandler callEventHandler = new CallEventHandler(this);
+                CallEventHandler = callEventHandler;
+                callEventHandler.Initialize();
+                callEventHandler.Enable();
+            }
         }
 
-        public void Dispose()
+        public ConferenceTests() : base(() => new ConversationHost())
         {
-            provider.Disable();
-            Tel.MyDiallingRules = null;
-            bootstrapper.Dispose();
+            Assert.True(provider.Enable());
         }
 
         private static bool WaitUntil(Func<bool> condition)
