@@ -158,7 +158,7 @@ namespace Framework
 
         /// <summary>
         /// The video of the call follows the engine: the call's VideoControlModel (which the call control bar's video
-        /// window gives the conversation) takes the state, and the bar shows it.
+        /// window gives the conversation) takes the state, and the bar, which follows the model, shows it.
         /// </summary>
         private void FollowVideoState(string connectionId, string state)
         {
@@ -171,7 +171,7 @@ namespace Framework
         }
 
         /// <summary>
-        /// On the UI thread (the model and the bar are the window's), after the bar's own updates of the call's state
+        /// On the UI thread (the model is the window's), after the bar's own updates of the call's state
         /// </summary>
         private static void FollowVideoState(IConversation con, string state)
         {
@@ -179,11 +179,8 @@ namespace Framework
             {
                 if (con.VideoControlViewModel != null)
                 {
+                    // the call control bar follows its model's state (and keeps a full screen video where it is)
                     con.VideoControlViewModel.State = state;
-                    if (con.CallControlBar != null)
-                    {
-                        con.CallControlBar.UpdateVideoDisplay();
-                    }
                 }
             };
             if (Application.Current != null)

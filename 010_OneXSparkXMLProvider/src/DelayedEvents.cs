@@ -360,7 +360,7 @@ namespace OneXSparkXMLProvider
             {
                 //no more events are coming...process this now.
                 waitTimer.Enabled = false;
-                myEventHandler.CallEventHandler.HandleCallEvent(new CallEventArgs(Tel.MyNumber, null, remoteAddress, null, establishedEvent.connectionId.ToString(), "connected"));
+                myEventHandler.CallEventHandler.HandleCallEvent(SparkXMLEventHandler.WithFunctions(new CallEventArgs(Tel.MyNumber, null, remoteAddress, null, establishedEvent.connectionId.ToString(), "connected")));
                 myDelayedEventManager.RemoveDelayedEvent(this);
             }
             else

@@ -480,6 +480,27 @@ namespace OneXSparkXMLProvider
         }
 
         /// <summary>
+        /// The call's event carries the call's own id and the functions its state allows (AddinConversation.HasConnectionURI)
+        /// </summary>
+        internal static CallEventArgs WithFunctions(CallEventArgs e)
+        {
+            string[] allowed;
+            e.ConnectionURIs = new StringStringDictionary();
+            if (!string.IsNullOrEmpty(e.SessionID))
+            {
+                e.ConnectionURIs[Constants.CONNECTION_URI] = e.SessionID;
+                if (e.State != null && functionsByState.TryGetValue(e.State, out allowed))
+                {
+                    foreach (string function in allowed)
+                    {
+                        e.ConnectionURIs[function] = e.SessionID;
+                    }
+                }
+            }
+            return e;
+        }
+
+        /// <summary>
         /// The functions each call allows in the state the engine reported, by session id
         /// </summary>
         public IDictionary<string, IList<string>> SessionFunctions()

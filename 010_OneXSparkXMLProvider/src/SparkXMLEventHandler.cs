@@ -1157,7 +1157,7 @@ namespace OneXSparkXMLProvider
 
         private CallEventArgs CreateCallEventArgs(Tel calling, string callingName, Tel called, string calledName, string sessionID, string state)
         {
-            return new CallEventArgs(calling, callingName, called, calledName, sessionID, state);
+            return WithFunctions(new CallEventArgs(calling, callingName, called, calledName, sessionID, state));
         }
 
         private ConferenceEventArgs CreateConferenceEventArgs(string conferenceID, string sessionID, string state)
@@ -1167,7 +1167,7 @@ namespace OneXSparkXMLProvider
 
         private CallEventArgs CreateCallEventArgsWithReason(Tel calling, string callingName, Tel called, string calledName, string sessionID, string state, ConversationStateReasonText reason)
         {
-            return new CallEventArgs(calling, callingName, called, calledName, sessionID, state, reason);
+            return WithFunctions(new CallEventArgs(calling, callingName, called, calledName, sessionID, state, reason));
         }
 
         public void CleanupCachedCallData()

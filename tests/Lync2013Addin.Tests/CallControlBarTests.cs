@@ -82,9 +82,12 @@ namespace Lync2013Addin.Tests
             host.UsePlatform(new AuraService(host, new OneXProcessManager(host), new AuraFeaturePolicy(host.ConfigurationDataManager, host.PreferredDeviceManager)));
             IConversation call = ConnectedCall("5551234");
             List<BaseMessage> answers = locator.Engine.Answers();
+            // what the bar asks before it offers hold or retrieve
+            Assert.True(call.HasConnectionURI("hold"));
 
             call.HandleCallEvent(new CallEventArgs(null, null, null, null, call.SessionID, AddinConversationState.Holding));
             Reaches(call, AddinConversationState.Held);
+            Assert.True(call.HasConnectionURI("retrieve") && !call.HasConnectionURI("hold"));
 
             call.HandleCallEvent(new CallEventArgs(null, null, null, null, call.SessionID, AddinConversationState.Unholding));
             Reaches(call, AddinConversationState.Connected);
@@ -280,6 +283,8 @@ namespace Lync2013Addin.Tests
             {
                 provider.Disable();
             }
+            // the provider's login set the user's dialling rules for all numbers
+            Tel.MyDiallingRules = null;
             Registry.CurrentUser.DeleteSubKeyTree(productKey, false);
             Registry.CurrentUser.DeleteSubKeyTree(productKey + "-x64", false);
         }

@@ -8,6 +8,9 @@ using Galdevia.UCA.SparkManager;
 using LyncAddin;
 using Microsoft.Win32;
 
+// the program's statics (ProviderType's registry of provider types) are set up once, by one thread, as at the program's start
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace LyncAddin.Tests
 {
     /// <summary>

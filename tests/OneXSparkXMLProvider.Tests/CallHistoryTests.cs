@@ -66,6 +66,8 @@ namespace OneXSparkXMLProvider.Tests
             SparkPlatform platform = new SparkPlatform(bootstrapper, new OneXProcessManager(bootstrapper));
             platform.Initialize();
             provider = platform.ActiveProvider;
+            // the dial plan the provider logs in with: the test extensions have four digits
+            provider.GetDiallingRules().ExtensionLengths = "4";
             provider.SetCallEventHandler(calls);
         }
 
