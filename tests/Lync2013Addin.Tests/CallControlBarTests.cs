@@ -27,7 +27,7 @@ namespace Lync2013Addin.Tests
     /// </summary>
     public class CallControlBarTests : IDisposable
     {
-        private readonly CallLocator locator = new CallLocator();
+        private readonly TestLocator locator = new TestLocator();
         private readonly CallHost host;
         private RestTelephonyServer server;
 
@@ -174,27 +174,6 @@ namespace Lync2013Addin.Tests
                 presentationFramework = assembly;
             }
             return presentationFramework;
-        }
-    }
-
-    /// <summary>
-    /// The service locator of the add-in: its logger and the engine (the engine stand-in).
-    /// </summary>
-    internal class CallLocator : ServiceLocatorImplBase
-    {
-        private readonly ILogger logger = new Logger();
-        public readonly APIInterface Engine = new APIInterface();
-
-        protected override object DoGetInstance(Type serviceType, string key)
-        {
-            if (serviceType == typeof(ILogger)) return logger;
-            if (serviceType == typeof(IEngine)) return Engine;
-            throw new ActivationException("not registered: " + serviceType);
-        }
-
-        protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
-        {
-            return new[] { DoGetInstance(serviceType, null) };
         }
     }
 

@@ -71,6 +71,12 @@ namespace Lync2013Addin.Tests
 
                     writer.WriteLine("SUBSCRIBE bob@galdevia.test");
                     Assert.StartsWith("ERROR", reader.ReadLine());
+
+                    // a user whom Lync knows nothing of (no presence capabilities) has a presence too
+                    writer.WriteLine("SUBSCRIBE sip:nobody@galdevia.test");
+                    string[] unknown = new[] { reader.ReadLine(), reader.ReadLine() }.OrderBy(l => l).ToArray();
+                    Assert.Equal("OK", unknown[0]);
+                    Assert.StartsWith("PRESENCE sip:nobody@galdevia.test|", unknown[1]);
                 }
             }
             finally

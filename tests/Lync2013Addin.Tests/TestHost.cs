@@ -4,6 +4,7 @@ using CommonServiceLocator;
 using Framework;
 using Galdevia.Tests;
 using Galdevia.UCA.Logger;
+using Galdevia.UCA.SparkManager;
 using Microsoft.Win32;
 using Xunit;
 
@@ -13,15 +14,17 @@ using Xunit;
 namespace Lync2013Addin.Tests
 {
     /// <summary>
-    /// The add-in's service locator: its logger.
+    /// The add-in's service locator: its logger and the engine (the engine stand-in).
     /// </summary>
     internal class TestLocator : ServiceLocatorImplBase
     {
         private readonly ILogger logger = new Logger();
+        public readonly APIInterface Engine = new APIInterface();
 
         protected override object DoGetInstance(Type serviceType, string key)
         {
             if (serviceType == typeof(ILogger)) return logger;
+            if (serviceType == typeof(IEngine)) return Engine;
             throw new ActivationException("not registered: " + serviceType);
         }
 
