@@ -208,13 +208,7 @@ namespace Lync2013Addin.Tests
             ConversationManager = new LyncAddin.LyncAddinConversationManager(this);
             CallEventHandler = new CallEventHandler(this);
             PreferredDeviceManager = NewPreferredDeviceManager();
-            LyncAddin.NativeAPI.ContactAvailability = new LNContactAvailabilty();
-            LyncAddin.NativeAPI.ContactInformationType = new LNContactInformationType();
-            LyncAddin.NativeAPI.ContactEndpointType = new LNContactEndpointType();
-            LyncAddin.NativeAPI.CheckException = new LNException();
-            LyncAddin.NativeAPI.ContactUtils = new LNContactUtils(null);
-            LyncAddin.NativeAPI.ConversationUtils = new LNConversationUtils(null);
-            LyncAddin.NativeAPI.GetNativeClient = new LNNativeClient(this);
+            TestHost.InitNativeAPI(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CommonServiceLocator;
 using Framework;
+using Galdevia.Tests;
 using LyncAddin;
 using LyncAddin.LyncNativeInterfaces;
 using Microsoft.Lync.Model;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using CommonServiceLocator;
+using Galdevia.Tests;
 using Galdevia.UCA.PresenceNotificationService.Contract.Enums;
 using Galdevia.UCA.PresenceNotificationService.Contract.Interfaces;
 using Galdevia.UCA.PresenceNotificationService.Server;

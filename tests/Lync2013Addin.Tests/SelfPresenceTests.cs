@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using CommonServiceLocator;
+using Galdevia.Tests;
 using LyncAddin;
 using LyncAddin.LyncNativeInterfaces;
 using Microsoft.Lync.Model;

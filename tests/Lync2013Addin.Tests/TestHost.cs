@@ -1,10 +1,6 @@
 using System;
-using System.Collections.Generic;
-using CommonServiceLocator;
 using Framework;
 using Galdevia.Tests;
-using Galdevia.UCA.Logger;
-using Galdevia.UCA.SparkManager;
 using Microsoft.Win32;
 using Xunit;
 
@@ -13,27 +9,6 @@ using Xunit;
 
 namespace Lync2013Addin.Tests
 {
-    /// <summary>
-    /// The add-in's service locator: its logger and the engine (the engine stand-in).
-    /// </summary>
-    internal class TestLocator : ServiceLocatorImplBase
-    {
-        private readonly ILogger logger = new Logger();
-        public readonly APIInterface Engine = new APIInterface();
-
-        protected override object DoGetInstance(Type serviceType, string key)
-        {
-            if (serviceType == typeof(ILogger)) return logger;
-            if (serviceType == typeof(IEngine)) return Engine;
-            throw new ActivationException("not registered: " + serviceType);
-        }
-
-        protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
-        {
-            return new[] { DoGetInstance(serviceType, null) };
-        }
-    }
-
     /// <summary>
     /// The host of the add-in's managers for the tests, joined as the Lync 2013 bootstrapper joins them (ConstructAll,
     /// InitNativeAPI). The bootstrapper itself cannot be loaded under Mono: it holds the contact manager, whose contact card
@@ -59,14 +34,21 @@ namespace Lync2013Addin.Tests
             conversationManager = new Lync2013Addin.LyncAddinConversationManager(this);
             ConversationManager = conversationManager;
 
-            // Lync2013Addin.LyncBootstrapper.InitNativeAPI
+            InitNativeAPI(this);
+        }
+
+        /// <summary>
+        /// Lync2013Addin.LyncBootstrapper.InitNativeAPI: the native layer over the Lync client (stand-in)
+        /// </summary>
+        public static void InitNativeAPI(IBootstrapper bootstrapper)
+        {
             LyncAddin.NativeAPI.ContactAvailability = new LNContactAvailabilty();
             LyncAddin.NativeAPI.ContactInformationType = new LNContactInformationType();
             LyncAddin.NativeAPI.ContactEndpointType = new LNContactEndpointType();
             LyncAddin.NativeAPI.CheckException = new LNException();
             LyncAddin.NativeAPI.ContactUtils = new LNContactUtils(null);
             LyncAddin.NativeAPI.ConversationUtils = new LNConversationUtils(null);
-            LyncAddin.NativeAPI.GetNativeClient = new LNNativeClient(this);
+            LyncAddin.NativeAPI.GetNativeClient = new LNNativeClient(bootstrapper);
             // (NativeAPI.Utils, LNUtils, gives WPF presence controls: Mono cannot load it)
         }
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using CommonServiceLocator;
+using Galdevia.Tests;
 using Galdevia.UCA.ExchangeWebServices;
 using Microsoft.Exchange.WebServices.Data;
 using Xunit;

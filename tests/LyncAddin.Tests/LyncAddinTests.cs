@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using CommonServiceLocator;
 using Framework;
+using Galdevia.Tests;
 using OneXSparkXMLProvider;
 using Xunit;
 

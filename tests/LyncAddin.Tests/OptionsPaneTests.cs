@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using CommonServiceLocator;
 using Framework;
+using Galdevia.Tests;
 using OneXSparkXMLProvider;
 using Xunit;
 

@@ -1,10 +1,6 @@
 using System;
-using System.Collections.Generic;
-using CommonServiceLocator;
 using Framework;
 using Galdevia.Tests;
-using Galdevia.UCA.Logger;
-using Galdevia.UCA.SparkManager;
 using LyncAddin;
 using Microsoft.Win32;
 
@@ -13,27 +9,6 @@ using Microsoft.Win32;
 
 namespace LyncAddin.Tests
 {
-    /// <summary>
-    /// The add-in's service locator: the logger and the engine (the engine stand-in).
-    /// </summary>
-    internal class TestLocator : ServiceLocatorImplBase
-    {
-        private readonly ILogger logger = new Logger();
-        private readonly APIInterface engine = new APIInterface();
-
-        protected override object DoGetInstance(Type serviceType, string key)
-        {
-            if (serviceType == typeof(ILogger)) return logger;
-            if (serviceType == typeof(IEngine)) return engine;
-            throw new ActivationException("not registered: " + serviceType);
-        }
-
-        protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
-        {
-            return new[] { DoGetInstance(serviceType, null) };
-        }
-    }
-
     /// <summary>
     /// Joins the add-in's managers as LyncAddin.LyncBootstrapper does. The bootstrapper itself cannot be built under Mono:
     /// its PreferredDeviceManager holds WPF windows (Mono has no WPF), so this host gives none, and the managers that need

@@ -8,22 +8,19 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using CommonServiceLocator;
 using Framework;
 using Galdevia.Tests;
-using Galdevia.UCA.Logger;
-using Galdevia.UCA.SparkManager;
 using OneXSparkXMLProvider;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace OneXSparkXMLProvider.Tests
 {
-    internal class TestLocator : ServiceLocatorImplBase
+    /// <summary>
+    /// The add-in's service locator (tests/Shared/TestLocator.cs), with the add-in's conversation classes loaded first.
+    /// </summary>
+    internal class TestLocator : Galdevia.Tests.TestLocator
     {
-        private readonly ILogger logger = new Logger();
-        public readonly APIInterface Engine = new APIInterface();
-
         /// <summary>
         /// PreferredDeviceManager can't load under Mono (it holds WPF windows). The first one-X session update compiles
         /// the provider's code that names it, and from then on no class holding one loads: the add-in's conversation
@@ -33,18 +30,6 @@ namespace OneXSparkXMLProvider.Tests
         {
             RuntimeHelpers.RunClassConstructor(typeof(LyncAddin.LyncAddinConversationManager).TypeHandle);
             RuntimeHelpers.RunClassConstructor(typeof(LyncAddin.LyncAddinConversation).TypeHandle);
-        }
-
-        protected override object DoGetInstance(Type serviceType, string key)
-        {
-            if (serviceType == typeof(ILogger)) return logger;
-            if (serviceType == typeof(IEngine)) return Engine;
-            throw new ActivationException("not registered: " + serviceType);
-        }
-
-        protected override IEnumerable<object> DoGetAllInstances(Type serviceType)
-        {
-            return new[] { DoGetInstance(serviceType, null) };
         }
     }
 
