@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using CommonServiceLocator;
 using Galdevia.UCA.Logger;
 
+// one test at a time: Mono's class loader has crashed the test host when several test classes load the add-in's types at once
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Framework.Tests
 {
     /// <summary>
