@@ -114,12 +114,13 @@ namespace Framework
         }
 
         /// <summary>
-        /// The call is over: stops the timers and forgets the call start
+        /// The call is over: stops the call's timers (not the bar's own, which run as long as the bar) and forgets the call start
         /// </summary>
         public void StopCallTimers()
         {
             ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, LOGTAG + "StopCallTimers");
-            StopTimers();
+            StopConversationDurationTimer();
+            StopHoldTimer();
             conversationStart = DateTime.MinValue;
         }
 

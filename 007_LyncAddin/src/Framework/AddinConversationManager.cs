@@ -624,6 +624,11 @@ namespace Framework
         {
             if (con != null && Provider != null)
             {
+                // an incoming call answered from its toast opens its conversation window, beside which its bar shows
+                if (con.ClientConversationWindowIsNull)
+                {
+                    con.CreateConversationWindow();
+                }
                 Provider.AnswerCall(con.SessionID);
             }
         }

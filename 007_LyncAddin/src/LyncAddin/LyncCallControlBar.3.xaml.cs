@@ -247,6 +247,8 @@ namespace LyncAddin
             if (myConversation.ClientConversationWindowIsNull)
             {
                 dispose();
+                // the conversation's next call gets a new bar
+                GetSelectedConversation().CallControlBar = null;
             }
         }
 
