@@ -143,7 +143,8 @@ namespace Lync2013Addin
                 mylyncContact.GetContactInformation(new List<ContactInformationType> {ContactInformationType.Availability,
                                                                         ContactInformationType.ActivityId});
 
-                return (IList<object>)activitydic[ContactInformationType.ActivityId];
+                // the activity token (a string: "on-the-phone" while the user is in a call), as the one activity of the list
+                return new List<object> { activitydic[ContactInformationType.ActivityId] };
             }
             return null;
         }

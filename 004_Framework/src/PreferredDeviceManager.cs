@@ -540,71 +540,8 @@ namespace Framework
                 myConfigurationDataManager.TelecommuterNumber = telecommuterNumber;
             }
 
-            IProvider oldProvider = ActiveProvider;
-            if (!GetProviderTypes().Contains(ProviderType.GetProviderType("rest")))
-            {
-                if (!ActiveProvider.SwitchLoginModeOnSpark(false, providerType, telecommuterNumber))
-                {
-                    return false;
-                }
-
-            }
-            else
-            {
-                ProviderType cmType = ProviderType.GetProviderType("cm323");
-                ProviderType restType = ProviderType.GetProviderType("rest");
-      
-                if (providerType == cmType) // switching from mobile extension to Communication Manager
-                {
-                    IProvider newProvider;
-                    providers.TryGetValue(providerType, out newProvider);
-                    Boolean disabled = oldProvider.Disable();
-                    if (disabled)
-                    {
-                        SetEventHandlers();
-                    }
-                    if (disabled && !newProvider.Enable()) // Enable new device
-                    {
-
-                        newProvider.Disable();
-                        if (HandleRestartRequired(newProvider))
-                        {
-                            return true;
-                        }
-
-                        if (HandleLoginErrors(newProvider))
-                        {
-                            return true;
-                        }
-
-                        oldProvider.Enable();
-                        return false;
-                    }
-                }
-
-                else if (providerType == restType)
-                {
-                    if (!ActiveProvider.Disable())
-                    {
-                        ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, "Unable to stop OneXEngine, provider can be changed to Phone mode.");
-                    }
-
-                    IProvider newProvider;
-                    providers.TryGetValue(ProviderType.GetProviderType("rest"), out newProvider);
-                    if (!newProvider.Enable())
-                    {
-                        ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, "There is a problem setting preferred device.");
-                        oldProvider.Enable();
-                        return false;
-                    }  
-                    
-                    Thread.Sleep(switchModeTimer);
-
-                    return true;
-                }
-            }
-
-            return true;
+            // the active platform service switches: Aura its one-X login mode, IP Office and ACE their providers
+            return ActivePlatformConfig.SwitchMode(GetDeviceType(providerType), telecommuterNumber);
         }
 
         public ProviderType PreferredProviderType
@@ -640,7 +577,15 @@ namespace Framework
         /// <returns></returns>
         public string GetDeviceTypeByActiveProvider()
         {
-            switch (activeProvider.GetProviderType().ToString().ToLower())
+            return GetDeviceType(activeProvider.GetProviderType());
+        }
+
+        /// <summary>
+        /// The device type (phone, computer, telecommuter) of a provider type.
+        /// </summary>
+        private string GetDeviceType(ProviderType providerType)
+        {
+            switch (providerType.ToString().ToLower())
             {
                 case "rest":
                 case "iporest":

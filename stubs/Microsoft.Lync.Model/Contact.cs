@@ -310,8 +310,8 @@ namespace Microsoft.Lync.Model
             }
             if (values.TryGetValue(PublishableContactInformationType.CustomBusyStatus, out value))
             {
-                // Lync shows the custom busy status by its activity token: "on-the-phone" for the status "in a call" (1)
-                published[ContactInformationType.ActivityId] = new List<object> { Convert.ToInt32(value) == InACallBusyStatus ? "on-the-phone" : value };
+                // Lync shows the custom busy status by its activity token (a string): "on-the-phone" for the status "in a call" (1)
+                published[ContactInformationType.ActivityId] = Convert.ToInt32(value) == InACallBusyStatus ? "on-the-phone" : value.ToString();
             }
             Contact.SetContactInformation(published);
             return CompletedAsyncResult.Complete(callback, state, null);

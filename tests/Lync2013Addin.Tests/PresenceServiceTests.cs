@@ -16,7 +16,8 @@ using ContactCalendarState = Microsoft.Lync.Model.ContactCalendarState;
 namespace Lync2013Addin.Tests
 {
     /// <summary>
-    /// The presence notification service (programs on this machine subscribe to Lync users' presence) and the presence translators.
+    /// The presence notification service (programs on this machine subscribe to Lync users' presence, the user's own during a call
+    /// included) and the presence translators.
     /// </summary>
     public class PresenceServiceTests : IDisposable
     {
@@ -50,6 +51,8 @@ namespace Lync2013Addin.Tests
                 { ContactInformationType.PresenceCapabilities, new List<object>
                     { new PresenceCapability(PresenceCapabilityType.Audio, 6500), new PresenceCapability(PresenceCapabilityType.IM, 3500) } },
             });
+            // the user is in a call: LyncPresenceManager publishes it through the self (PublishPresenceBusyOnThePhone)
+            new LNSelf(client.Self, new LyncAddin.LyncPresenceManager(null, null, null)).SetPresence(LyncAddin.LyncPresenceState.BUSY_IN_A_CALL);
             UcaPresenceNotificationService service = new UcaPresenceNotificationService(host);
             List<IUserPresence> published = new List<IUserPresence>();
             service.UserPresenceUpdated += (sender, e) => { lock (published) { published.Add(e.UserPresence); } };
@@ -72,6 +75,9 @@ namespace Lync2013Addin.Tests
 
                     writer.WriteLine("SUBSCRIBE bob@galdevia.test");
                     Assert.StartsWith("ERROR", reader.ReadLine());
+
+                    writer.WriteLine("SUBSCRIBE sip:me@galdevia.test");
+                    Assert.Equal(new[] { "OK", "PRESENCE sip:me@galdevia.test|Busy|" }, new[] { reader.ReadLine(), reader.ReadLine() }.OrderBy(l => l));
 
                     // a user whom Lync knows nothing of (no presence capabilities) has a presence too
                     writer.WriteLine("SUBSCRIBE sip:nobody@galdevia.test");

@@ -216,7 +216,9 @@ namespace LyncAddin
             }
             switchStatusText.Text = myBootstrapper.LanguageManager.GetDisplayText("String_Mode_" + desiredMode);
             switchModeButton.Content = ModeImage(desiredMode);
-            callForwardButton.Content = myDecorator != null ? new Image() { Source = myDecorator.ForwardingImage, MaxWidth = 22 } : null;
+            // the forward's state: the number the calls are forwarded to, empty while no forward is on (read once connected)
+            bool forwarding = myBootstrapper.NetworkStateManager.IsInConnectedState && !string.IsNullOrEmpty(myBootstrapper.CallForwardingManager.GetCallForwarding());
+            callForwardButton.Content = myDecorator != null ? new Image() { Source = forwarding ? myDecorator.ForwardingImageSelectedImage : myDecorator.ForwardingImage, MaxWidth = 22 } : null;
             settingsButton.Content = myDecorator != null ? new Image() { Source = myDecorator.SettingImage, MaxWidth = 22 } : null;
             BuildSwitchModeMenu();
         }

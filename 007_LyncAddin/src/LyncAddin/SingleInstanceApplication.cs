@@ -11,7 +11,7 @@ namespace LyncAddin
 
     /// <summary>
     /// The WPF application of the add-in. The SingleInstanceManager creates it with the bootstrapper and runs it; on start it
-    /// initializes the Controller. The command line of the first launch and of every later launch (forwarded by the
+    /// initializes the Controller. The command line of the first launch (once the provider is connected) and of every later launch (forwarded by the
     /// SingleInstanceManager) is handled here: automation and setting commands, calls from the contact menu, URLs and help.
     /// </summary>
     public class SingleInstanceApplication : Application
@@ -52,7 +52,7 @@ namespace LyncAddin
         }
 
         /// <summary>
-        /// Starts the controller and handles the command line of the first launch once the controller is enabled.
+        /// Starts the controller and handles the command line of the first launch once the controller is enabled and the provider connected.
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -68,11 +68,12 @@ namespace LyncAddin
 
             if (launchCommand != null && launchCommand.Length > 0)
             {
-                // handled as a later launch's command is: once the controller is enabled (Lync running and signed in)
+                // handled as a later launch's command is: once the controller is enabled (Lync running and signed in) and the
+                // provider connected (its login runs in the background after the enable)
                 string[] command = launchCommand;
                 Thread waitForEnable = new Thread(() =>
                 {
-                    while (!Controller.Instance.IsEnabled && !IsShutdownEvent())
+                    while (!(Controller.Instance.IsEnabled && myBootstrapper.NetworkStateManager.IsInConnectedState) && !IsShutdownEvent())
                     {
                         Thread.Sleep(500);
                     }
