@@ -540,8 +540,72 @@ namespace Framework
                 myConfigurationDataManager.TelecommuterNumber = telecommuterNumber;
             }
 
-            // the active platform service switches: Aura its one-X login mode, IP Office and ACE their providers
-            return ActivePlatformConfig.SwitchMode(GetDeviceType(providerType), telecommuterNumber);
+            IProvider oldProvider = ActiveProvider;
+            if (!GetProviderTypes().Contains(ProviderType.GetProviderType("rest")))
+            {
+                // the active platform service switches: Aura its one-X login mode, IP Office and ACE their providers
+                if (!ActivePlatformConfig.SwitchMode(GetDeviceType(providerType), telecommuterNumber))
+                {
+                    return false;
+                }
+
+            }
+            else
+            {
+                ProviderType cmType = ProviderType.GetProviderType("cm323");
+                ProviderType restType = ProviderType.GetProviderType("rest");
+      
+                if (providerType == cmType) // switching from mobile extension to Communication Manager
+                {
+                    IProvider newProvider;
+                    providers.TryGetValue(providerType, out newProvider);
+                    Boolean disabled = oldProvider.Disable();
+                    if (disabled)
+                    {
+                        SetEventHandlers();
+                    }
+                    if (disabled && !newProvider.Enable()) // Enable new device
+                    {
+
+                        newProvider.Disable();
+                        if (HandleRestartRequired(newProvider))
+                        {
+                            return true;
+                        }
+
+                        if (HandleLoginErrors(newProvider))
+                        {
+                            return true;
+                        }
+
+                        oldProvider.Enable();
+                        return false;
+                    }
+                }
+
+                else if (providerType == restType)
+                {
+                    if (!ActiveProvider.Disable())
+                    {
+                        ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, "Unable to stop OneXEngine, provider can be changed to Phone mode.");
+                    }
+
+                    IProvider newProvider;
+                    providers.TryGetValue(ProviderType.GetProviderType("rest"), out newProvider);
+                    if (!newProvider.Enable())
+                    {
+                        ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, "There is a problem setting preferred device.");
+                        oldProvider.Enable();
+                        return false;
+                    }  
+                    
+                    Thread.Sleep(switchModeTimer);
+
+                    return true;
+                }
+            }
+
+            return true;
         }
 
         public ProviderType PreferredProviderType
