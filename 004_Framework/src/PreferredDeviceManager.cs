@@ -543,7 +543,8 @@ namespace Framework
             IProvider oldProvider = ActiveProvider;
             if (!GetProviderTypes().Contains(ProviderType.GetProviderType("rest")))
             {
-                if (!ActiveProvider.SwitchLoginModeOnSpark(false, providerType, telecommuterNumber))
+                // the active platform service switches: Aura its one-X login mode, IP Office and ACE their providers
+                if (!ActivePlatformConfig.SwitchMode(GetDeviceType(providerType), telecommuterNumber))
                 {
                     return false;
                 }
@@ -640,7 +641,15 @@ namespace Framework
         /// <returns></returns>
         public string GetDeviceTypeByActiveProvider()
         {
-            switch (activeProvider.GetProviderType().ToString().ToLower())
+            return GetDeviceType(activeProvider.GetProviderType());
+        }
+
+        /// <summary>
+        /// The device type (phone, computer, telecommuter) of a provider type.
+        /// </summary>
+        private string GetDeviceType(ProviderType providerType)
+        {
+            switch (providerType.ToString().ToLower())
             {
                 case "rest":
                 case "iporest":
