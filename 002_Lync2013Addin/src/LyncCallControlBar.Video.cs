@@ -53,14 +53,20 @@ namespace Lync2013Addin
 
         /// <summary>
         /// Shows the video as its model says: full screen while the model's form is FullScreen, the platform offers full screen
-        /// video and the video runs; else under the bar (and the full screen window closes, also once the bar dropped its video)
+        /// video and the video runs; else under the bar (and the full screen window closes, also once the bar dropped its video);
+        /// the bar's video buttons are active while the video runs or is paused
         /// </summary>
         public override void UpdateVideoWindowMode()
         {
             VideoControlModel model = MyVideoWindow == null ? null : MyVideoWindow.VideoControlViewModel;
-            bool fullScreen = model != null && model.DisplayForm == VideoWindowForm.FullScreen
-                && MyBootstrapper.ConfigurationDataManager.IsFullScreenVideoSupported
-                && (VideoControlModelState.IsVideoActive(model.State) || VideoControlModelState.IsVideoPaused(model.State));
+            bool videoOn = model != null && (VideoControlModelState.IsVideoActive(model.State) || VideoControlModelState.IsVideoPaused(model.State));
+            bool fullScreen = videoOn && model.DisplayForm == VideoWindowForm.FullScreen
+                && MyBootstrapper.ConfigurationDataManager.IsFullScreenVideoSupported;
+            if (IsLoaded && model != null)
+            {
+                // the video buttons of the loaded bar follow its model too (a video that ended another way leaves them idle)
+                MyCCBarHandler.HandleVideoActive(videoOn);
+            }
 
             if (fullScreen && fullScreenVideoWindow == null && IsLoaded)
             {

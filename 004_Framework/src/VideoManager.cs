@@ -121,9 +121,10 @@ namespace Framework
                     }
                     else if (e.Values.TryGetValue(ActionValue, out value))
                     {
-                        cameraStarted = value == Constants.MediaActionStart || value == Constants.MediaActionForceStart || value == Constants.MediaActionUnmute;
-                        FollowVideoState(e.ConnectionId, cameraStarted ? VideoControlModelState.Active
-                                                       : value == Constants.MediaActionMute ? VideoControlModelState.Paused : VideoControlModelState.Ended);
+                        // a paused video keeps its camera
+                        cameraStarted = value == Constants.MediaActionStart || value == Constants.MediaActionForceStart || value == Constants.MediaActionUnmute || value == Constants.MediaActionMute;
+                        FollowVideoState(e.ConnectionId, value == Constants.MediaActionMute ? VideoControlModelState.Paused
+                                                       : cameraStarted ? VideoControlModelState.Active : VideoControlModelState.Ended);
                     }
                     break;
 

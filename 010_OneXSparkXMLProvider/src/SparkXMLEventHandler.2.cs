@@ -165,6 +165,19 @@ namespace OneXSparkXMLProvider
                 values["action"] = response.action;
                 HandleVideoEvent(Constants.SessionMediaActionResponse, response.connectionId.ToString(), response.statusCode, values);
             }
+            else if (sparkEvent is SessionMediaVideoActivityEvent)
+            {
+                // the engine changed the session's video itself (e.g. started the video of a video call)
+                SessionMediaVideoActivityEvent activity = (SessionMediaVideoActivityEvent)sparkEvent;
+                StringStringDictionary values = new StringStringDictionary();
+                values["action"] = activity.action;
+                HandleVideoEvent(Constants.SessionMediaVideoActivityEvent, activity.connectionId.ToString(), 0, values);
+            }
+            else if (sparkEvent is VideoSignalingIdleEvent)
+            {
+                // the session's video ended (e.g. with the session)
+                HandleVideoEvent(Constants.VideoSignalingIdleEvent, ((VideoSignalingIdleEvent)sparkEvent).connectionId.ToString(), 0, null);
+            }
             else if (sparkEvent is GetVideoCameraInfoResponse)
             {
                 // the cameras (name = id), and the one in use

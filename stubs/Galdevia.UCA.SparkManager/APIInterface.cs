@@ -139,10 +139,7 @@ namespace Galdevia.UCA.SparkManager
         {
             lock (engineLock)
             {
-                if (sessions.Remove(connectionId))
-                {
-                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "remote" });
-                }
+                EndSession(connectionId, "remote");
             }
         }
 
@@ -225,9 +222,8 @@ namespace Galdevia.UCA.SparkManager
             {
                 foreach (int id in sessions.Keys.ToList())
                 {
-                    Post(new SessionEndedEvent { connectionId = id, reason = "logoff" });
+                    EndSession(id, "logoff");
                 }
-                sessions.Clear();
                 registered = false;
                 LocalAddress = string.Empty;
                 Post(new LogoffResponse { requestId = requestId });
@@ -249,6 +245,12 @@ namespace Galdevia.UCA.SparkManager
                 // the far end answers
                 sessions[id].state = SessionState.Connected;
                 Post(new EstablishedEvent { connectionId = id });
+                if (((CreateSessionRequest)message).video)
+                {
+                    // the video asked for starts once the call is connected, as a start media action would start it
+                    sessions[id].video = "start";
+                    Post(new SessionMediaVideoActivityEvent { connectionId = id, action = "start" });
+                }
             }
             else if (message is AcceptSessionRequest)
             {
@@ -269,10 +271,10 @@ namespace Galdevia.UCA.SparkManager
             }
             else if (message is EndSessionRequest)
             {
-                if (sessions.Remove(connectionId))
+                if (session != null)
                 {
                     Post(new EndSessionResponse { requestId = requestId, connectionId = connectionId });
-                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "local" });
+                    EndSession(connectionId, "local");
                 }
                 else
                 {
@@ -298,10 +300,8 @@ namespace Galdevia.UCA.SparkManager
                 Post(new TransferSessionResponse { requestId = requestId, connectionId = connectionId, statusCode = ok ? 0 : 5, reason = ok ? null : "no such session" });
                 if (ok)
                 {
-                    sessions.Remove(connectionId);
-                    sessions.Remove(target);
-                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "transferred" });
-                    Post(new SessionEndedEvent { connectionId = target, reason = "transferred" });
+                    EndSession(connectionId, "transferred");
+                    EndSession(target, "transferred");
                 }
             }
             else if (message is SendDTMFRequest)
@@ -418,9 +418,8 @@ namespace Galdevia.UCA.SparkManager
                 if (ok)
                 {
                     // the call leaves this user and alerts at the destination
-                    sessions.Remove(connectionId);
                     redirected[connectionId] = destination;
-                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "redirected" });
+                    EndSession(connectionId, "redirected");
                 }
             }
             else if (message is SessionMediaActionRequest)
@@ -493,8 +492,7 @@ namespace Galdevia.UCA.SparkManager
                 Post(new RemoveFromConferenceResponse { requestId = requestId, connectionId = connectionId, conferenceId = conferenceId, statusCode = ok ? 0 : 9, reason = ok ? null : "not in the conference" });
                 if (ok)
                 {
-                    sessions.Remove(connectionId);
-                    Post(new SessionEndedEvent { connectionId = connectionId, reason = "removed from conference" });
+                    EndSession(connectionId, "removed from conference");
                 }
             }
             else if (message is EndConferenceRequest)
@@ -504,8 +502,7 @@ namespace Galdevia.UCA.SparkManager
                 Post(new EndConferenceResponse { requestId = requestId, conferenceId = conferenceId, statusCode = members.Count > 0 ? 0 : 9, reason = members.Count > 0 ? null : "no such conference" });
                 foreach (int id in members)
                 {
-                    sessions.Remove(id);
-                    Post(new SessionEndedEvent { connectionId = id, reason = "conference ended" });
+                    EndSession(id, "conference ended");
                 }
             }
             else if (message is HoldConferenceRequest || message is UnholdConferenceRequest)
@@ -521,6 +518,20 @@ namespace Galdevia.UCA.SparkManager
                 string reason = members.Count > 0 ? null : "no such conference";
                 Post(hold ? (BaseMessage)new HoldConferenceResponse { requestId = requestId, conferenceId = conferenceId, statusCode = statusCode, reason = reason }
                           : new UnholdConferenceResponse { requestId = requestId, conferenceId = conferenceId, statusCode = statusCode, reason = reason });
+            }
+        }
+
+        /// <summary>A session ends; one with video (started or paused) first reports that its video signaling went idle.</summary>
+        private void EndSession(int connectionId, string reason)
+        {
+            Session session;
+            if (sessions.TryGetValue(connectionId, out session) && sessions.Remove(connectionId))
+            {
+                if (session.video == "start" || session.video == "mute")
+                {
+                    Post(new VideoSignalingIdleEvent { connectionId = connectionId });
+                }
+                Post(new SessionEndedEvent { connectionId = connectionId, reason = reason });
             }
         }
 

@@ -185,6 +185,10 @@ namespace Galdevia.UCA.SparkManager
     public class ASTFeature : BaseMessage { public string fnu; public string state; public string type; public string destination; }
     public class MuteStateEvent : BaseMessage { public bool muted; }
     public class MessageWaitingEvent : BaseMessage { public bool messageWaiting; public int messageCount; }
+    /// <summary>The engine changed the video of a session itself (action: start, stop, mute, unmute).</summary>
+    public class SessionMediaVideoActivityEvent : BaseMessage { public int connectionId; public string action; }
+    /// <summary>The video signaling of a session went idle: its video ended.</summary>
+    public class VideoSignalingIdleEvent : BaseMessage { public int connectionId; }
     public class AudioDeviceSelectionEvent : BaseMessage { public bool activePlaybackChanged; public string selectedPlaybackDevice; public bool activeMicrophoneChanged; public string selectedMicrophoneDevice; }
     #endregion
 }

@@ -7,7 +7,7 @@ namespace OneXSparkXMLProvider.Tests
 {
     /// <summary>
     /// The one-X provider's video requests reaching the engine stand-in, and its answers reaching the add-in's VideoManager.
-    /// (What VideoManager hands on to the call's VideoControlModel is WPF-bound: followed in the code.)
+    /// (What VideoManager hands on to the call's VideoControlModel (its Paused, Active and Ended) is WPF-bound: followed in the code.)
     /// </summary>
     public class VideoTests : ProviderTestBase
     {
@@ -36,7 +36,10 @@ namespace OneXSparkXMLProvider.Tests
             provider.StartVideo(id);
             Assert.True(WaitUntil(() => video.CameraStarted));
             provider.PauseVideo(id);
-            Assert.True(WaitUntil(() => !video.CameraStarted));
+            // a paused video keeps its camera (the camera info is answered after the pause)
+            Assert.True(provider.GetVideoCameraInfo());
+            Assert.True(WaitUntil(() => video.CameraDeviceDictionary.Count == 1));
+            Assert.True(video.CameraStarted);
             provider.ResumeVideo(id);
             Assert.True(WaitUntil(() => video.CameraStarted));
             provider.StopVideo(id);
@@ -46,6 +49,28 @@ namespace OneXSparkXMLProvider.Tests
             // no video left to pause: the engine refuses
             provider.PauseVideo(id);
             Assert.True(WaitUntil(() => video.CameraProblem));
+        }
+
+        [Fact]
+        public void FarEndHangUp_DuringVideo_EndsTheVideo()
+        {
+            provider.MakeCall(Tel.MyNumber, new TelString("5551234"));
+            string id = calls.WaitFor(null, "connected").SessionID;
+            provider.StartVideo(id);
+            Assert.True(WaitUntil(() => video.CameraStarted));
+
+            // the engine reports the video's end before the call's
+            Engine.RemoteHangUp(int.Parse(id));
+            Assert.NotNull(calls.WaitFor(id, "disconnected"));
+            Assert.False(video.CameraStarted);
+        }
+
+        [Fact]
+        public void VideoCall_GetsVideoOnceConnected()
+        {
+            provider.MakeCall(Tel.MyNumber, new TelString("5551234"), true);
+            Assert.NotNull(calls.WaitFor(null, "connected"));
+            Assert.True(WaitUntil(() => video.CameraStarted));
         }
 
         [Fact]

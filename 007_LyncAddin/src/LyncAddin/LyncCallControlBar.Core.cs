@@ -602,6 +602,8 @@ namespace LyncAddin
             {
                 myVideoWindow.Close();
                 myVideoWindow = null;
+                // the video shown in another form (a full screen window) goes with it
+                UpdateVideoWindowMode();
             }
             Close();
             isClosed = true;
