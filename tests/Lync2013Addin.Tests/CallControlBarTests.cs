@@ -19,7 +19,8 @@ using Xunit;
 namespace Lync2013Addin.Tests
 {
     /// <summary>
-    /// The call control bar's requests on a call (hold, retrieve, end) and its function lookup, through LyncAddin's
+    /// The call control bar's requests on a call (hold, retrieve, end) and its function lookup, and the option pane's mode
+    /// switch (the connect request's SwitchPreferredDevice, which switches through the active platform service), through LyncAddin's
     /// conversation and conversation manager as the program joins them: PreferredDeviceManager → the platform service → its
     /// provider, over the one-X engine stand-in or the REST server stand-in, whose events come back through CallEventHandler.
     /// The bar itself is WPF (Mono has none): its clicks are made here as the bar makes them, and each conversation's bar
@@ -96,6 +97,27 @@ namespace Lync2013Addin.Tests
                 Assert.Single(answers, m => m is HoldSessionResponse && ((HoldSessionResponse)m).statusCode == 0);
                 Assert.Single(answers, m => m is UnholdSessionResponse && ((UnholdSessionResponse)m).statusCode == 0);
             }
+        }
+
+        [Fact]
+        public void OnIPOffice_TheComputerMode_TakesOverFromTheDeskPhone()
+        {
+            server = new RestTelephonyServer("4000", "secret", 500, 60000);
+            host.Configure(Constants.SUPPORTED_PROVIDERS, "ipocm,iporest", Constants.ACTIVE_PROVIDER, "iporest",
+                           Constants.IPOREST_REGISTRY_SUBKEY + "\\" + Constants.IPOREST_REGISTRY_SERVER_IP, "127.0.0.1",
+                           Constants.IPOREST_REGISTRY_SUBKEY + "\\" + Constants.IPOREST_REGISTRY_SERVER_PORT, server.Port.ToString(),
+                           Constants.IPOREST_REGISTRY_SUBKEY + "\\" + Constants.IPOREST_USER_ACCOUNT, "4000",
+                           Constants.IPOREST_REGISTRY_SUBKEY + "\\" + Constants.IPOREST_USER_PASSWORD, "secret");
+            IPlatformService ipo = new IPOService(host, new OneXProcessManager(host), new IPOFeaturePolicy(host.ConfigurationDataManager, host.PreferredDeviceManager));
+            host.UsePlatform(ipo);
+            IProvider deskPhone = ipo.ActiveProvider;
+
+            // LyncUserOptionsPane.SwitchMode("computer") asks for the provider type of the computer
+            Assert.True(host.PreferredDeviceManager.SwitchPreferredDevice(ipo.GetProviderType("computer"), null, false));
+
+            Assert.IsType<OneXProvider>(ipo.ActiveProvider);
+            Assert.True(ipo.ActiveProvider.ProviderInService);
+            Assert.False(deskPhone.ProviderInService);
         }
 
         [Fact]
@@ -198,7 +220,7 @@ namespace Lync2013Addin.Tests
     internal class CallHost : HostBootstrapper, IBootstrapper, IDisposable
     {
         private readonly string productKey = "SOFTWARE\\Galdevia\\CallControlBarTests-" + Guid.NewGuid().ToString("N");
-        private IProvider provider;
+        private IPlatformService activePlatform;
 
         public CallHost()
         {
@@ -245,16 +267,17 @@ namespace Lync2013Addin.Tests
             ConversationManager.Initialize();
             ((IManageable)CallEventHandler).Initialize();
             ((IManageable)CallEventHandler).Enable();
-            provider = platform.ActiveProvider;
-            provider.SetCallEventHandler(CallEventHandler);
-            Assert.True(provider.Enable());
+            activePlatform = platform;
+            platform.ActiveProvider.SetCallEventHandler(CallEventHandler);
+            Assert.True(platform.ActiveProvider.Enable());
         }
 
         public void Dispose()
         {
-            if (provider != null)
+            if (activePlatform != null)
             {
-                provider.Disable();
+                // the provider the platform service has active (after a mode switch, the one it switched to)
+                activePlatform.ActiveProvider.Disable();
             }
             // the provider's login set the user's dialling rules for all numbers
             Tel.MyDiallingRules = null;
