@@ -525,8 +525,9 @@ namespace Galdevia.UCA.SparkManager
         private void EndSession(int connectionId, string reason)
         {
             Session session;
-            if (sessions.TryGetValue(connectionId, out session) && sessions.Remove(connectionId))
+            if (sessions.TryGetValue(connectionId, out session))
             {
+                sessions.Remove(connectionId);
                 if (session.video == "start" || session.video == "mute")
                 {
                     Post(new VideoSignalingIdleEvent { connectionId = connectionId });
