@@ -116,6 +116,8 @@ namespace Lync2013Addin.Tests
             Assert.True(host.PreferredDeviceManager.SwitchPreferredDevice(ipo.GetProviderType("computer"), null, false));
 
             Assert.IsType<OneXProvider>(ipo.ActiveProvider);
+            Assert.Equal(ipo.GetProviderType("computer"), ipo.ActiveProvider.GetProviderType());
+            Assert.Equal("computer", ipo.ActiveProvider.DeviceType);
             Assert.True(ipo.ActiveProvider.ProviderInService);
             Assert.False(deskPhone.ProviderInService);
         }

@@ -221,8 +221,11 @@ namespace Framework
 			bool disabled = ActiveProvider.Disable();
 			//store the active provider
 			IProvider origProvider = ActiveProvider;
+			ProviderType origProviderType = configurationDataManager.ActiveProviderType;
 			//get the new provider
 			ActiveProvider = GetProvider(newDeviceType);
+			//it logs in as the provider type of its mode (as in ChangeProviderTypeOnEnable)
+			configurationDataManager.ActiveProviderType = GetProviderType(newDeviceType);
 			//if provider disabled
 			if (disabled)
 			{
@@ -246,6 +249,7 @@ namespace Framework
 
 				//set the active provider back to the original if there was a problem enabling the new one
 				ActiveProvider = origProvider;
+				configurationDataManager.ActiveProviderType = origProviderType;
 				//set the event handlers
 				deviceManager.SetEventHandlers();
 				//re-enable the old provider
