@@ -110,6 +110,10 @@ namespace Lync2013Addin
                 }
 
                 string currentSpeakerDeviceName = (string)ap.SpeakerDevicesBox.SelectedValue;
+                if (null == currentSpeakerDeviceName)
+                {
+                    return;
+                }
                 audioManager.SetAudioDeviceVolume("playback",
                                        currentSpeakerDeviceName,
                                        (int)e.NewValue,
