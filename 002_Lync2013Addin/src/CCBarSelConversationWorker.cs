@@ -24,6 +24,7 @@ namespace Lync2013Addin
         private CUIAutomation auto;
         private IUIAutomationCacheRequest cacheRequest;
         private bool cleanUp;
+        private bool restartPending;
 
         #endregion
 
@@ -71,6 +72,8 @@ namespace Lync2013Addin
                 if (UpdateSelectedConversationWorker.IsBusy)
                 {
                     UpdateSelectedConversationWorker.CancelAsync();
+                    this.restartPending = true;
+                    return;
                 }
 
                 UpdateSelectedConversationWorker.RunWorkerAsync();
@@ -116,6 +119,12 @@ namespace Lync2013Addin
                 {
                     CCBarTabStateController.Instance.UpdateCCBarForSelectedConversation();
                 }), DispatcherPriority.Send, null);
+            }
+
+            if (!this.cleanUp && this.restartPending)
+            {
+                this.restartPending = false;
+                UpdateSelectedConversationWorker.RunWorkerAsync();
             }
 
             // Clean up if it had been delayed from CleanUp().
