@@ -29,6 +29,11 @@ namespace Lync2013Addin
         private Timer RetryToggleStateTimer;
 
         /// <summary>
+        /// Main thread context captured when the retry timer is started
+        /// </summary>
+        private System.Threading.SynchronizationContext retryToggleStateContext;
+
+        /// <summary>
         /// Make Pop out in progress true
         /// </summary>
         public bool PopoutInProgress { get; set; }
@@ -61,10 +66,24 @@ namespace Lync2013Addin
 
             RetryToggleStateTimer.Stop();
             RetryToggleStateTimer.Elapsed -= RetryToggleStateTimer_Elapsed;
-            ToggleState togState = CCBarAutomationHandler.IMButtonToggleState((LyncAddinConversation)this.conversationBar.MyConversation);
-            HostHideIMPane(togState);
+            System.Threading.SynchronizationContext context = retryToggleStateContext;
+            retryToggleStateContext = null;
+            if (context != null)
+            {
+                context.Post(state => RetryHostHideIMPane(), null);
+            }
+            else
+            {
+                RetryHostHideIMPane();
+            }
 
             RetryToggleStateTimer = null;
+        }
+
+        private void RetryHostHideIMPane()
+        {
+            ToggleState togState = CCBarAutomationHandler.IMButtonToggleState((LyncAddinConversation)this.conversationBar.MyConversation);
+            HostHideIMPane(togState);
         }
 
         public void HandleCCBarTabStateChange(CCBarTabState newState)
@@ -145,6 +164,7 @@ namespace Lync2013Addin
                 {
                     //we haven't got the real toggle state yet - postpone
                     //process
+                    retryToggleStateContext = System.Threading.SynchronizationContext.Current;
                     RetryToggleStateTimer = new Timer();
                     RetryToggleStateTimer.Interval = 300d;
                     RetryToggleStateTimer.Elapsed += RetryToggleStateTimer_Elapsed;
