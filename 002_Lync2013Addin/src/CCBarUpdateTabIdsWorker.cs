@@ -17,6 +17,7 @@ namespace Lync2013Addin
         private CUIAutomation auto = null;
         private IUIAutomationCacheRequest cacheRequest = null;
         private bool cleanUp = false;
+        private bool restartPending = false;
 
         public CCBarUpdateTabIdsWorker(CCBarAutomationHandler autoHandler, CUIAutomation auto, IUIAutomationCacheRequest cacheRequest)
         {
@@ -41,6 +42,8 @@ namespace Lync2013Addin
                 if (UpdateTabIdsWorker.IsBusy)
                 {
                     UpdateTabIdsWorker.CancelAsync();
+                    restartPending = true;
+                    return;
                 }
                 UpdateTabIdsWorker.RunWorkerAsync();
             }
@@ -88,6 +91,11 @@ namespace Lync2013Addin
             else
             {
                 CCBarTabStateController.Instance.FindAndUpdateSelectedItem();
+                if (restartPending)
+                {
+                    restartPending = false;
+                    UpdateIds();
+                }
             }
         }
 
