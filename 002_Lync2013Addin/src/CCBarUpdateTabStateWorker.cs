@@ -28,6 +28,8 @@ namespace Lync2013Addin
 
         private bool cleanUp = false;
 
+        private bool restartPending = false;
+
         public CCBarUpdateTabStateWorker(
             CCBarAutomationHandler autoHandler, 
             interop.UIAutomationCore.CUIAutomation auto, 
@@ -57,6 +59,8 @@ namespace Lync2013Addin
                 if (UpdateCallBarStateWorker.IsBusy)
                 {
                    UpdateCallBarStateWorker.CancelAsync();
+                   restartPending = true;
+                   return;
                 }
                
                 UpdateCallBarStateWorker.RunWorkerAsync();
@@ -111,6 +115,12 @@ namespace Lync2013Addin
                 auto = null;
                 cacheRequest = null;
 
+                return;
+            }
+            if (restartPending == true)
+            {
+                restartPending = false;
+                UpdateCallBarStateWorker.RunWorkerAsync();
                 return;
             }
             bool ok = autoHandler.HandleWorkerCompleted("UpdateCallBarState worker", e);
