@@ -50,7 +50,7 @@ namespace Lync2013Addin
         {
             if (NativeContact != null)
             {
-                List<object> endpoints = (List<object>)NativeContact.GetContactInformation(ContactInformationType.OtherPhones);
+                List<object> endpoints = (List<object>)NativeContact.GetContactInformation(ContactInformationType.ContactEndpoints);
                 List<LyncAddin.LyncNativeInterfaces.ILContactEndpoint> endpointList = new List<LyncAddin.LyncNativeInterfaces.ILContactEndpoint>();
                 foreach (object obj in endpoints)
                 {

@@ -33,7 +33,6 @@ namespace Microsoft.Lync.Model
         CurrentCalendarState = 47,
         NextCalendarState = 48,
         IMAddress = 50,
-        OtherPhones = 51,
         PresenceCapabilities = 52
     }
 
@@ -269,7 +268,7 @@ namespace Microsoft.Lync.Model
         public Phone GetPhone(ContactEndpointType type)
         {
             object phones;
-            if (Contact.GetContactInformation(new[] { ContactInformationType.OtherPhones }).TryGetValue(ContactInformationType.OtherPhones, out phones) && phones != null)
+            if (Contact.GetContactInformation(new[] { ContactInformationType.ContactEndpoints }).TryGetValue(ContactInformationType.ContactEndpoints, out phones) && phones != null)
             {
                 foreach (ContactEndpoint endpoint in ((IEnumerable)phones).OfType<ContactEndpoint>())
                 {

@@ -30,13 +30,13 @@ namespace Lync2013Addin.Tests
             client.Self.Contact.SetContactInformation(new Dictionary<ContactInformationType, object>
             {
                 { ContactInformationType.Availability, ContactAvailability.Free },
-                { ContactInformationType.OtherPhones, new List<object> { new ContactEndpoint(ContactEndpointType.WorkPhone, "tel:+4930100") } },
+                { ContactInformationType.ContactEndpoints, new List<object> { new ContactEndpoint(ContactEndpointType.WorkPhone, "tel:+4930100") } },
             });
             bob = client.ContactManager.AddContact("Team", "sip:bob@galdevia.test", "Bob Builder");
             bob.SetContactInformation(new Dictionary<ContactInformationType, object>
             {
                 { ContactInformationType.Title, "Engineer" },
-                { ContactInformationType.OtherPhones, new List<object>
+                { ContactInformationType.ContactEndpoints, new List<object>
                     {
                         new ContactEndpoint(ContactEndpointType.Lync, "sip:bob@galdevia.test"),
                         new ContactEndpoint(ContactEndpointType.WorkPhone, "tel:+4930111"),
