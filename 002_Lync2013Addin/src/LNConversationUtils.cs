@@ -146,7 +146,7 @@ namespace Lync2013Addin
                     {
                         lyncExtensionContact = myBootstrapper.ContactManager.GetContact(addinUri);
 
-                        if (addinUri.IsTel && lyncExtensionContact.SipUri.IsSip)
+                        if (addinUri.IsTel && lyncExtensionContact != null && lyncExtensionContact.SipUri.IsSip)
                         {
                             lyncExtensionContact = myBootstrapper.ContactManager.BuildContactFromTel((Tel)addinUri);
                         }
