@@ -47,7 +47,11 @@ namespace Lync2013Addin
             {
                 if (NativeSelf != null && NativeSelf.Contact != null)
                 {
-                    return (string)NativeSelf.Contact.GetContactInformation(ContactInformationType.EmailAddresses);
+                    System.Collections.IList emails = NativeSelf.Contact.GetContactInformation(ContactInformationType.EmailAddresses) as System.Collections.IList;
+                    if (emails != null && emails.Count > 0)
+                    {
+                        return Convert.ToString(emails[0]);
+                    }
                 }
                 return string.Empty;
             }
@@ -175,11 +179,19 @@ namespace Lync2013Addin
                             count++;
                         }
 
-                        NativeSelf.EndPublishContactInformation(result);
-                        if (result.IsCompleted)
+                        try
                         {
-                            LyncAddin.AutomationManager.UpdateLogFile(LOGTAG + ".UpdatePresence " + parm);
-                        }                    
+                            NativeSelf.EndPublishContactInformation(result);
+                            if (result.IsCompleted)
+                            {
+                                LyncAddin.AutomationManager.UpdateLogFile(LOGTAG + ".UpdatePresence " + parm);
+                            }
+                        }
+                        catch (Microsoft.Lync.Model.LyncClientException ex)
+                        {
+                            Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Galdevia.UCA.Logger.ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, ex,
+                               LOGTAG + ".PublishContactInformation failed: Availability " + parm);
+                        }
 
                 }, null);
 
