@@ -62,6 +62,7 @@ namespace Lync2013Addin
                 {
                     associatedConversation.VideoControlViewModel.UndockVideoDisplay();
                 }
+                CleanUpAndClose();
             }
         }
 
