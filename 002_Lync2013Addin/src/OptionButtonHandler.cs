@@ -142,6 +142,7 @@ namespace Lync2013Addin
                 Grid grid = (Grid)MyCCBar.FindName("CCBarOptionsPopupGrid");
                 int s = 0;
                 grid.Children.Clear();
+                grid.RowDefinitions.Clear();
                 // add options to the buttons
                 foreach (UIElement uie in uiElements)
                 {
