@@ -19,7 +19,7 @@ namespace Lync2013Addin
 
         private bool LocalVideoMuted
         {
-            get { return VideoControlModelState.IsVideoPaused(MyCCBar.MyVideoWindow.VideoControlViewModel.State); }
+            get { return MyCCBar.MyVideoWindow != null && MyCCBar.MyVideoWindow.VideoControlViewModel != null && VideoControlModelState.IsVideoPaused(MyCCBar.MyVideoWindow.VideoControlViewModel.State); }
         }
 
         public VideoPauseButtonHandler(IBootstrapper bootstrapper, VideoControlHandler vc)
