@@ -121,7 +121,7 @@ namespace ExtRequestFramework
                 contextData = e.Context;
             }
 
-            ServiceLocator.Current.GetInstance<ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, "ExtRequestManager: Calling Mode:" + e.CallingMode + " Called party:" + e.Uri + " Context Data:" + contextData);
+            ServiceLocator.Current.GetInstance<ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, "ExtRequestManager: Calling Mode:" + e.CallingMode + " Called party:" + HideDtmf(e.Uri) + " Context Data:" + contextData);
             if (e.CallingMode == Galdevia.UCA.URIHandler.URIHandlerCallingModeType.CALLING_MODE_AUDIO_CALL)
             {
              string callUri = e.Uri;
@@ -312,8 +312,18 @@ namespace ExtRequestFramework
         /// <param name="callData">tel: or sip: URI of the party to call; a tel: URI may carry ",digits" sent once connected</param>
         public void HandleTelURIRequest(string callData)
         {
-            ServiceLocator.Current.GetInstance<ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, LOGTAG + "HandleTelURIRequest: " + callData);
+            ServiceLocator.Current.GetInstance<ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, LOGTAG + "HandleTelURIRequest: " + HideDtmf(callData));
             uriHandler_CallRequestFromURI(this, new Galdevia.UCA.URIHandler.URIHandlerCallEventArgs(callData, Galdevia.UCA.URIHandler.URIHandlerCallingModeType.CALLING_MODE_AUDIO_CALL, string.Empty));
+        }
+
+        private static string HideDtmf(string uri)
+        {
+            if (uri == null)
+            {
+                return uri;
+            }
+            int commaIndex = uri.IndexOf(',');
+            return commaIndex == -1 ? uri : uri.Substring(0, commaIndex) + ",<hidden>";
         }
 
         public void Shutdown()
