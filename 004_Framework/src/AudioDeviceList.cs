@@ -22,9 +22,19 @@ namespace Framework
 
         private List<AudioDeviceInfo> devices = new List<AudioDeviceInfo>();
 
+        private string kind = string.Empty;
+
         public AudioDeviceList()
         {
             DeviceCountChange = DeviceCountChangeType.NOCHANGE;
+        }
+
+        /// <summary>
+        /// A list of the given kind, also when the report holds no device of it
+        /// </summary>
+        public AudioDeviceList(string kind) : this()
+        {
+            this.kind = kind;
         }
 
         public List<AudioDeviceInfo> Devices
@@ -48,7 +58,10 @@ namespace Framework
             devices = infoList ?? new List<AudioDeviceInfo>();
             AvailableCount = devices.FindAll(d => d.Available).Count;
 
-            string kind = devices.Count > 0 && devices[0].Type != null ? devices[0].Type : string.Empty;
+            if (string.IsNullOrEmpty(kind) && devices.Count > 0 && devices[0].Type != null)
+            {
+                kind = devices[0].Type;
+            }
             lock (lastAvailableCounts)
             {
                 int last;

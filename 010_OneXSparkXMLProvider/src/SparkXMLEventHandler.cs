@@ -892,7 +892,7 @@ namespace OneXSparkXMLProvider
 
         private AudioDeviceList BuildAudioDeviceList(string resourceType, DeviceStatus[] statusList)
         {
-            AudioDeviceList deviceList = new AudioDeviceList();
+            AudioDeviceList deviceList = new AudioDeviceList(resourceType);
 
             if (statusList == null)
             {
