@@ -59,7 +59,7 @@ namespace Framework
                 {
                     if (showDelayTimeInMilliseconds == 0)
                     {
-                        delayControl.ShowControl();
+                        ShowControl();
                     }
                     else
                     {
