@@ -82,7 +82,17 @@ namespace Framework
         public string AreaCode
         {
             get { return Rules.AreaCode ?? CurrentRules.AreaCode; }
-            set { modified = true; Rules.AreaCode = value; OnPropertyChanged("AreaCode"); }
+            set
+            {
+                modified = true;
+                Rules.AreaCode = value;
+                if (IncludeAreaCode)
+                {
+                    Rules.LocalCallPrefix = AreaCode ?? string.Empty;
+                }
+                OnPropertyChanged("AreaCode");
+                OnPropertyChanged("IncludeAreaCode");
+            }
         }
 
         public string ExchangeCode
