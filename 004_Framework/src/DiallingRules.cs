@@ -247,7 +247,7 @@ namespace Framework
                     e164Number = "+" + CountryCode + cleanedNumber.Substring(longDistancePrefix.Length);
                 }
                 else if (String.IsNullOrEmpty(e164Number) && (this.HasInternationalPrefix && cleanedNumber.StartsWith(this.internationalPrefix, StringComparison.OrdinalIgnoreCase))
-                    && !NationalLengthList.Contains(cleanedNumber.Length - (this.HasE164AreaCode ? 0 : this.longDistancePrefix.Length) - this.OutsideLinePrefix.Length)
+                    && !NationalLengthList.Contains(cleanedNumber.Length - ((this.HasE164AreaCode || !this.HasLongDistancePrefix) ? 0 : this.longDistancePrefix.Length) - (this.HasOutsideLinePrefix ? this.OutsideLinePrefix.Length : 0))
                     && cleanedNumber.Length > internationalPrefix.Length)
                 {
                     e164Number = "+" + cleanedNumber.Substring(internationalPrefix.Length);

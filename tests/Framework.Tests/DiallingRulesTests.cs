@@ -127,6 +127,15 @@ namespace Framework.Tests
         }
 
         [Fact]
+        public void AnInternationalNumber_BecomesE164_WhenTheRulesHaveNoOutsideLineOrLongDistancePrefix()
+        {
+            DiallingRules rules = new DiallingRules();
+            rules.InternationalPrefix = "00";
+
+            Assert.Equal("+49301234567", rules.NormalizeUri("0049301234567", true));
+        }
+
+        [Fact]
         public void PatternRules_FromDialingRulesXml_ComeFirst_ThenTheSimpleRules()
         {
             DiallingRules rules = ConfiguredRules(true);
