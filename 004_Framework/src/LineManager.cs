@@ -48,12 +48,12 @@ namespace Framework
         public void UpdateLineWithConversation(Line line, string callId, bool inUse)
         {
             foreach (Line l in lineArray)
-                if (l.Equals(line))
+                if (string.Equals(l.LineOwner, line.LineOwner) && l.LineId == line.LineId)
                 {
                     l.CallId = callId;
                     l.InUse = inUse;
-                    AddLineToInUseLineArray(line);
-                    logger.Write(TraceEventType.Information, LOGTAG + "Line updated - Line Owner - "+line.LineOwner+" Line Id - "+line.LineId + " In Use - " +line.InUse);
+                    AddLineToInUseLineArray(l);
+                    logger.Write(TraceEventType.Information, LOGTAG + "Line updated - Line Owner - "+line.LineOwner+" Line Id - "+line.LineId + " In Use - " +l.InUse);
                     break;
                 }
         }
@@ -72,7 +72,7 @@ namespace Framework
             {
                 l.CallId = null;
                 l.InUse = false;           // reset line     
-                inUseLineArray.Remove(l);                
+                inUseLineArray.RemoveAll(x => string.Equals(x.LineOwner, l.LineOwner) && x.LineId == l.LineId);
                 logger.Write(TraceEventType.Information, LOGTAG + "Line Reset - Line Owner - " + l.LineOwner + " Line Id - " + l.LineId);
             }
         }
