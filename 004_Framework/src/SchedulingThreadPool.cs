@@ -212,7 +212,7 @@ namespace Framework
                 int q = 0;
                 lock (syncRoot)
                 {
-                    while (!stopping && task == null)
+                    while (!stopping && threads.Contains(Thread.CurrentThread) && task == null)
                     {
                         for (q = 0; q < queues.Length; q++)
                         {
