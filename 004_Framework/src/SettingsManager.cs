@@ -722,6 +722,7 @@ namespace Framework
                 catch (Exception e)
                 {
                     ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "Save changes to " + setting.SettingName + " failed." + e.ToString());
+                    bStatus = false;
                 }
             }
 
