@@ -365,7 +365,7 @@ namespace Framework
 
             hashValue = (E164 ?? Ext ?? string.Empty).GetHashCode();
             originalLength = (E164 != null ? 1 : 0) + (Hash != null ? 1 : 0) + (Ext != null ? 1 : 0) + (ExtHash != null ? 1 : 0);
-            if (!updateOriginal && string.IsNullOrEmpty(Original))
+            if (updateOriginal || string.IsNullOrEmpty(Original))
             {
                 Original = Build(true);
             }
