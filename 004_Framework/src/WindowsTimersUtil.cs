@@ -86,7 +86,7 @@ namespace Framework
         {	uint result;
             lock (SetThreadExecutionStateLock)
             { if (this.windowIdleTimeReset == false)
-                { result = SetThreadExecutionState(ES_CONTINUOUS | ES_SYSTEM_REQUIRED);
+                { result = SetThreadExecutionState(ES_CONTINUOUS | ES_SYSTEM_REQUIRED | (this.displayIdleDisabled ? ES_DISPLAY_REQUIRED : 0));
                     if (result != 0) 
                         this.windowIdleTimeReset = true;
                 }
@@ -104,7 +104,7 @@ namespace Framework
                     {   if ((!object.ReferenceEquals(con,myConv)) && AddinConversationState.isInACall(myConv.State)) 
                             return;
                     }
-                    result = SetThreadExecutionState(ES_CONTINUOUS);
+                    result = SetThreadExecutionState(ES_CONTINUOUS | (this.displayIdleDisabled ? ES_DISPLAY_REQUIRED : 0));
                     if (result != 0)
                         this.windowIdleTimeReset = false;
                 }
