@@ -150,7 +150,7 @@ namespace CallaLia
         {
             if(m_CallbackResolutionChangedDelegate!=null)
             {
-                m_CallbackResolutionChangedDelegate(m_pCallbackResolutionChangedContext, (int)Height, (int)Width);
+                m_CallbackResolutionChangedDelegate(m_pCallbackResolutionChangedContext, (int)ActualHeight, (int)ActualWidth);
             }
         }
 
@@ -210,8 +210,8 @@ namespace CallaLia
             this.Dispatcher.Invoke(DispatcherPriority.Normal,
                        new ThreadStart(delegate {
                         versionTmp = m_lVersion;
-                        heightTmp = (long)Height;
-                        widthTmp = (long)Width;
+                        heightTmp = (long)(double.IsNaN(Height) ? ActualHeight : Height);
+                        widthTmp = (long)(double.IsNaN(Width) ? ActualWidth : Width);
             } ));
 
             lHeight = heightTmp;
