@@ -21,6 +21,7 @@ namespace Lync2013Addin
 		private CUIAutomation automation;
 		private IUIAutomationCacheRequest cacheRequest;
         private bool cleanUp;
+        private bool subscribePending;
 		#endregion
 		#region Private Properties
 
@@ -78,6 +79,8 @@ namespace Lync2013Addin
 				if (SubscribeTabListEvents.IsBusy)
 				{
 					SubscribeTabListEvents.CancelAsync();
+					subscribePending = true;
+					return;
 				}
 				SubscribeTabListEvents.RunWorkerAsync();
 			}
@@ -123,6 +126,11 @@ namespace Lync2013Addin
 			if (autoHandler != null)
 			{
 				autoHandler.HandleWorkerCompleted("SubscribeTabListEvents worker", e);
+			}
+			if (subscribePending && !cleanUp)
+			{
+				subscribePending = false;
+				SubscribeTabListEvents.RunWorkerAsync();
 			}
 		}
 
