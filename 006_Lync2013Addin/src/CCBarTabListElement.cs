@@ -332,7 +332,7 @@ namespace Lync2013Addin
 
                     UTF8.IUIAutomationCondition condition2 = this.auto.CreatePropertyCondition((int)UTF8.UIA_PropertyIds.UIA_ClassNamePropertyId, "NetUIListViewItem");
 
-                    UTF8.IUIAutomationElementArray findAllTabListItems = this.TabList.FindAll(UTF8.TreeScope.TreeScope_Subtree, condition2);
+                    UTF8.IUIAutomationElementArray findAllTabListItems = findTabList.FindAll(UTF8.TreeScope.TreeScope_Subtree, condition2);
 
                     if (findAllTabListItems == null || findAllTabListItems.Length == 0)
                     {
