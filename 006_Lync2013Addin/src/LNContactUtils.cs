@@ -113,10 +113,10 @@ namespace Lync2013Addin
 
                                                                                                                                  Microsoft.Lync.Model.ContactInformationType.Availability,
 
-                                                                                                                                 Microsoft.Lync.Model.ContactInformationType.ActivityId
+                                                                                                                                 Microsoft.Lync.Model.ContactInformationType.CustomActivity
                                                                                                                              }
                                                                                               );
-                retObj = (System.Collections.Generic.IList<object>)nativeContactInfo[Microsoft.Lync.Model.ContactInformationType.ActivityId];
+                retObj = (System.Collections.Generic.IList<object>)nativeContactInfo[Microsoft.Lync.Model.ContactInformationType.CustomActivity];
 
 
             }
