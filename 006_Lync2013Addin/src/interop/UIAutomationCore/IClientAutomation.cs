@@ -10,13 +10,17 @@ namespace interop.UIAutomationCore
     public interface IUIAutomationCacheRequest
     {
         void AddProperty([In] int propertyId);
+        void _VtblGap1_2();
         TreeScope TreeScope { get; [param: In] set; }
+        void _VtblGap2_2();
         AutomationElementMode AutomationElementMode { get; [param: In] set; }
     }
 
     [ComImport, Guid("D22108AA-8AC5-49A5-837B-37BBB3D7591E"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
     public interface IUIAutomationElement
     {
+        void _VtblGap1_1();
+
         int[] GetRuntimeId();
 
         [return: MarshalAs(UnmanagedType.Interface)]
@@ -27,8 +31,12 @@ namespace interop.UIAutomationCore
         IUIAutomationElementArray FindAll([In] TreeScope scope, [In, MarshalAs(UnmanagedType.Interface)]
         IUIAutomationCondition condition);
 
+        void _VtblGap2_5();
+
         [return: MarshalAs(UnmanagedType.Struct)]
         object GetCachedPropertyValue([In] int propertyId);
+
+        void _VtblGap3_10();
 
         string CurrentName
         {
