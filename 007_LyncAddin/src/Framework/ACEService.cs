@@ -44,7 +44,7 @@ namespace Framework
         private void DefineProviders()
         {
             IList<ProviderType> providerTypes = configurationDataManager.GetProviderTypes();
-            if (providerTypes.Contains(ProviderType.GetProviderType("rest")))
+            if (providerTypes.Contains(ProviderType.GetProviderType("restcm")) || providerTypes.Contains(ProviderType.GetProviderType("rest")))
                 phoneProvider = restProvFactory.CreateProvider();
 
             ActiveProvider = phoneProvider;
