@@ -219,6 +219,11 @@ namespace Framework
 		{
 			//disable the active provider
 			bool disabled = ActiveProvider.Disable();
+			if (!disabled)
+			{
+				//keep the original provider in place if it could not be disabled
+				return false;
+			}
 			//store the active provider
 			IProvider origProvider = ActiveProvider;
 			ProviderType origProviderType = configurationDataManager.ActiveProviderType;
