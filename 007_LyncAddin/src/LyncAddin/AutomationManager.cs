@@ -237,6 +237,7 @@ namespace LyncAddin
 
         private void IfInACallWith(IConversation icon)
         {
+            if (icon == null) { return; }
             UpdateLogFile("AutomationManager.InACallWith.participants " + icon.Participants);
         }
 
@@ -249,6 +250,7 @@ namespace LyncAddin
 
         private void IfAlertingWith(IConversation icon)
         {
+            if (icon == null) { return; }
             UpdateLogFile("AutomationManager.IsAlertingWith.participants " + icon.Participants);
         }
 
