@@ -133,7 +133,10 @@ namespace LyncAddin
         {
             ILogger logger = ServiceLocator.Current.GetInstance<ILogger>();
             logger.Write(System.Diagnostics.TraceEventType.Verbose, LOGTAG + "RemoveConversationItem");
-            callHistoryWriter.RemoveWorkItem(id);
+            if (callHistoryWriter != null)
+            {
+                callHistoryWriter.RemoveWorkItem(id);
+            }
         }
 
         private string CreateSubject(ICallHistoryData data)
