@@ -96,7 +96,7 @@ namespace LyncAddin
             {
                 StopWriteTimer();
 
-                CallHistoryQueueItem item;
+                CallHistoryQueueItem item = null;
                 lock (this.queueLock)
                 {
                     while (recordQueue.Count > 0)
@@ -129,7 +129,7 @@ namespace LyncAddin
                             ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Verbose, exp,
                                 LOGTAG + "WriteTimerCallBack. Exception writing call record " + exp.Message);
                             //Dont keep writing a failed item
-                            recordQueue.Dequeue();
+                            if (recordQueue.Count > 0 && recordQueue.Peek() == item) { recordQueue.Dequeue(); }
                         }
                     }
                      //Start a new timer if we have more entries to check
