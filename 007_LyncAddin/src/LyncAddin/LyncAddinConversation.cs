@@ -321,7 +321,7 @@ namespace LyncAddin
                 {
                     sipuriList = new string[participants.Count];
                 }
-                for (int i = 0; i < participants.Count; i++)
+                for (int i = 0; participants != null && i < participants.Count; i++)
                 {
                     sipuriList[i] = participants.Values.ElementAt(i).SipUri.NoHashUri;
                     ILogger tempLogger = ServiceLocator.Current.GetInstance<ILogger>();
@@ -329,7 +329,7 @@ namespace LyncAddin
                 }
 
                 //only for making outbound calls, with exactly 1 participant
-                if (participants.Count == 1 && participants.Values.ElementAt(0).SipUri.IsTel)
+                if (participants != null && participants.Count == 1 && participants.Values.ElementAt(0).SipUri.IsTel)
                 {
                     //we want to see the exp for myCtoC, so we replace the sip uri for the participant we try to create a window for
                     Tel tel = (Tel)(participants.Values.ElementAt(0).SipUri);
@@ -363,7 +363,7 @@ namespace LyncAddin
                     }
                     ServiceLocator.Current.GetInstance<ILogger>().Write(TraceEventType.Information, LOGTAG + "CreateConversationWindow. The participant to create window is changed to " + sipuriList[0]);
                 }
-                else if (participants.Count == 1 && participants.Values.ElementAt(0).SipUri.IsSip)
+                else if (participants != null && participants.Count == 1 && participants.Values.ElementAt(0).SipUri.IsSip)
                 {
                     AddinURI sipUri = participants.Values.ElementAt(0).SipUri;
                     //we want to see the exp for myCtoC, so we replace the sip uri for the participant we try to create a window for
