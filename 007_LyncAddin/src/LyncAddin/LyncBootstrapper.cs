@@ -299,6 +299,8 @@ namespace LyncAddin
         public virtual bool EnableMe(bool shutdownCancelled)
         {
             ServiceLocator.Current.GetInstance<ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, "LyncBootstrapper: Enabling Bootstrapper.");
+            SystemEvents.PowerModeChanged -= SystemEvents_PowerModeChanged;
+            SystemEvents.PowerModeChanged += SystemEvents_PowerModeChanged;
 
             if (!configurationDataManager.Enable())
             {
