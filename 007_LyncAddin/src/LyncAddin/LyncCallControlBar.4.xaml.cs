@@ -548,6 +548,8 @@ namespace LyncAddin
         ///
         public void ShowVideoWarningMsg(string msg)
         {
+            ThreadPool.QueueUserWorkItem(state =>
+            {
             int tries = 0;
             int maxTries = 25;
 
@@ -556,7 +558,7 @@ namespace LyncAddin
             while (tries++ < maxTries) 
             {
                 // stop waiting once the video window is visible
-                if (null != myVideoWindow && myVideoWindow.Visibility == System.Windows.Visibility.Visible)
+                if (Dispatcher.Invoke(() => null != myVideoWindow && myVideoWindow.Visibility == System.Windows.Visibility.Visible))
                 {
                     break;
                 }
@@ -565,6 +567,7 @@ namespace LyncAddin
             }
                                                         
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Send, new Action(() => { myPopupManager.ShowWarningMsg(this, msg); }));
+            });
         }
 
         public void SetVideoActiveOnCCBar(bool active)
