@@ -657,7 +657,14 @@ namespace LyncAddin
                         // the dispatcher is invoked in context of non UI thread. we need to use BeginInvoke.
                         dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
                         {
-                            UpdateMidCallButtonsInConnectedState();
+                            if (myConversation.IsRemoteSession)
+                            {
+                                UpdateCallControlPaneToRemoteCall(false);
+                            }
+                            else
+                            {
+                                UpdateMidCallButtonsInConnectedState();
+                            }
                         }));
                     }
                     else
