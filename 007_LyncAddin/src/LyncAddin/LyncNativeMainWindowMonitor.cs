@@ -549,6 +549,7 @@ namespace LyncAddin
         {
             PropertyCondition con = new PropertyCondition(AutomationElement.AutomationIdProperty, "idContactView", PropertyConditionFlags.None);
             AutomationElement firstContact = FindChildElement(con, element, scope);
+            if (firstContact == null) return;
             Rect pos = GetAddContactOrCallButtonPosition(firstContact);
 
             if (!enableSmallPhoneButton || pos != firstContact.Current.BoundingRectangle)
