@@ -326,7 +326,11 @@ namespace LyncAddin
 
                     if (!string.IsNullOrWhiteSpace(parameter.Value))
                     {
-                        myConfigurationDataManager.AdminEnableVideo = bool.Parse(parameter.Value);
+                        bool enableVideo;
+                        if (bool.TryParse(parameter.Value, out enableVideo))
+                        {
+                            myConfigurationDataManager.AdminEnableVideo = enableVideo;
+                        }
                     }
                     break;
                 }
