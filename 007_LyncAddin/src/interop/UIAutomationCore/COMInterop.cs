@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 // the last member the add-in calls.
 namespace interop.UIAutomationCore
 {
-    [Guid("7CB822BF-5E1B-4A60-9C64-A3190FD8C83B")]
+    [Guid("352FFBA8-0973-437C-A61F-F64CAFD81DF9")]
     [InterfaceType(ComInterfaceType.InterfaceIsDual)]
     [TypeIdentifier]
     [ComImport]
