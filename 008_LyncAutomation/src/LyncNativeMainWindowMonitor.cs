@@ -117,6 +117,11 @@ namespace LyncAutomation
             
             StructureHandler = OnStructureChange;
             UIAeventHandler = OnUIAutomationEvent;
+            if (this.UpdateCallButtonPositionTimer != null)
+            {
+                this.UpdateCallButtonPositionTimer.Elapsed -= this.UpdateCallButtonPosition;
+                this.UpdateCallButtonPositionTimer.Elapsed += this.UpdateCallButtonPosition;
+            }
             PropertyChangedEventHandler = OnPropertyChange;
 			
             SubscribeForListSwitchingEvents();
@@ -963,7 +968,7 @@ namespace LyncAutomation
                     HandleSelectedContact(pos, contact.Current.HelpText);
                 }
             }
-            else if (selectedContactName != null && !myContactManager.HasContactDuplicate(selectedContactUri.ToString()))
+            else if (selectedContactName != null && (selectedContactUri == null || !myContactManager.HasContactDuplicate(selectedContactUri.ToString())))
             {
                 // When selection change, find last selected contact in case of structure change event already removed the childern 
                 contact = FindLastSelectedContact(list,TreeScope.Subtree);
