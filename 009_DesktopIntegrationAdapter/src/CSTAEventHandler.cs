@@ -174,7 +174,6 @@ namespace DesktopIntegration.Adapter
                 catch (Exception ex)
                 {
                     AdapterLogger.LogError("OnCallDeliveredEvent", "Exception occured while notifying client", "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -204,7 +203,7 @@ namespace DesktopIntegration.Adapter
                             fwdDefault = evtData.forwardDefault;
                             ringCount = evtData.ringCount;
                             string ringDuration = evtData.ringDuration;
-                            _client.ForwardingEvent(localstationId.Value, fwdToId.Value, fwdStatus, fwdType, fwdDefault, ringCount, ringDuration);
+                            _client.ForwardingEvent(localstationId.Value, fwdToId != null ? fwdToId.Value : null, fwdStatus, fwdType, fwdDefault, ringCount, ringDuration);
                         }
                         else
                         {
@@ -476,7 +475,7 @@ namespace DesktopIntegration.Adapter
                             }
 
                             
-                        if (originalCallId != evtData.establishedConnection.Items[0].ToString())
+                        if (!string.IsNullOrEmpty(originalCallId) && originalCallId != evtData.establishedConnection.Items[0].ToString())
                         {
                             _client.ConsultedCall(originalCallId, evtData.establishedConnection.Items[0].ToString(),activatingDeviceId.Value, alertingDeviceId.Value
                                             , evtData.servicesPermitted.callControlServices);

@@ -168,6 +168,24 @@ namespace DesktopIntegration.Adapter.Tests
         }
 
         [Fact]
+        public void APlainConnectedCallAndForwardingSwitchedOffWithoutATargetReachTheirCallbacks()
+        {
+            string established = "<EstablishedEvent xmlns='" + Ns + "'>" + Conn("establishedConnection", "44", "202") + Dev("answeringDevice", "202")
+                + Dev("callingDevice", "201") + Dev("calledDevice", "202") + "<localConnectionInfo>connected</localConnectionInfo><userData><string>" + Hex("Hi")
+                + "</string></userData><cause>newCall</cause>" + Services + "<extensions /></EstablishedEvent>";
+            string forwarding = "<ForwardingEvent xmlns='" + Ns + "'>" + Dev("device", "201") + "<forwardingType>forwardImmediate</forwardingType>"
+                + "<forwardStatus>false</forwardStatus><forwardDefault>forwardDN</forwardDefault><ringCount>4</ringCount></ForwardingEvent>";
+            using (CtiWebSocketServer server = new CtiWebSocketServer())
+            {
+                Recorder recorder = Run(server, 2, (service, adapter) => { }, CtiWebSocketServer.Envelope("S1", established, forwarding));
+
+                Assert.Equal("44", ((ConnectionID)recorder.Single("ConnectedCall")[3]).Items[0]);
+                Assert.DoesNotContain(recorder.Calls, c => c.Key == "ConsultedCall");
+                Assert.Equal(new object[] { "201", null, false }, recorder.Single("ForwardingEvent").Take(3));
+            }
+        }
+
+        [Fact]
         public void ServerGoingAwayIsReportedAsServerLinkDown()
         {
             using (CtiWebSocketServer server = new CtiWebSocketServer(0, 1500))
