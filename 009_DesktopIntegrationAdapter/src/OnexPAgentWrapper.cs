@@ -31,7 +31,7 @@ namespace DesktopIntegration.Adapter
             ActionBase.Logger().InfoFormat("[OnexPAgentWrapper] Onex PSoap server:{0}", serverUrl);
             try
             {
-                WSHttpBinding binding = new WSHttpBinding(SecurityMode.None);
+                NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
                 EndpointAddress address = new EndpointAddress(serverUrl);
                 ChannelFactory<OnexPAgentService.IOnexPAgentServiceSoap> soapFactory = new ChannelFactory<OnexPAgentService.IOnexPAgentServiceSoap>(binding, address);
                 m_sipSoapInterface = soapFactory.CreateChannel();
