@@ -90,7 +90,6 @@ namespace DesktopIntegration.Adapter
                 foreach (KeyValuePair<string, string> pair in mHeaders)
                 {
                     builder.Append(pair.Key + ": " + pair.Value + "\r\n");
-                    break;
                 }
             }
 
@@ -106,8 +105,7 @@ namespace DesktopIntegration.Adapter
             if (!(mUrl.Scheme == "wss"))
             {
                 mStream.Write(byteConnectRequest, 0, byteConnectRequest.Length);
-                StreamReader readHandshakeResponse = new StreamReader(mStream);
-                String handshakeResponse = readHandshakeResponse.ReadLine();
+                String handshakeResponse = ReadHandshakeStatusLine(mStream);
 
                 if (!handshakeResponse.Equals("HTTP/1.1 101 Switching Protocols"))
                     throw new WebSocketServiceException("Invalid handshake response. Header 1 :" + handshakeResponse, WebSocketServiceExceptionType.InvalidHandshakeResponse);
@@ -115,8 +113,7 @@ namespace DesktopIntegration.Adapter
             else
             {
                 fSslStream.Write(byteConnectRequest, 0, byteConnectRequest.Length);
-                StreamReader readHandshakeResponse = new StreamReader(fSslStream);
-                String handshakeResponse = readHandshakeResponse.ReadLine();
+                String handshakeResponse = ReadHandshakeStatusLine(fSslStream);
 
                 if (!handshakeResponse.Equals("HTTP/1.1 101 Switching Protocols"))
                     throw new WebSocketServiceException("Invalid handshake response. Header 1 :" + handshakeResponse, WebSocketServiceExceptionType.InvalidHandshakeResponse);
@@ -226,6 +223,22 @@ namespace DesktopIntegration.Adapter
                 rand.GetBytes(key);
             }
             return key;
+        }
+
+        private static String ReadHandshakeStatusLine(Stream stream)
+        {
+            List<Byte> bytes = new List<Byte>();
+            int b;
+            while ((b = stream.ReadByte()) != -1)
+            {
+                bytes.Add((Byte)b);
+                int n = bytes.Count;
+                if (n >= 4 && bytes[n - 4] == '\r' && bytes[n - 3] == '\n' && bytes[n - 2] == '\r' && bytes[n - 1] == '\n')
+                    break;
+            }
+            String response = Encoding.UTF8.GetString(bytes.ToArray());
+            int end = response.IndexOf("\r\n");
+            return end >= 0 ? response.Substring(0, end) : response;
         }
 
         public String Receive()
@@ -338,9 +351,15 @@ namespace DesktopIntegration.Adapter
 
         public void Close()
         {
-            if (mStream != null && mClient != null)
+            if (fSslStream != null)
             {
-                mStream.Dispose();
+                fSslStream.Dispose();
+                fSslStream = null;
+            }
+            if (mClient != null)
+            {
+                if (mStream != null)
+                    mStream.Dispose();
                 mClient.Close();
                 mStream = null;
                 mClient = null;
