@@ -95,7 +95,6 @@ namespace DesktopIntegration.Adapter
             catch (Exception exp)
             {
                 AdapterLogger.LogWarning("ProcessEvents", "Exception occured while processing event. EXCEPTION : " + exp.ToString());
-                throw;
             }
         }
         #endregion Private Methods
@@ -172,7 +171,6 @@ namespace DesktopIntegration.Adapter
                             catch (Exception exp)
                             {
                                 AdapterLogger.LogError("Start", "Exception occured while sending data to server on websocket", "EXCEPTION:" + exp.ToString());
-                                throw;
                             }
                         }
                         if (! _adapter.IsUserLoggedIn)
@@ -222,7 +220,6 @@ namespace DesktopIntegration.Adapter
                             {
                                 isConnected = false;
                                 AdapterLogger.LogError("Start", "Exception occured while receive data on websocket EXCEPTION:" + exp.ToString());
-                                throw;
                             }
                         }
                     });
@@ -304,13 +301,13 @@ namespace DesktopIntegration.Adapter
                     AdapterLogger.LogInfo("Start", "Websocket reconnecting to server...");
                     try
                     {
-                        webSocket.Connect();
+                        isReconnect = webSocket.Connect();
                     }
                     catch (WebSocketServiceException expRecon)
                     {
                         AdapterLogger.LogError("Start", "Exception occured while trying to reconnect for SpecificIOException10054", "EXCEPTION:" + expRecon.ToString());
                     }
-                    if (!isConnected)
+                    if (!isReconnect)
                         AdapterLogger.LogInfo("Start", "Reconnect to server failed.");
                     else
                         AdapterLogger.LogInfo("Start", "Websocket reconnected to server.");
