@@ -43,10 +43,13 @@ namespace OneXSparkXMLProvider
         internal bool HandleEvent(string connectionId, BaseMessage updateMessage)
         {
             //this session has a DelayedEvent in progress...
-            if (delayedEvents.ContainsKey(connectionId))
+            DelayedEvent delayedEvent;
+            lock (((System.Collections.ICollection)delayedEvents).SyncRoot)
+                delayedEvents.TryGetValue(connectionId, out delayedEvent);
+            if (delayedEvent != null)
             {
 
-                delayedEvents[connectionId].HandleEvent(updateMessage);
+                delayedEvent.HandleEvent(updateMessage);
                 return true;
             }
             return false;
