@@ -151,7 +151,7 @@ namespace OneXSparkXMLProvider
             {
                 // May be the process in VDI environment is disabled
                 engineProcessStartedByMe = false;
-                instances.Clear();
+                if (instances != null) instances.Clear();
                 return true;
             }
             else if (instances.Count == 1)
@@ -219,7 +219,7 @@ namespace OneXSparkXMLProvider
             }
             finally
             { 
-                teamsProcess.Clear(); 
+                if (teamsProcess != null) teamsProcess.Clear(); 
             }
         }
 
@@ -254,7 +254,7 @@ namespace OneXSparkXMLProvider
             }
             finally
             { 
-                teamsProcess.Clear(); 
+                if (teamsProcess != null) teamsProcess.Clear(); 
             }
         }
 
