@@ -137,6 +137,7 @@ namespace OneXSparkXMLProvider
                 // the engine reports the feature buttons the user has: those features are offered
                 // (extending a live call is EC500's, as AddinConversationManager.ExtendCallFeatureIsEnabled has it)
                 IsEC500FeatureEnabled |= feature.fnu == "ec500";
+                IsSACFeatureEnabled |= feature.fnu == "send-all-calls";
                 IsSparkExtendCallButtonEnabled |= feature.fnu == "ec500" || feature.fnu == "extend-call";
             }
             eventHandler.HandleSparkXMLEvent(e.Message);
