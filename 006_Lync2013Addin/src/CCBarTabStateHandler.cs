@@ -60,8 +60,11 @@ namespace Lync2013Addin
             RetryToggleStateTimer.Stop();
             RetryToggleStateTimer.Elapsed -= RetryToggleStateTimer_Elapsed;
 
-            var togState = CCBarAutomationHandler.IMButtonToggleState(((LyncAddinConversation) conversationBar.MyConversation));
-            HostHideIMPane(togState);
+            conversationBar.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                var togState = CCBarAutomationHandler.IMButtonToggleState(((LyncAddinConversation) conversationBar.MyConversation));
+                HostHideIMPane(togState);
+            }));
             RetryToggleStateTimer = null;
         }
 
