@@ -28,6 +28,8 @@ namespace Lync2013Addin
 
         private bool cleanUp = false;
 
+        private IntPtr? pendingHandle;
+
         /// <summary>
         /// Gets or sets the BackgroundWorker.
         /// </summary>
@@ -63,7 +65,11 @@ namespace Lync2013Addin
                     return;
 
                 if (UpdatePaneIdWorker.IsBusy)
+                {
                     UpdatePaneIdWorker.CancelAsync();
+                    pendingHandle = handle;
+                    return;
+                }
                 UpdatePaneIdWorker.RunWorkerAsync(handle);
             }
             catch (InvalidOperationException)
@@ -108,6 +114,12 @@ namespace Lync2013Addin
                 auto = null;
                 cacheRequest = null;
                 cleanUp = true;
+            }
+            else if (pendingHandle.HasValue)
+            {
+                IntPtr handle = pendingHandle.Value;
+                pendingHandle = null;
+                UpdatePaneIdWorker.RunWorkerAsync(handle);
             }
         }
 
