@@ -113,6 +113,11 @@ namespace LyncAddin
 
             StructureHandler = new StructureChangedEventHandler(OnStructureChange);
             UIAeventHandler = new AutomationEventHandler(OnUIAutomationEvent);
+            if (UpdateCallButtonPositionTimer != null)
+            {
+                UpdateCallButtonPositionTimer.Elapsed -= new ElapsedEventHandler(UpdateCallButtonPosition);
+                UpdateCallButtonPositionTimer.Elapsed += new ElapsedEventHandler(UpdateCallButtonPosition);
+            }
             //PropertyChangedEvent for Invoke and ElementSelected events
             PropertyChangedEventHandler = new AutomationPropertyChangedEventHandler(OnPropertyChange);
 
@@ -854,7 +859,7 @@ namespace LyncAddin
                     HandleSelectedContact(pos, contactString);
                 }
             }
-            else if (selectedContactName != null && !NativeAPI.ContactUtils.HasContactDuplicate(selectedContactUri.ToString()))
+            else if (selectedContactName != null && (selectedContactUri == null || !NativeAPI.ContactUtils.HasContactDuplicate(selectedContactUri.ToString())))
             {
 
                 //If the selected name is not null then we should search the list for the last known selected contact
