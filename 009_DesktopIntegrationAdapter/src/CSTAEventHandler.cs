@@ -214,7 +214,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnForwardingEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ars.SetApartmentState(ApartmentState.STA);
@@ -339,7 +338,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallInformationEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
 
                 }));
@@ -510,7 +508,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnCallEstablishedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -541,7 +538,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnCallClearedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -584,7 +580,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnCallHeldEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -627,7 +622,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnCallRetrievedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -654,7 +648,6 @@ namespace DesktopIntegration.Adapter
                         {
                             AdapterLogger.LogError("OnCallFailedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                            throw;
                         }
                     }));
                     ar.SetApartmentState(ApartmentState.STA);
@@ -674,7 +667,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallFailedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
                 ar.SetApartmentState(ApartmentState.STA);
@@ -697,7 +689,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnServiceInitiatedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -719,7 +710,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnAVMNewMessageEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
 
                 }));
@@ -742,7 +732,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnAVMMessageStateChangedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -772,7 +761,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnAVMSnapshotEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -794,7 +782,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnOutOfServiceEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -816,7 +803,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnBackInServiceEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -840,7 +826,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallLogEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
 
                 }));
@@ -1182,7 +1167,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallMutedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -1214,7 +1198,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallParkedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -1250,7 +1233,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnConferenceLockedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -1298,7 +1280,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnConferenceLockedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1326,7 +1307,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnLogoutEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1355,7 +1335,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnARSRecordCallStartedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1384,7 +1363,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnARSRecordCallStoppedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1468,7 +1446,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnServerLinkDown", "Exception occured while notifying client of OnServerLinkDown "
                                         + "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1488,7 +1465,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnServerLinkUp", "Exception occured while notifying client of OnServerLinkUp "
                                         + "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1534,7 +1510,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("PhotoChangedEvent", "Exception occured while notifying client of PhotoChangedEvent"
                                          , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1555,7 +1530,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("DoNotDisturbSelfPresence", "Exception occured while notifying client of DoNotDisturbSelfPresence"
                                          , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
