@@ -115,7 +115,7 @@ namespace OneXSparkXMLProvider
         {
             // Get the onexGUI
             ArrayList instances = GetOneXCGuiProcess();
-            if (instances.Count > 0)
+            if (instances != null && instances.Count > 0)
             {
                 // clean up the Process list
                 foreach (Process proc in instances)
@@ -127,7 +127,7 @@ namespace OneXSparkXMLProvider
             }
             else
             {
-                instances.Clear();
+                if (instances != null) instances.Clear();
                 return false;
             }
         }
