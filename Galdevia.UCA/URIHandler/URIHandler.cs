@@ -120,12 +120,12 @@ namespace Galdevia.UCA.URIHandler
             {
                 if (!started)
                 {
-                    Log(URIHandlerLogMessageType.LOG_WARN, "Not started, request dropped: " + uri);
+                    Log(URIHandlerLogMessageType.LOG_WARN, "Not started, request dropped: " + uri.Split(',')[0]);
                     return;
                 }
                 if (!enabledVerbs.Contains(verb))
                 {
-                    Log(URIHandlerLogMessageType.LOG_WARN, "Verb " + verb + " not handled, request dropped: " + uri);
+                    Log(URIHandlerLogMessageType.LOG_WARN, "Verb " + verb + " not handled, request dropped: " + uri.Split(',')[0]);
                     return;
                 }
             }
