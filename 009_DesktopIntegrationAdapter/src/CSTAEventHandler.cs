@@ -174,7 +174,6 @@ namespace DesktopIntegration.Adapter
                 catch (Exception ex)
                 {
                     AdapterLogger.LogError("OnCallDeliveredEvent", "Exception occured while notifying client", "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -204,7 +203,7 @@ namespace DesktopIntegration.Adapter
                             fwdDefault = evtData.forwardDefault;
                             ringCount = evtData.ringCount;
                             string ringDuration = evtData.ringDuration;
-                            _client.ForwardingEvent(localstationId.Value, fwdToId.Value, fwdStatus, fwdType, fwdDefault, ringCount, ringDuration);
+                            _client.ForwardingEvent(localstationId.Value, fwdToId != null ? fwdToId.Value : null, fwdStatus, fwdType, fwdDefault, ringCount, ringDuration);
                         }
                         else
                         {
@@ -215,7 +214,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnForwardingEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ars.SetApartmentState(ApartmentState.STA);
@@ -340,7 +338,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallInformationEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
 
                 }));
@@ -476,7 +473,7 @@ namespace DesktopIntegration.Adapter
                             }
 
                             
-                        if (originalCallId != evtData.establishedConnection.Items[0].ToString())
+                        if (!string.IsNullOrEmpty(originalCallId) && originalCallId != evtData.establishedConnection.Items[0].ToString())
                         {
                             _client.ConsultedCall(originalCallId, evtData.establishedConnection.Items[0].ToString(),activatingDeviceId.Value, alertingDeviceId.Value
                                             , evtData.servicesPermitted.callControlServices);
@@ -511,7 +508,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnCallEstablishedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -542,7 +538,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnCallClearedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -585,7 +580,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnCallHeldEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -628,7 +622,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnCallRetrievedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -655,7 +648,6 @@ namespace DesktopIntegration.Adapter
                         {
                             AdapterLogger.LogError("OnCallFailedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                            throw;
                         }
                     }));
                     ar.SetApartmentState(ApartmentState.STA);
@@ -675,7 +667,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallFailedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
                 ar.SetApartmentState(ApartmentState.STA);
@@ -698,7 +689,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnServiceInitiatedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -720,7 +710,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnAVMNewMessageEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
 
                 }));
@@ -743,7 +732,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnAVMMessageStateChangedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -773,7 +761,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnAVMSnapshotEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -795,7 +782,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnOutOfServiceEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -817,7 +803,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnBackInServiceEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -841,7 +826,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallLogEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
 
                 }));
@@ -1183,7 +1167,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallMutedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -1215,7 +1198,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnCallParkedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -1251,7 +1233,6 @@ namespace DesktopIntegration.Adapter
                     {
                         AdapterLogger.LogError("OnConferenceLockedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                        throw;
                     }
                 }));
             ar.SetApartmentState(ApartmentState.STA);
@@ -1299,7 +1280,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnConferenceLockedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1327,7 +1307,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnLogoutEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1356,7 +1335,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnARSRecordCallStartedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1385,7 +1363,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnARSRecordCallStoppedEvent", "Exception occured while notifying client"
                                         , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1469,7 +1446,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnServerLinkDown", "Exception occured while notifying client of OnServerLinkDown "
                                         + "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1489,7 +1465,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("OnServerLinkUp", "Exception occured while notifying client of OnServerLinkUp "
                                         + "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1535,7 +1510,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("PhotoChangedEvent", "Exception occured while notifying client of PhotoChangedEvent"
                                          , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);
@@ -1556,7 +1530,6 @@ namespace DesktopIntegration.Adapter
                 {
                     AdapterLogger.LogError("DoNotDisturbSelfPresence", "Exception occured while notifying client of DoNotDisturbSelfPresence"
                                          , "EXCEPTION MESSAGE : " + ex.Message, "STACKTRACE : " + ex.StackTrace);
-                    throw;
                 }
             }));
             currentthread.SetApartmentState(ApartmentState.STA);

@@ -115,7 +115,7 @@ namespace OneXSparkXMLProvider
         {
             // Get the onexGUI
             ArrayList instances = GetOneXCGuiProcess();
-            if (instances.Count > 0)
+            if (instances != null && instances.Count > 0)
             {
                 // clean up the Process list
                 foreach (Process proc in instances)
@@ -127,7 +127,7 @@ namespace OneXSparkXMLProvider
             }
             else
             {
-                instances.Clear();
+                if (instances != null) instances.Clear();
                 return false;
             }
         }
@@ -151,7 +151,7 @@ namespace OneXSparkXMLProvider
             {
                 // May be the process in VDI environment is disabled
                 engineProcessStartedByMe = false;
-                instances.Clear();
+                if (instances != null) instances.Clear();
                 return true;
             }
             else if (instances.Count == 1)
@@ -219,7 +219,7 @@ namespace OneXSparkXMLProvider
             }
             finally
             { 
-                teamsProcess.Clear(); 
+                if (teamsProcess != null) teamsProcess.Clear(); 
             }
         }
 
@@ -254,7 +254,7 @@ namespace OneXSparkXMLProvider
             }
             finally
             { 
-                teamsProcess.Clear(); 
+                if (teamsProcess != null) teamsProcess.Clear(); 
             }
         }
 
