@@ -8,7 +8,7 @@ namespace Lync2013Addin
     using Framework;
     using LyncAddinBase;
     using Microsoft.Practices.ServiceLocation;
-    using UTF8 = interop.UIAutomationCore;
+    using UIAutomationCore = interop.UIAutomationCore;
 
     public class CCBarTabListElement
     {
@@ -35,29 +35,29 @@ namespace Lync2013Addin
         /// <summary>
         /// Gets or Sets UIAutomationCore Handle
         /// </summary>
-        private UTF8.CUIAutomation auto;
+        private UIAutomationCore.CUIAutomation auto;
 
         /// <summary>
         /// Gets or Sets UIAutomationCacheRequest
         /// </summary>
-        private UTF8.IUIAutomationCacheRequest cacheRequest;
+        private UIAutomationCore.IUIAutomationCacheRequest cacheRequest;
 
         #region PublicProperties
 
         /// <summary>
         /// Gets or sets Old TabList automation element
         /// </summary>
-        public UTF8.IUIAutomationElement OldTabList { get; set; }
+        public UIAutomationCore.IUIAutomationElement OldTabList { get; set; }
 
         /// <summary>
         /// Gets or sets TabList automation element
         /// </summary>
-        public UTF8.IUIAutomationElement TabList { get; set; }
+        public UIAutomationCore.IUIAutomationElement TabList { get; set; }
 
         /// <summary>
         /// Gets or sets TabList automation element array
         /// </summary>
-        private UTF8.IUIAutomationElementArray TabListArray { get; set; }
+        private UIAutomationCore.IUIAutomationElementArray TabListArray { get; set; }
 
         /// <summary>
         /// TabListArray Lock
@@ -76,8 +76,8 @@ namespace Lync2013Addin
         /// <param name="bootstrapper">IBootstrapper</param>
         public CCBarTabListElement(
             CCBarAutomationHandler autoHandler,
-            UTF8.CUIAutomation auto,
-            UTF8.IUIAutomationCacheRequest cacheRequest,
+            UIAutomationCore.CUIAutomation auto,
+            UIAutomationCore.IUIAutomationCacheRequest cacheRequest,
             ICallControlBar bar,
             IBootstrapper bootstrapper)
         {
@@ -168,10 +168,10 @@ namespace Lync2013Addin
                     return;
                 }
 
-                UTF8.IUIAutomationElement conversationWindowElement = this.auto.ElementFromHandle(conversation.NativeConversationWindow.Handle);
+                UIAutomationCore.IUIAutomationElement conversationWindowElement = this.auto.ElementFromHandle(conversation.NativeConversationWindow.Handle);
 
-                UTF8.IUIAutomationCondition condition = this.auto.CreatePropertyCondition((int)UTF8.UIA_PropertyIds.UIA_ClassNamePropertyId, "NetUIListView");
-                UTF8.IUIAutomationElement findTabList = conversationWindowElement.FindFirst(UTF8.TreeScope.TreeScope_Subtree, condition);
+                UIAutomationCore.IUIAutomationCondition condition = this.auto.CreatePropertyCondition(UIAutomationCore.UIA_PropertyIds.UIA_ClassNamePropertyId, "NetUIListView");
+                UIAutomationCore.IUIAutomationElement findTabList = conversationWindowElement.FindFirst(UIAutomationCore.TreeScope.TreeScope_Subtree, condition);
 
                 if (findTabList != null)
                 {
@@ -186,11 +186,11 @@ namespace Lync2013Addin
 
                     this.TabList = findTabList;
 
-                    UTF8.IUIAutomationCondition condition2 = this.auto.CreatePropertyCondition((int)UTF8.UIA_PropertyIds.UIA_ClassNamePropertyId, "NetUIListViewItem");
+                    UIAutomationCore.IUIAutomationCondition condition2 = this.auto.CreatePropertyCondition(UIAutomationCore.UIA_PropertyIds.UIA_ClassNamePropertyId, "NetUIListViewItem");
 
                     lock (arrayLock)
                     {
-                        this.TabListArray = this.TabList.FindAll(UTF8.TreeScope.TreeScope_Subtree, condition2);
+                        this.TabListArray = this.TabList.FindAll(UIAutomationCore.TreeScope.TreeScope_Subtree, condition2);
                     }
 
                     this.AssignTabIds();
@@ -236,7 +236,7 @@ namespace Lync2013Addin
                 {
                     for (int i = 0; i < this.TabListArray.Length; i++)
                     {
-                        UTF8.IUIAutomationElement tab = this.TabListArray.GetElement(i);
+                        UIAutomationCore.IUIAutomationElement tab = this.TabListArray.GetElement(i);
 
                         if (tab != null)
                         {
@@ -274,7 +274,7 @@ namespace Lync2013Addin
                     {
                         for (int i = 0; i < this.TabListArray.Length; i++)
                         {
-                            UTF8.IUIAutomationElement element = this.TabListArray.GetElement(i);
+                            UIAutomationCore.IUIAutomationElement element = this.TabListArray.GetElement(i);
 
                             //// Not found
                             if (element == null || string.IsNullOrEmpty(element.CurrentName))
@@ -317,10 +317,10 @@ namespace Lync2013Addin
                     return;
                 }
 
-                UTF8.IUIAutomationElement conversationWindowElement = this.auto.ElementFromHandle(conversation.NativeConversationWindow.Handle);
+                UIAutomationCore.IUIAutomationElement conversationWindowElement = this.auto.ElementFromHandle(conversation.NativeConversationWindow.Handle);
 
-                UTF8.IUIAutomationCondition condition = this.auto.CreatePropertyCondition((int)UTF8.UIA_PropertyIds.UIA_ClassNamePropertyId, "NetUIListView");
-                UTF8.IUIAutomationElement findTabList = conversationWindowElement.FindFirst(UTF8.TreeScope.TreeScope_Subtree, condition);
+                UIAutomationCore.IUIAutomationCondition condition = this.auto.CreatePropertyCondition(UIAutomationCore.UIA_PropertyIds.UIA_ClassNamePropertyId, "NetUIListView");
+                UIAutomationCore.IUIAutomationElement findTabList = conversationWindowElement.FindFirst(UIAutomationCore.TreeScope.TreeScope_Subtree, condition);
 
                 lock (this.arrayLock)
                 {
@@ -330,9 +330,9 @@ namespace Lync2013Addin
                         return;
                     }
 
-                    UTF8.IUIAutomationCondition condition2 = this.auto.CreatePropertyCondition((int)UTF8.UIA_PropertyIds.UIA_ClassNamePropertyId, "NetUIListViewItem");
+                    UIAutomationCore.IUIAutomationCondition condition2 = this.auto.CreatePropertyCondition(UIAutomationCore.UIA_PropertyIds.UIA_ClassNamePropertyId, "NetUIListViewItem");
 
-                    UTF8.IUIAutomationElementArray findAllTabListItems = findTabList.FindAll(UTF8.TreeScope.TreeScope_Subtree, condition2);
+                    UIAutomationCore.IUIAutomationElementArray findAllTabListItems = findTabList.FindAll(UIAutomationCore.TreeScope.TreeScope_Subtree, condition2);
 
                     if (findAllTabListItems == null || findAllTabListItems.Length == 0)
                     {
@@ -372,7 +372,7 @@ namespace Lync2013Addin
 
                     for (int i = 0; i < this.TabListArray.Length; i++)
                     {
-                        UTF8.IUIAutomationElement cur = this.TabListArray.GetElement(i);
+                        UIAutomationCore.IUIAutomationElement cur = this.TabListArray.GetElement(i);
 
                         if (cur != null)
                         {
