@@ -24,8 +24,6 @@ namespace Lync2013Addin
 
         private const string LOGTAG = "CCBarUpdatePaneWorker: ";
 
-        private const int AutomationIdPropertyId = 30012;
-
         private bool cleanUp = false;
 
         private IntPtr? pendingHandle;
@@ -169,7 +167,7 @@ namespace Lync2013Addin
                 if (ccBarElement != null)
                 {
                     IUIAutomationCondition condition = auto.CreatePropertyCondition(
-                                                    AutomationIdPropertyId,
+                                                    UIA_PropertyIds.UIA_ClassNamePropertyId,
                                                     "NetUINUILyncElement");
                     IUIAutomationElement oneXElement = ccBarElement.FindFirst(TreeScope.TreeScope_Subtree, condition);
                     // Nested CCBar changes the automation structure, therefore we use the

@@ -207,8 +207,8 @@ namespace Lync2013Addin
 
                 cacheRequest = auto.CreateCacheRequest();
                 cacheRequest.AutomationElementMode = interop.UIAutomationCore.AutomationElementMode.AutomationElementMode_None;
-                cacheRequest.AddProperty(30012);
-                cacheRequest.AddProperty(30005);
+                cacheRequest.AddProperty(UIA_PropertyIds.UIA_ClassNamePropertyId);
+                cacheRequest.AddProperty(UIA_PropertyIds.UIA_NamePropertyId);
                 cacheRequest.TreeScope = interop.UIAutomationCore.TreeScope.TreeScope_Subtree;
             }
             catch (System.Runtime.InteropServices.COMException ex)
