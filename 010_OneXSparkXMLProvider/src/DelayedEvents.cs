@@ -300,7 +300,7 @@ namespace OneXSparkXMLProvider
 
         private void HandleEmptyRemoteAddressWithEstablishedEventReceived()
         {
-            if (waitTimer.Interval == 7500) //original timer expired including 7500ms extra in this timer.
+            if (waitTimer.Interval == Constants.LongSessionUpdatedEventTimer) //original timer expired including 7500ms extra in this timer.
             {
                 if (eventToDelay is SessionEndedEvent)
                 {
@@ -324,7 +324,7 @@ namespace OneXSparkXMLProvider
             }
             else
             {
-                waitTimer.Interval = 7500; //allow for UI proxy timeout
+                waitTimer.Interval = Constants.LongSessionUpdatedEventTimer; //allow for UI proxy timeout
                 waitTimer.Start();
             }
         }
@@ -343,7 +343,7 @@ namespace OneXSparkXMLProvider
                 remoteAddress = new TelString(sessionUpdatedEvent.remoteAddress);
                 if (remoteAddress.OriginalLength - oldLength == 1) // only an extension was added
                 {
-                    waitTimer.Interval = 7500; //extend the DelayedEvent for an additional 7.5 second to get remoteAddress
+                    waitTimer.Interval = Constants.LongSessionUpdatedEventTimer; //extend the DelayedEvent for an additional 7.5 second to get remoteAddress
                     sendIncompleteRemoteAddressOnEstablishedEvent = false;
                 }
                 else if (remoteAddress.OriginalLength == 1 && oldLength == 1)

@@ -719,7 +719,7 @@ namespace OneXSparkXMLProvider
             if (sessionUpdatedEvent.remoteAddress.Length == 1)
             {
                 //sometimes, the remote address will come in as "#", need to give it more time to resolve this.
-                delayedEventManager.DelayEvent(sessionUpdatedEvent.connectionId.ToString(), sessionUpdatedEvent, 1000);
+                delayedEventManager.DelayEvent(sessionUpdatedEvent.connectionId.ToString(), sessionUpdatedEvent, Constants.ShortSessionUpdatedEventTimer);
                 return;
             }
 
@@ -728,7 +728,7 @@ namespace OneXSparkXMLProvider
                 remotePartyAddress.OriginalLength - myTelResult[remoteParty].OriginalLength == 1)
             {
                 myTelResult[remoteParty] = remotePartyAddress;
-                delayedEventManager.DelayEvent(sessionUpdatedEvent.connectionId.ToString(), sessionUpdatedEvent, 1000);
+                delayedEventManager.DelayEvent(sessionUpdatedEvent.connectionId.ToString(), sessionUpdatedEvent, Constants.ShortSessionUpdatedEventTimer);
                 return;
             }
 
