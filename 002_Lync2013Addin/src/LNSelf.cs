@@ -126,14 +126,14 @@ namespace Lync2013Addin
                     }, null);
 
                 }
-                catch (Microsoft.Lync.Model.ItemNotFoundException tlinfe)
+                catch (Microsoft.Lync.Model.ItemNotFoundException itemNotFound)
                 {
-                    Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Galdevia.UCA.Logger.ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, tlinfe,
+                    Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Galdevia.UCA.Logger.ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, itemNotFound,
                        LOGTAG + "PublishContactInformation failed: Availability=" + state.AvailabilityString() + "; CustomStatus=" + state.LyncCustomStatus + ".");
                 }
-                catch (Microsoft.Lync.Model.LyncClientException ourlce2)
+                catch (Microsoft.Lync.Model.LyncClientException clientException)
                 {
-                    Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Galdevia.UCA.Logger.ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, ourlce2,
+                    Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<Galdevia.UCA.Logger.ILogger>().Write(System.Diagnostics.TraceEventType.Verbose, clientException,
                       LOGTAG + "PublishContactInformation failed: Availability=" + state.AvailabilityString() + "; CustomStatus=" + state.LyncCustomStatus);
                 }
                 catch (SystemException e)

@@ -1101,15 +1101,15 @@ namespace DesktopIntegration.Adapter
                         MicrophoneMuteEvent evtData = (MicrophoneMuteEvent)obj;
                         var deviceId = ((DeviceID)evtData.invokingDevice.Item).Value;
 
-                        Conferencce connectionId = null;
+                        Conferencce conference = null;
 
                         if (!string.IsNullOrEmpty(evtData.auditoryApparatus))
-                            connectionId = Conferences.Find(confId => confId.ConnectionId == evtData.auditoryApparatus);
+                            conference = Conferences.Find(confId => confId.ConnectionId == evtData.auditoryApparatus);
 
-                        if (connectionId != null)
+                        if (conference != null)
                         {
                             Participant p = null;
-                            foreach (var participant in connectionId.Participants)
+                            foreach (var participant in conference.Participants)
                             {
                                 if (participant.Id == deviceId)
                                 {
@@ -1120,9 +1120,9 @@ namespace DesktopIntegration.Adapter
                             }
 
                             bool allUnMuted = true;
-                            foreach (var participant in connectionId.Participants)
+                            foreach (var participant in conference.Participants)
                             {
-                                if (connectionId.Originator == null || connectionId.Originator.Id != participant.Id)
+                                if (conference.Originator == null || conference.Originator.Id != participant.Id)
                                 {
                                     if (!participant.IsMuted && !participant.IsDropped)
                                     {
@@ -1133,9 +1133,9 @@ namespace DesktopIntegration.Adapter
                             }
 
                             bool anyUnMuted = true;
-                            foreach (var participant in connectionId.Participants)
+                            foreach (var participant in conference.Participants)
                             {
-                                if (connectionId.Originator == null || connectionId.Originator.Id != participant.Id)
+                                if (conference.Originator == null || conference.Originator.Id != participant.Id)
                                 {
                                     if (participant.IsMuted && !participant.IsDropped)
                                     {
@@ -1146,14 +1146,14 @@ namespace DesktopIntegration.Adapter
                             }
 
                             if (allUnMuted ) 
-                                connectionId.IsMuted = true;
+                                conference.IsMuted = true;
                             if (anyUnMuted) 
-                                connectionId.IsMuted = false;
+                                conference.IsMuted = false;
 
-                            _client.ConferenceParticipantMuted(connectionId, evtData.microphoneMuteOn);
+                            _client.ConferenceParticipantMuted(conference, evtData.microphoneMuteOn);
 
                             if(p!=null)
-                                AdapterLogger.LogDebug("OnCallMutedEvent", string.Format("Client notified of {0} ({1}) for conference with conference id : {2} and particpant id : {3}", new object[]{"ConferenceParticipantMuted", evtData.microphoneMuteOn.ToString(),connectionId.ConnectionId, p.Id}));
+                                AdapterLogger.LogDebug("OnCallMutedEvent", string.Format("Client notified of {0} ({1}) for conference with conference id : {2} and particpant id : {3}", new object[]{"ConferenceParticipantMuted", evtData.microphoneMuteOn.ToString(),conference.ConnectionId, p.Id}));
                             return;
                         }
                         else

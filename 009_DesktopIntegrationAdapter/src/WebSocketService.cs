@@ -19,7 +19,7 @@ namespace DesktopIntegration.Adapter
         #region Private Fields
         private const int HEARTBEAT_INTERVAL = 10000;
 
-        private Deserilizer deSel;
+        private Deserilizer deserializer;
         private INotification _client;
         private ILogger adapterLogger;
         private IAdapter _adapter;
@@ -39,7 +39,7 @@ namespace DesktopIntegration.Adapter
         public WebSocketService(INotification client, IAdapter adapter)
         {
             _adapter = adapter;
-            deSel = new Deserilizer();
+            deserializer = new Deserilizer();
             _client = client;
             _events = new ObservableCollection<object>();
             eventHandler = new CSTAEventHandler(client, adapter);
@@ -256,7 +256,7 @@ namespace DesktopIntegration.Adapter
                     eventNameString = node.Name.Substring(firstIndex + 1, node.Name.Length - (firstIndex + 1));
                     eventsFired = eventsFired + eventNameString + ",";
 
-                    Object agentEvent = deSel.Deserlize(eventNameString, node.OuterXml);
+                    Object agentEvent = deserializer.Deserlize(eventNameString, node.OuterXml);
                     if (agentEvent != null)
                     {
                         _events.Add(agentEvent);
