@@ -111,7 +111,7 @@ namespace CtiServer
                     + "Sec-WebSocket-Accept: " + AcceptKey(SessionKey) + "\r\n\r\n");
                 stream.Write(reply, 0, reply.Length);
 
-                // The client reads the reply through a buffering reader: push only after its first frame shows it is past it.
+                // Push only after the client's first frame (its heartbeat) shows it is past the reply.
                 client.ReceiveTimeout = 3000;
                 try { ReadFrame(stream); } catch (IOException) { }
                 client.ReceiveTimeout = Math.Max(1, (int)(deadline - DateTime.UtcNow).TotalMilliseconds);

@@ -7,7 +7,7 @@ using Xunit;
 namespace Framework.Tests
 {
     /// <summary>
-    /// The make-call job's numbers: the dial plan of the one-X configurator.xml and the pattern rules of its dialingRules.xml,
+    /// The numbers of the calls the user makes: the dial plan of the one-X configurator.xml and the pattern rules of its dialingRules.xml,
     /// read through the configuration as the add-in starts, turning numbers into E.164 and into what is dialled.
     /// </summary>
     [Collection("Tel.MyDiallingRules")]

@@ -10,7 +10,7 @@ using Xunit;
 namespace Galdevia.UCA.ExchangeWebServices.Tests
 {
     /// <summary>
-    /// The call-history job of 001 against the in-memory mailbox of the EWS stand-in, driven as 007's CallHistoryWriter does.
+    /// 001's call history against the in-memory mailbox of the EWS stand-in, driven as 007's CallHistoryWriter does.
     /// </summary>
     public class CallHistoryTests
     {
@@ -114,7 +114,7 @@ namespace Galdevia.UCA.ExchangeWebServices.Tests
         #endregion
 
         [Fact]
-        public void CallHistoryJob_SavesAnsweredAndMissedCallsInTheConversationHistoryFolder()
+        public void CallHistory_SavesAnsweredAndMissedCallsInTheConversationHistoryFolder()
         {
             string address = NewAddress();
             ExchangeServer.AddMailbox(address, ExchangeVersion.Exchange2013);

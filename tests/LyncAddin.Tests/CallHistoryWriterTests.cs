@@ -13,7 +13,7 @@ using Xunit;
 namespace LyncAddin.Tests
 {
     /// <summary>
-    /// The call-history job: CallHistoryWriter, as CallHistoryManager makes it over 001's ExchangeWebServices, writes each finished
+    /// Call history: CallHistoryWriter, as CallHistoryManager makes it over 001's ExchangeWebServices, writes each finished
     /// call it was given into the mailbox of the EWS stand-in once the call's record is old enough.
     /// </summary>
     public class CallHistoryWriterTests

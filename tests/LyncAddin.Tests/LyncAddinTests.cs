@@ -139,7 +139,7 @@ namespace LyncAddin.Tests
             // the outgoing call gets its session with its first event, found by the number it calls
             calls.HandleCallEvent(new CallEventArgs(me, null, ann.OtherTelUri, "Ann", "17", AddinConversationState.Connecting));
             Assert.Equal("17", call.SessionID);
-            // (its "connected" handling reads the settings of a conversation joined to the client: issue 10's tests)
+            // (its "connected" handling reads the settings of a conversation joined to the client: the Lync 2013 add-in's tests)
             calls.HandleCallEvent(new CallEventArgs(me, null, ann.OtherTelUri, "Ann", "17", AddinConversationState.Held));
             Assert.Same(call, conversations.ActiveConversation);
             Assert.True(conversations.IsAnyConversationInActiveCallState());
