@@ -177,11 +177,11 @@ namespace Framework
             }
             if (!shift && key >= Key.D0 && key <= Key.D9)
             {
-                return ((int)(key - Key.D0)).ToString();
+                return (key - Key.D0).ToString();
             }
             if (key >= Key.NumPad0 && key <= Key.NumPad9)
             {
-                return ((int)(key - Key.NumPad0)).ToString();
+                return (key - Key.NumPad0).ToString();
             }
             return null;
         }

@@ -144,7 +144,7 @@ namespace Lync2013Addin
 			{
                 var togState = CCBarAutomationHandler.IMButtonToggleState(((LyncAddinConversation) conversationBar.MyConversation));
 
-	            if (((object) togState).Equals((object)ToggleState.Indeterminate))
+	            if (togState.Equals(ToggleState.Indeterminate))
 	            {
 	                // second try on delay to get a valid togState for IM button
                     RetryToggleStateTimer = new Timer();

@@ -92,7 +92,7 @@ namespace Framework
 
         public bool SwitchMode(string newDeviceType, Tel telecommuterNumber)
         {
-            bool bDisabled = ((IManageable)ActiveProvider).Disable();
+            bool bDisabled = ActiveProvider.Disable();
 
             IProvider oldActiveProvider = ActiveProvider;
             ActiveProvider = GetProvider(newDeviceType);
@@ -101,10 +101,10 @@ namespace Framework
                 deviceManager.SetEventHandlers();
             }
 
-            if (bDisabled && !((IManageable)ActiveProvider).Enable())
+            if (bDisabled && !ActiveProvider.Enable())
             {
                 //Enable Error
-                ((IManageable)ActiveProvider).Disable();
+                ActiveProvider.Disable();
 
                 if (deviceManager.HandleRestartRequired(ActiveProvider))
                 {
@@ -119,7 +119,7 @@ namespace Framework
                     //Restore old active provider.
                     ActiveProvider = oldActiveProvider;
                     deviceManager.SetEventHandlers();
-                    ((IManageable)ActiveProvider).Enable();
+                    ActiveProvider.Enable();
 
                     AddSwitchModeDelay();
 
@@ -153,7 +153,7 @@ namespace Framework
                 configurationDataManager.ActiveProviderType = GetProviderType(UDC.AGENT_DEVICE_TYPE_PHONE);
                 deviceManager.SetEventHandlers();
 
-                if (((IManageable)ActiveProvider).Enable())
+                if (ActiveProvider.Enable())
                     return true;
             }
 

@@ -186,7 +186,7 @@ namespace Framework
                 configurationDataManager.ActiveProviderType = ProviderType.GetProviderType(CM.C323SC);
                 deviceManager.SetEventHandlers();
 
-                if (((IManageable)ActiveProvider).Enable())
+                if (ActiveProvider.Enable())
                     return true;
             }
 
