@@ -168,7 +168,7 @@ namespace Framework
                 if (colon > 0)
                 {
                     int port;
-                    if (!int.TryParse(entry.Substring(colon + 1), out port) || port < 1 || port > 65535)
+                    if (!int.TryParse(entry.Substring(colon + 1), out port) || port < 1 || port > Constants.MAX_PORT)
                     {
                         return false;
                     }

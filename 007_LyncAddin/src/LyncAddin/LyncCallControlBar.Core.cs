@@ -186,7 +186,7 @@ namespace LyncAddin
             MultiConferenceButton.Template = CreateMultiButtonTemplate("imgConference", "imgConfChevron");
             VideoControlButton.Template = CreateMultiButtonTemplate("videoControl", null);
             MultiCallButton.Width = MultiTransferButton.Width = MultiConferenceButton.Width = 34;
-            CCBarVideoButton.Width = VideoControlButton.Width = 24;
+            CCBarVideoButton.Width = VideoControlButton.Width = GUIConstants.VideoBarButtonWidth;
             MultiCallButton_Initialized(MultiCallButton, EventArgs.Empty);
             MultiTransferButton_Initialized(MultiTransferButton, EventArgs.Empty);
             MultiConferenceButton_Initialized(MultiConferenceButton, EventArgs.Empty);
@@ -447,7 +447,7 @@ namespace LyncAddin
             {
                 TextBlock displayText = new TextBlock();
                 displayText.Text = myLanguageManager.GetDisplayText(infoText);
-                displayText.FontSize = 11;
+                displayText.FontSize = GUIConstants.FontSize;
                 displayText.FontStyle = GUIConstants.FontStyle;
                 displayText.FontFamily = GUIConstants.FontFamily;
                 displayText.TextWrapping = TextWrapping.Wrap;
